@@ -1,0 +1,77 @@
+namespace AndroidKeyboard
+{
+	public enum InputAdjustType
+	{
+		SOFT_INPUT_ADJUST_PAN = 0,
+		SOFT_INPUT_ADJUST_RESIZE = 1
+	}
+
+	public enum KeyboardClass
+	{
+		TYPE_CLASS_TEXT = 1,
+		TYPE_CLASS_NUMBER = 2,
+		TYPE_CLASS_PHONE = 3,
+		TYPE_CLASS_DATETIME = 4
+	}
+
+	public enum TYPE_DATETIME_VARIATION
+	{
+		TYPE_DATETIME_VARIATION_NORMAL = 0,
+		TYPE_DATETIME_VARIATION_DATE = 16,
+		TYPE_DATETIME_VARIATION_TIME = 32
+	}
+
+	/// <summary>
+	/// Variation values sit in the low bits and flags in higher bits, so one of each can be ORed
+	/// together, e.g. SIGNED | PASSWORD = 4112.
+	/// </summary>
+	public enum TYPE_NUMBER_FLAG
+	{
+		None = 0,
+		TYPE_NUMBER_FLAG_SIGNED = 4096,
+		TYPE_NUMBER_FLAG_DECIMAL = 8192,
+		/// <summary>
+		/// Shares zero with None, so it adds no bits when combined.
+		/// </summary>
+		TYPE_NUMBER_VARIATION_NORMAL = 0,
+		TYPE_NUMBER_VARIATION_PASSWORD = 16
+	}
+
+	/// <summary>
+	/// Flags from 4096 up can be ORed with a TYPE_TEXT_VARIATION value and a KeyboardClass.
+	/// </summary>
+	public enum TYPE_TEXT_FLAG
+	{
+		None = 0,
+		TYPE_TEXT_FLAG_CAP_CHARACTERS = 4096,
+		TYPE_TEXT_FLAG_CAP_WORDS = 8192,
+		TYPE_TEXT_FLAG_CAP_SENTENCES = 16384,
+		TYPE_TEXT_FLAG_AUTO_CORRECT = 32768,
+		TYPE_TEXT_FLAG_AUTO_COMPLETE = 65536,
+		TYPE_TEXT_FLAG_MULTI_LINE = 131072,
+		TYPE_TEXT_FLAG_IME_MULTI_LINE = 262144,
+		TYPE_TEXT_FLAG_NO_SUGGESTIONS = 524288
+	}
+
+	/// <summary>
+	/// Variations step by 16 and fit in bits 4 to 7, clear of the class in the low bits.
+	/// </summary>
+	public enum TYPE_TEXT_VARIATION
+	{
+		TYPE_TEXT_VARIATION_NORMAL = 0,
+		TYPE_TEXT_VARIATION_URI = 16,
+		TYPE_TEXT_VARIATION_EMAIL_ADDRESS = 32,
+		TYPE_TEXT_VARIATION_EMAIL_SUBJECT = 48,
+		TYPE_TEXT_VARIATION_SHORT_MESSAGE = 64,
+		TYPE_TEXT_VARIATION_LONG_MESSAGE = 80,
+		TYPE_TEXT_VARIATION_PERSON_NAME = 96,
+		TYPE_TEXT_VARIATION_POSTAL_ADDRESS = 112,
+		TYPE_TEXT_VARIATION_PASSWORD = 128,
+		TYPE_TEXT_VARIATION_VISIBLE_PASSWORD = 144,
+		TYPE_TEXT_VARIATION_WEB_EDIT_TEXT = 160,
+		TYPE_TEXT_VARIATION_FILTER = 176,
+		TYPE_TEXT_VARIATION_PHONETIC = 192,
+		TYPE_TEXT_VARIATION_WEB_EMAIL_ADDRESS = 208,
+		TYPE_TEXT_VARIATION_WEB_PASSWORD = 224
+	}
+}

@@ -1,0 +1,23 @@
+using System;
+using UnityEngine;
+using LuaInterface;
+
+
+/// <summary>
+/// Sends only the id of the character dismounting.
+/// </summary>
+public class CGLuaEventRideDown : CGLuaEvent
+{
+	public string id;
+
+    protected override void PushDataToLua(IntPtr L)
+    {
+        LuaDLL.lua_pushstring(L, id);
+        LuaDLL.lua_setfield(L, -2, "id");
+    }
+
+	public  override string GetEventType()
+	{
+		return "CGLuaEventRideDown";
+	}
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+using AStar;
+using WDE;
+
+/// <summary>
+/// Adds nothing to WPath beyond giving it its own type name.
+/// </summary>
+public class CGPath:WPath {
+}

@@ -1,0 +1,4 @@
+/// <summary>
+/// Fired when a counter reaches its target.
+/// </summary>
+public delegate void CounterHandle();
