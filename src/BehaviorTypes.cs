@@ -3,7 +3,8 @@ public enum BehaviorFinishState
 	Unknown = 0,
 	Success = 1,
 	Clear = 2,
-	Other = 3
+	Other = 3,
+	TooCloseToDest = 4
 }
 
 public enum BehaviorSubType
@@ -14,7 +15,10 @@ public enum BehaviorSubType
 	FreeFall = 3,
 	SpecJump = 4,
 	NormalJump = 5,
-	Glide = 6
+	Glide = 6,
+	// ordinary ground walk, the state CheckSetPosHeight handles as None
+	Move = None,
+	Default = None
 }
 
 /// <summary>

@@ -28,6 +28,12 @@ public abstract partial class ECBehavior
             m_onFinish = null;
         }
     }
+    public void ChangeOnFinish(OnBehaviorFinsh onFinish)
+    {
+        if (m_onFinish != onFinish)
+            ClearOnFinish();
+        m_onFinish = onFinish;
+    }
     public bool IsValid
     {
         get { return m_valid; }

@@ -1,10 +1,7 @@
 using LANRAREL.Common;
 using HTMLEngine.Common;
 using HTMLEngine.NGUI;
-using KKSG;
 using LuaInterface;
-using LuaLib;
-using pb;
 using System;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
@@ -12,7 +9,6 @@ using System.Text;
 using PegNet;
 using PegUtility;
 using UnityEngine;
-using Ano_IDIP;
 using static PegNet.CsPeg;
 
 

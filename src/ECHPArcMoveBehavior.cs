@@ -83,7 +83,7 @@ public class ECHPArcMoveBehavior : ECHPBehavior
         bool bMapHeigt;
         bool bAdjust;
 
-        vPosLast.y = CheckSetPosHeight(false, vPosLast, out bHasHeight, false, out bMapHeigt, out fGroundY, out bGround, out bWater, out bAdjust, m_Trans.position.y);
+        vPosLast.y = CheckSetPosHeight(false, vPosLast, out bHasHeight, false, out bMapHeigt, out fGroundY, out bGround, out bWater, out bAdjust, m_Trans.position.y, 0, 1f);
         SetPos(vPosLast, fGroundY);
 
         if (vDir != Vector3.zero)

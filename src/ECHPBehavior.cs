@@ -322,7 +322,7 @@ public class ECHPBehavior : ECBehavior
 			vRaisPosTmp.y = Math.Max(fCurY + fDeltaY, pos.y + fDeltaY);
 			fGndHei = ECUtility.GetSupportPlaneHeightEx(vRaisPosTmp, out bOnTerrain, 0.0f);
 			
-			bool bIsHostPlayer = m_ECObj == this.m_thePlayer && this.m_thePlayer.GetPlayerID() == ECGameInst.Instance.NetMgr.HostID;
+			bool bIsHostPlayer = m_ECObj.IsHost;
 			
 			#if UNITY_EDITOR
 			if (bIsHostPlayer)

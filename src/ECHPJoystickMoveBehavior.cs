@@ -474,7 +474,7 @@ public class ECHPJoystickMoveBehavior : ECHPBehavior
             // fall.
             if (m_eSubType == BehaviorSubType.NormalJump || m_eSubType == BehaviorSubType.Glide)
             {
-                ushort usHei;
+                float usHei;
                 vOrigin.y = CheckSetPosHeight(true, m_Trans.position, out bExtFallAttach, !bSpecJumpUpward, out bExtJumpCol, out usHei, out bExtSyncPush, out bExtIsWalkCol, out bExtSyncStop, m_Trans.position.y, fMoveDistTrace, 1f, -1f);
                 SetPos(vOrigin, usHei);
                 m_ECObj.SetObjStartFreefall(usHei, true, false);
@@ -529,7 +529,7 @@ public class ECHPJoystickMoveBehavior : ECHPBehavior
             else if (m_eSubType == BehaviorSubType.NormalJump || m_eSubType == BehaviorSubType.Glide)
             {
                 vDist = m_Trans.position;
-                ushort usHei;
+                float usHei;
                 vDist.y = CheckSetPosHeight(true, m_Trans.position, out bExtFallAttach, !bSpecJumpUpward, out bExtJumpCol, out usHei, out bExtSyncPush, out bExtIsWalkCol, out bExtSyncStop, m_Trans.position.y, fMoveDistTrace, 1f, -1f);
                 SetPos(vDist, usHei);
                 m_ECObj.SetObjStartFreefall(usHei, true, false);
@@ -565,7 +565,7 @@ public class ECHPJoystickMoveBehavior : ECHPBehavior
             }
         }
         
-        ushort usH;
+        float usH;
         vDist.y = CheckSetPosHeight(true, vDist, out bExtFallAttach, !bSpecJumpUpward, out bExtJumpCol, out usH, out bExtSyncPush, out bExtIsWalkCol, out bExtSyncStop, m_Trans.position.y, 0, 1f, -1f);
         // Walking onto a steep slope sends a stop-flagged sync and doesn't move.
         if (bExtSyncStop)

@@ -775,7 +775,7 @@ public partial class GameLuaInterface
 				
 				// The state may already be closed when the callback fires, for example at
 				// shutdown; in that case the callback does nothing.
-				if (GameLuaInterface.wLua.L == null)
+				if (wLua.L == null)
 				{
 					return;
 				}
@@ -784,7 +784,7 @@ public partial class GameLuaInterface
 				LuaStatic.lua_unref(L, LuaIndexes.LUA_REGISTRYINDEX, callbackRef);
                 LuaStatic.WriteVector3ToLua(L, pos);
 
-                GameLuaInterface.wLua.L.Call(1);
+                wLua.L.Call(1);
             };
 
 

@@ -2,10 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using LuaInterface;
-using PostEffect;
-using ColorSpace;
-using LANRAREL.Common.MemoryPool;
-using GameUI;
 
 
 

@@ -2,8 +2,6 @@ using UnityEngine;
 using System;
 using System.Security;
 using System.Text;
-using GFXCore;
-using TelneTro.Data.GfxSetting;
 using LuaInterface;
 
 public partial class GameLuaInterface
@@ -675,15 +673,6 @@ public partial class GameLuaInterface
         LuaInterface.LuaDLL.lua_pushnumber(L, p.z);
 
         return 3;
-    }
-
-    /// <summary>
-    /// Pairs a type name with how many mapped objects have that type, used for sorting.
-    /// </summary>
-    struct TypeNameCount
-    {
-        public string name;
-        public int count;
     }
 
     [MonoPInvokeCallback(typeof(LuaInterface.LuaCSFunction))]

@@ -11,43 +11,6 @@ using LuaInterface;
 /// 游戏中lua接口
 /// </summary>
 public partial class GameLuaInterface {
-    /// <summary>
-    /// These names are the Lua-visible entry points. Each function follows the LuaCSFunction
-    /// contract and returns the number of values it pushed.
-    /// </summary>
-    internal static LuaL_Reg[] Lua_funcs = new LuaL_Reg[] {
-        // gamelua的普通接口
-        new LuaL_Reg("GetCurCodeVersion", GetCurCodeVersion),                           // 从C#获取当前版本
-        new LuaL_Reg("IsUniSDK", IsUniSDK),
-        new LuaL_Reg("SimuCrash", SimuCrash),                                           // 模拟crash
-        new LuaL_Reg("Equals", Equals),                                                 // 判断两个lua对象是否相等
-        new LuaL_Reg("PauseTrigger", PauseTrigger),                                     // 模拟pause触发
-
-        // 资源处理
-        new LuaL_Reg("SetDefaultSyncIO", SetDefaultSyncIO),                             // 设置默认同步异步加载的状态
-        new LuaL_Reg("SetDefaultCreateImmidiate", SetDefaultCreateImmidiate),           // 设置默认同步异步加载时, 同步阶段是否创建GameObject
-
-        new LuaL_Reg("SetLoadTimeLimit", SetLoadTimeLimit),                             // 设置异步资源请求时间限制, 超过这个时间会将存于优先级列表里的资源请求取出到loadingrequest列表中
-        new LuaL_Reg("SetCreateImmidiateThreshold", SetCreateImmidiateThreshold),       // 设置批量创建GameObject的阈值, 异步加载的资源数量在这个阈值内, 会从GameObjectPool创建对象, 超过这个容量时会分帧创建对象避免卡顿
-        new LuaL_Reg("SetResDelay", SetResDelay),                                       // 设置回调延时
-        new LuaL_Reg("GetResDelay", GetResDelay),                                       // 获取回调延时
-
-        new LuaL_Reg("LuaAsyncLoadResource", LuaAsyncLoadResource),                     // lua异步加载资源
-        new LuaL_Reg("LuaSyncLoadResource", LuaSyncLoadResource),                       // lua同步加载资源
-
-        new LuaL_Reg("PrintResourceCache", PrintResourceCache),                         // 打印缓存的资源列表信息
-        new LuaL_Reg("ClearResourceCache", ClearResourceCache),                         // 清空缓存的资源列表
-
-        new LuaL_Reg("GetLoadingResourceCount", GetLoadingResourceCount),               // 获取正在加载的资源数量
-        new LuaL_Reg("SetFileLoaderLowPriority", SetFileLoaderLowPriority),             // 设置FileLoader的线程优先级是否为BelowNormal 
-
-        // behavior
-        new LuaL_Reg("AddMoveBehavior", AddMoveBehavior),
-
-        // 玩家闪避
-        new LuaL_Reg("ChangeHPMoveBehParam", ChangeHPMoveBehParam),
-    };
-
     // 默认同步异步加载的状态
     private static bool m_bDefaultSyncIO = false;
 

@@ -414,14 +414,14 @@ public class GameSession
         return hmac.Final(key);
     }
     //获取cpu信息
-    public string GetCPUName()
+    public static string GetCPUName()
     {
         int nLen = 0;
         IntPtr ptr = exp_getCpuName(ref nLen);
         if (ptr != IntPtr.Zero)
         {
             byte[] bPtr = new byte[nLen];
-            Marshal.Copy(ptr, bPtr, 0, nLen);
+            System.Runtime.InteropServices.Marshal.Copy(ptr, bPtr, 0, nLen);
             
             string strRet = System.Text.Encoding.UTF8.GetString(bPtr);
 

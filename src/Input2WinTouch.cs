@@ -1,20 +1,6 @@
 using UnityEngine;
 
 
-/// <summary>
-/// phase holds an int that Touch2 casts straight to TouchPhase.
-/// </summary>
-public struct Win8Touch
-{
-  public int fingerId;
-  public float position_x;
-  public float position_y;
-  public float deltaPosition_x;
-  public float deltaPosition_y;
-  public float deltaTime;
-  public int tapCount;
-  public int phase;
-}
 
 public class Win8TouchInput : object
 {

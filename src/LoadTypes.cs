@@ -13,7 +13,8 @@ public enum LoadStatus
 	LS_StartWaitChildrenLoad = 7,
 	LS_ChildrenFinishLoad = 8,
 	LS_StartAsyncLoadAsset = 9,
-	LS_FinishLoadAsset = 10
+	LS_FinishLoadAsset = 10,
+	LS_MaxStatus = 11
 }
 
 internal enum LoadTimeSeg

@@ -9,6 +9,7 @@ public class MaterialFxV2 : MonoBehaviour
 	{
 		Normal = 0,
 		StopOther,
+		StopNone,
 	}
 	public Mode mode = Mode.Normal;
 	

@@ -57,7 +57,7 @@ public static class ResourceUpdate
     /// <returns></returns>
     public static IEnumerable UpdateCoroutine(UIPanelUpdate updatePanel, UIPanelUpdateBackground background, bool bSkipResourceUpdate, ReturnTuple<bool> result)
     {
-        UniSDKUtil.EFun_Event("0", "resource_d_s", isCocosThread: true);
+        UniSDKUtil.EFun_Event("0", "resource_d_s", checkFirst: true);
 
         Patcher.PatcherConfig config;
         config.minimumVersion = GameUpdateManager.Instance.MinimumResourceVersion;
@@ -159,7 +159,7 @@ public static class ResourceUpdate
 
         if (patcher.getErrorCode() == Patcher.ErrorCode.None)
         {
-            UniSDKUtil.EFun_Event("0", "resource_d_c", isCocosThread: true);
+            UniSDKUtil.EFun_Event("0", "resource_d_c", checkFirst: true);
         }
 
         // The panel is destroyed only after the update loop ends, including when the patcher ended
@@ -213,7 +213,7 @@ public static class ResourceUpdate
                 if (progress >= 0.5 && bFinishFiftyPercent == false)
                 {
                     bFinishFiftyPercent = true;
-                    UniSDKUtil.EFun_Event("0", "resource_d_50", isCocosThread: true);
+                    UniSDKUtil.EFun_Event("0", "resource_d_50", checkFirst: true);
                 }
             }
             else

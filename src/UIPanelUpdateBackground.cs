@@ -4,8 +4,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using System.Text;
-using Proto;
-using EC;
 
 public class UIPanelUpdateBackground : MonoBehaviour
 {

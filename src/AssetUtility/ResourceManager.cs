@@ -229,7 +229,7 @@ namespace AssetUtility
         /// Synchronous load: the whole tree resolves inside this call, so ret is set before it
         /// returns, or stays null on failure.
         /// </summary>
-        public static UnityEngine.Object LoadResource(string path, int priority)
+        public static UnityEngine.Object LoadResource(string path, int priority = 0)
         {
             UnityEngine.Object ret = null;
             Action<UnityEngine.Object> syncOnLoadFinish = asset => { ret = asset; };
@@ -255,7 +255,7 @@ namespace AssetUtility
         /// After the asset is delivered, the bundles on its tree are unloaded while the loaded
         /// objects stay alive.
         /// </summary>
-        public static void AsyncLoadResourceAndCleanUp(string path, bool syncIO, bool createImmediate, System.Action<UnityEngine.Object> onLoadFinish, int priority)
+        public static void AsyncLoadResourceAndCleanUp(string path, bool syncIO, bool createImmediate, System.Action<UnityEngine.Object> onLoadFinish, int priority = 0)
         {
             path = UnifyPath(path);
             AsyncLoadOrResolveResourceInternal(path, syncIO, createImmediate, ResolveLevel.None, asset => {
@@ -265,7 +265,7 @@ namespace AssetUtility
             },priority);
         }
 
-        public static UnityEngine.Object LoadResourceAndCleanUp(string path, int priority)
+        public static UnityEngine.Object LoadResourceAndCleanUp(string path, int priority = 0)
         {
             UnityEngine.Object ret = null;
             Action<UnityEngine.Object> syncOnLoadFinish = asset => { ret = asset; };

@@ -8,6 +8,8 @@ namespace LANRAREL
 		EVENT_PINGRETURN = 4,
 		EVENT_DISCONNECT = 5,
 		EVENT_DECODEERR = 6,
+		EVENT_MARSHALDATA = 7,
+		EVENT_LINKBROKEN = 8,
 		/// <summary>
 		/// Kept apart from the lower codes to mark a disconnect started by this side.
 		/// </summary>

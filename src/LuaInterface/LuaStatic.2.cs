@@ -888,7 +888,7 @@ namespace LuaInterface
             }
         }
 
-        public static int addGameObject2Lua(IntPtr L, object obj, string metatable)
+        public static int addGameObject2Lua(IntPtr L, object obj, string metatable = null)
         {
             if (obj == null)
             {

@@ -152,6 +152,7 @@ namespace LuaInterface
             LuaDLL.lua_newtable(L);
             LuaDLL.lua_rawset(L, -3);
         }
+        public static void DumpValue(IntPtr L, object v, string name, int lv, Dictionary<object, bool> dict) { DumpValue<object>(L, v, name, lv, dict); }
 
         static void DumpValue(IntPtr L, Mesh v, string name, int lv, Dictionary<object, bool> dict)
         {

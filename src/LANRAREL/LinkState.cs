@@ -1,0 +1,9 @@
+namespace LANRAREL
+{
+    public enum LinkState
+    {
+        NoBroken = 0,
+        Broken = 1,
+        ActiveDisconnect = 2,
+    }
+}
