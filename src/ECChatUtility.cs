@@ -1,5 +1,4 @@
 using LANRAREL.Common;
-using HTMLEngine.Common;
 using HTMLEngine.NGUI;
 using LuaInterface;
 using System;
