@@ -14,12 +14,58 @@ public abstract class CGLuaEvent : WEvent
     protected int mLuaDataTable = LUAREF.LUA_NOREF;
 
     /// <summary>
-    /// Builds the data table and announces the step to Lua. The Lua start hook is not named
-    /// anywhere in the C# code.
+    /// Registers the step with its drama, builds the data table (kept in mLuaDataTable) and hands it
+    /// to the Lua global DramaEvent_Start with the same four arguments as DramaEvent_Update and
+    /// DramaEvent_Release: (table, GetEventType(), drama identity, AddEventToLua value). The hook
+    /// is optional: without a DramaEvent_Start function the table is only kept. A step started
+    /// again (after Reset) drops its old table first.
     /// </summary>
     protected override void OnStart()
     {
-        throw new System.NotImplementedException("pending: [K]");
+        base.OnStart();
+        if (wLua.L == null)
+        {
+            return;
+        }
+        IntPtr lua = wLua.L.L;
+        ReleaseLuaData(lua);
+
+        LuaDLL.lua_newtable(lua);
+        PushDataToLua(lua);
+        mLuaDataTable = LuaStatic.lua_ref(lua, LuaIndexes.LUA_REGISTRYINDEX);
+
+        LuaDLL.lua_getglobal(lua, "DramaEvent_Start");
+        if (!LuaDLL.lua_isfunction(lua, -1))
+        {
+            LuaDLL.lua_pop(lua, 1);
+            return;
+        }
+        LuaDLL.lua_rawgeti(lua, LuaIndexes.LUA_REGISTRYINDEX, mLuaDataTable);
+        LuaDLL.lua_pushstring(lua, GetEventType());
+        LuaDLL.lua_pushstring(lua, mDrama != null ? mDrama.identity : null);
+        AddEventToLua(lua);
+        wLua.L.Call(4);
+    }
+
+    /// <summary>
+    /// Drops the data table, then marks the step finished as every step does on release.
+    /// </summary>
+    public override void ReleaseResource()
+    {
+        if (wLua.L != null)
+        {
+            ReleaseLuaData(wLua.L.L);
+        }
+        base.ReleaseResource();
+    }
+
+    void ReleaseLuaData(IntPtr lua)
+    {
+        if (mLuaDataTable != LUAREF.LUA_NOREF)
+        {
+            LuaStatic.lua_unref(lua, LuaIndexes.LUA_REGISTRYINDEX, mLuaDataTable);
+            mLuaDataTable = LUAREF.LUA_NOREF;
+        }
     }
 
     /// <summary>

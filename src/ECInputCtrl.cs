@@ -35,12 +35,44 @@ public class ECInputCtrl
         return states;
     }
 
+    // Set through set_ForceEndState: the touches read as ended.
+    private static bool s_forceEndState;
+
     /// <summary>
     /// Called from Lua as ECInputCtrl.set_ForceEndState(flag): while the flag is set the touches
-    /// read as ended (Touch3.ForceEndState).
+    /// read as ended (Touch3.ForceEndState), so a gesture under way finishes.
     /// </summary>
     public static void set_ForceEndState(bool flag)
     {
-        throw new System.NotImplementedException("pending: [I]");
+        s_forceEndState = flag;
+    }
+
+    /// <summary>
+    /// Reads this frame's touches (Input2; touches over the UI are left out, past MaxTouchCount
+    /// dropped), then ticks CurFilter unless DisableCurFilter. ECGameInst.Tick runs it each frame.
+    /// </summary>
+    public void Tick(float fDeltaTime)
+    {
+        LastTouchCount = TouchCount;
+        TouchCount = 0;
+        for (int i = 0, n = Input2.touchCount; i < n && TouchCount < MaxTouchCount; ++i)
+        {
+            Touch2 touch2 = Input2.GetTouch(i);
+            if (UICamera.isTouchHitUI(touch2.fingerId))
+                continue;
+
+            Touch3 touch3 = default(Touch3);
+            touch3.touch2 = touch2;
+            touch3.ForceEndState = s_forceEndState;
+
+            TouchState state = TouchStates[TouchCount];
+            state.Switch();
+            state.ThisTouch = touch3;
+            state.Update();
+            TouchCount += 1;
+        }
+
+        if (CurFilter != null && !DisableCurFilter)
+            CurFilter.Tick(fDeltaTime);
     }
 }

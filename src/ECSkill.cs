@@ -41,19 +41,22 @@ public class ECSkill
     public float CooldownTime;
     public int MountConditionMask;
 
+    // Who runs the skill follows Type: a Client skill is started, updated and stopped by the client;
+    // a Mix skill is started by the client and then left to the server; a Server skill is all
+    // server-side.
     public bool StartByClient
     {
-        get { throw new System.NotImplementedException("pending: [J]"); }
+        get { return Type == e_Skill_Type.Client || Type == e_Skill_Type.Mix; }
     }
 
     public bool UpdateByClient
     {
-        get { throw new System.NotImplementedException("pending: [J]"); }
+        get { return Type == e_Skill_Type.Client; }
     }
 
     public bool StopByClient
     {
-        get { throw new System.NotImplementedException("pending: [J]"); }
+        get { return Type == e_Skill_Type.Client; }
     }
 
     /// <summary>

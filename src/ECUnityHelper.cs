@@ -84,10 +84,56 @@ public static class ECUnityHelper
     }
 
     /// <summary>
-    /// A texture with the colours of the JPG image rgb and the alpha of the JPG image alpha.
+    /// A texture with the colours of the JPG image rgb and the alpha of the JPG image alpha (its
+    /// grey level, the red channel). The images are decoded by Texture2D.LoadImage; an alpha image
+    /// of another size is sampled to the size of rgb. Null when rgb is missing or cannot be
+    /// decoded; without a usable alpha image the texture is opaque.
     /// </summary>
     public static Texture2D GenAlphaTexFromJPG(byte[] rgb, byte[] alpha)
     {
-        throw new System.NotImplementedException("pending: [O]");
+        if (rgb == null)
+            return null;
+        Texture2D rgbTex = new Texture2D(2, 2, TextureFormat.RGB24, false);
+        if (!rgbTex.LoadImage(rgb))
+            return null;
+        Texture2D alphaTex = null;
+        if (alpha != null)
+        {
+            alphaTex = new Texture2D(2, 2, TextureFormat.RGB24, false);
+            if (!alphaTex.LoadImage(alpha))
+                alphaTex = null;
+        }
+
+        int w = rgbTex.width, h = rgbTex.height;
+        Color32[] pixels = rgbTex.GetPixels32();
+        if (alphaTex != null)
+        {
+            bool sameSize = alphaTex.width == w && alphaTex.height == h;
+            Color32[] alphaPixels = sameSize ? alphaTex.GetPixels32() : null;
+            for (int y = 0; y < h; y++)
+            {
+                for (int x = 0; x < w; x++)
+                {
+                    int i = y * w + x;
+                    if (sameSize)
+                        pixels[i].a = alphaPixels[i].r;
+                    else
+                        pixels[i].a = (byte)Mathf.RoundToInt(Mathf.Clamp01(alphaTex.GetPixelBilinear((x + 0.5f) / w, (y + 0.5f) / h).r) * 255f);
+                }
+            }
+        }
+        else
+        {
+            for (int i = 0; i < pixels.Length; i++)
+                pixels[i].a = 255;
+        }
+        UnityEngine.Object.Destroy(rgbTex);
+        if (alphaTex != null)
+            UnityEngine.Object.Destroy(alphaTex);
+
+        Texture2D result = new Texture2D(w, h, TextureFormat.RGBA32, false);
+        result.SetPixels32(pixels);
+        result.Apply();
+        return result;
     }
 }

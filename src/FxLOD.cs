@@ -8,8 +8,32 @@ public class FxLOD : MonoBehaviour
 {
     public int costLevel;
 
+    /// <summary>
+    /// The parts of the effect that depend on the detail level.
+    /// </summary>
+    public GameObject[] lodParts = new GameObject[0];
+
+    /// <summary>
+    /// For each part of lodParts, the lowest detail level (FxCacheMan.lodLevel, 0..10) at which it
+    /// shows; a part without an entry shows at every level.
+    /// </summary>
+    public int[] lodMinLevels = new int[0];
+
+    /// <summary>
+    /// enable false hides every part; enable true shows the parts whose minimum level is at most
+    /// lodLevel and hides the others.
+    /// </summary>
     public void TurnEnable(bool enable, int lodLevel)
     {
-        throw new System.NotImplementedException("pending: [H]");
+        if (lodParts == null)
+            return;
+        for (int i = 0; i < lodParts.Length; i++)
+        {
+            GameObject part = lodParts[i];
+            if (part == null)
+                continue;
+            int minLevel = (lodMinLevels != null && i < lodMinLevels.Length) ? lodMinLevels[i] : 0;
+            part.SetActive(enable && lodLevel >= minLevel);
+        }
     }
 }

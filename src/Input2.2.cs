@@ -63,28 +63,42 @@ public static class Input2
         get { return SensorManager.GetCurMotion(); }
     }
 
+    // The scene's SensorManager (the Android motion sensor); without one there is no motion.
+    private static SensorManager Sensor
+    {
+        get { return Object.FindObjectOfType<SensorManager>(); }
+    }
+
     public static bool IsMotionAvailable()
     {
-        throw new System.NotImplementedException("pending: [I]");
+        SensorManager sensor = Sensor;
+        return sensor != null && sensor.IsMotionAvailable();
     }
 
     public static bool IsMotionActive()
     {
-        throw new System.NotImplementedException("pending: [I]");
+        SensorManager sensor = Sensor;
+        return sensor != null && sensor.IsMotionActive();
     }
 
     public static void StartMotion()
     {
-        throw new System.NotImplementedException("pending: [I]");
+        SensorManager sensor = Sensor;
+        if (sensor != null)
+            sensor.StartMotion();
     }
 
     public static void StopMotion()
     {
-        throw new System.NotImplementedException("pending: [I]");
+        SensorManager sensor = Sensor;
+        if (sensor != null)
+            sensor.StopMotion();
     }
 
     public static void SetMotionUpdateInterval(float fInterval)
     {
-        throw new System.NotImplementedException("pending: [I]");
+        SensorManager sensor = Sensor;
+        if (sensor != null)
+            sensor.SetMotionUpdateInterval(fInterval);
     }
 }

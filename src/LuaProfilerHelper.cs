@@ -81,8 +81,8 @@ public class LuaProfilerHelper
                         Debug.Log(addr);
                         LuaDLL.lua_pushstring(L, addr);
 
-                        // swap key value
-                        LuaDLL.lua_insert(L, -2);
+                        // appended to the list (the address was left below the table, which came back empty)
+                        LuaDLL.lua_rawseti(L, -2, LuaDLL.lua_objlen(L, -2) + 1);
                     }
                 }
             }

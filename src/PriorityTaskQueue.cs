@@ -340,7 +340,7 @@ public class PriorityTaskQueue
 
     /// <summary>
     /// The first call makes the host GameObject and has to come from the main thread.
-    /// CoroutineCountLimit is not copied across, so a value set earlier is lost.
+    /// The limits set earlier are copied into the new behaviour.
     /// </summary>
     public void CheckInit()
     {
@@ -352,6 +352,7 @@ public class PriorityTaskQueue
             m_behaviour.Setup(this);
             m_behaviour.ActionTimeLimit = m_actionTimeLimit;
             m_behaviour.ActionCountLimit = m_actionCountLimit;
+            m_behaviour.CoroutineCountLimit = m_coroutineCountLimit;
         }
     }
 

@@ -1,4 +1,6 @@
 using System.IO;
+using System.Security.Cryptography;
+using System.Text;
 using UnityEngine;
 
 /// <summary>
@@ -41,18 +43,55 @@ public static class StreamingAssetHelper
     }
 
     /// <summary>
-    /// Saves text encrypted with key at path (GameUtil.WriteEncryptFileText).
+    /// Saves text encrypted with key at path (GameUtil.WriteEncryptFileText), creating the folder:
+    /// AES-256-CBC with the SHA-256 of the key's UTF-8 bytes as the AES key; the file holds the
+    /// random 16-byte IV followed by the encrypted UTF-8 text.
     /// </summary>
     public static void WriteEncryptFileText(string path, string text, string key)
     {
-        throw new System.NotImplementedException("pending: [D]");
+        string dir = Path.GetDirectoryName(path);
+        if (!string.IsNullOrEmpty(dir))
+            Directory.CreateDirectory(dir);
+
+        using (Aes aes = NewAes(key))
+        {
+            aes.GenerateIV();
+            byte[] plain = Encoding.UTF8.GetBytes(text ?? string.Empty);
+            byte[] cipher = aes.EncryptCbc(plain, aes.IV);
+            byte[] data = new byte[aes.IV.Length + cipher.Length];
+            aes.IV.CopyTo(data, 0);
+            cipher.CopyTo(data, aes.IV.Length);
+            File.WriteAllBytes(path, data);
+        }
     }
 
     /// <summary>
-    /// The text that WriteEncryptFileText saved at path with key.
+    /// The text that WriteEncryptFileText saved at path with key; null when there is no such file.
+    /// A file that was not written with this key fails to decrypt (CryptographicException).
     /// </summary>
     public static string ReadEncryptFileText(string path, string key)
     {
-        throw new System.NotImplementedException("pending: [D]");
+        if (!File.Exists(path))
+            return null;
+
+        byte[] data = File.ReadAllBytes(path);
+        using (Aes aes = NewAes(key))
+        {
+            int ivLen = aes.BlockSize / 8;
+            if (data.Length < ivLen)
+                throw new CryptographicException("encrypted file too short: " + path);
+            byte[] iv = new byte[ivLen];
+            System.Array.Copy(data, iv, ivLen);
+            byte[] cipher = new byte[data.Length - ivLen];
+            System.Array.Copy(data, ivLen, cipher, 0, cipher.Length);
+            return Encoding.UTF8.GetString(aes.DecryptCbc(cipher, iv));
+        }
+    }
+
+    private static Aes NewAes(string key)
+    {
+        Aes aes = Aes.Create();
+        aes.Key = SHA256.HashData(Encoding.UTF8.GetBytes(key ?? string.Empty));
+        return aes;
     }
 }

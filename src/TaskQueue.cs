@@ -239,8 +239,7 @@ public class TaskQueue
     }
 
     /// <summary>
-    /// CoroutineCountLimit isn't copied into the new behaviour, so a value set before the first
-    /// call is dropped.
+    /// The limits set before the first call are copied into the new behaviour.
     /// </summary>
     public void CheckInit()
     {
@@ -252,6 +251,7 @@ public class TaskQueue
             m_behaviour.Setup(this);
             m_behaviour.ActionTimeLimit = m_actionTimeLimit;
             m_behaviour.ActionCountLimit = m_actionCountLimit;
+            m_behaviour.CoroutineCountLimit = m_coroutineCountLimit;
         }
     }
 

@@ -110,7 +110,7 @@ namespace AssetUtility
         /// </summary>
         private static void WriteStreamToFile(string filePath, Stream stream, int length)
         {
-            using (var outStream = File.Open(filePath, FileMode.OpenOrCreate, FileAccess.Write))
+            using (var outStream = File.Open(filePath, FileMode.Create, FileAccess.Write))
             {
                 byte[] buf = new byte[1024];
                 int sizeLeft = length;

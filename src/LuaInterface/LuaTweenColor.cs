@@ -1,20 +1,169 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using Object = UnityEngine.Object;
+
 namespace LuaInterface
 {
-    using System;
-/// <summary>
-/// Lua binding class whose file is not in the first commit; only the two entry points that
-/// Lua_Register calls are declared here.
-/// </summary>
-public class LuaTweenColor
-{
-	public static void Register(IntPtr L)
-	{
-		throw new System.NotImplementedException("pending: [C]");
-	}
-
-	public static void SetMtLink(IntPtr L)
-	{
-		throw new System.NotImplementedException("pending: [C]");
-	}
-}
+    /// <summary>
+    /// Lua binding for TweenColor: method table mtTweenColor (accessors get_/set_, methods, get_isnil, unbind) and the global "TweenColor".
+    /// </summary>
+    public class LuaTweenColor
+    {
+        public static readonly Dictionary<long, object> objs = LuaStatic.objs;
+        [MonoPInvokeCallback(typeof(LuaCSFunction))]
+        public static int get_from(IntPtr L)
+        {
+            TweenColor obj = Funcs.GetObj(L, 1) as TweenColor;
+            if (obj == null) { LuaStatic.traceback(L, "nullobj call"); LuaDLL.lua_error(L); return 1; }
+            LuaStatic.addGameObject2Lua(L, obj.from, "Color");
+            return 1;
+        }
+        [MonoPInvokeCallback(typeof(LuaCSFunction))]
+        public static int set_from(IntPtr L)
+        {
+            TweenColor obj = Funcs.GetObj(L, 1) as TweenColor;
+            if (obj == null) { LuaStatic.traceback(L, "nullobj call"); LuaDLL.lua_error(L); return 1; }
+            obj.from = (LuaDLL.lua_isnoneornil(L, 2) ? default(Color) : (Color)Funcs.GetObj(L, 2));
+            return 0;
+        }
+        [MonoPInvokeCallback(typeof(LuaCSFunction))]
+        public static int get_to(IntPtr L)
+        {
+            TweenColor obj = Funcs.GetObj(L, 1) as TweenColor;
+            if (obj == null) { LuaStatic.traceback(L, "nullobj call"); LuaDLL.lua_error(L); return 1; }
+            LuaStatic.addGameObject2Lua(L, obj.to, "Color");
+            return 1;
+        }
+        [MonoPInvokeCallback(typeof(LuaCSFunction))]
+        public static int set_to(IntPtr L)
+        {
+            TweenColor obj = Funcs.GetObj(L, 1) as TweenColor;
+            if (obj == null) { LuaStatic.traceback(L, "nullobj call"); LuaDLL.lua_error(L); return 1; }
+            obj.to = (LuaDLL.lua_isnoneornil(L, 2) ? default(Color) : (Color)Funcs.GetObj(L, 2));
+            return 0;
+        }
+        [MonoPInvokeCallback(typeof(LuaCSFunction))]
+        public static int get_color(IntPtr L)
+        {
+            TweenColor obj = Funcs.GetObj(L, 1) as TweenColor;
+            if (obj == null) { LuaStatic.traceback(L, "nullobj call"); LuaDLL.lua_error(L); return 1; }
+            LuaStatic.addGameObject2Lua(L, obj.color, "Color");
+            return 1;
+        }
+        [MonoPInvokeCallback(typeof(LuaCSFunction))]
+        public static int set_color(IntPtr L)
+        {
+            TweenColor obj = Funcs.GetObj(L, 1) as TweenColor;
+            if (obj == null) { LuaStatic.traceback(L, "nullobj call"); LuaDLL.lua_error(L); return 1; }
+            obj.color = (LuaDLL.lua_isnoneornil(L, 2) ? default(Color) : (Color)Funcs.GetObj(L, 2));
+            return 0;
+        }
+        [MonoPInvokeCallback(typeof(LuaCSFunction))]
+        public static int get_value(IntPtr L)
+        {
+            TweenColor obj = Funcs.GetObj(L, 1) as TweenColor;
+            if (obj == null) { LuaStatic.traceback(L, "nullobj call"); LuaDLL.lua_error(L); return 1; }
+            LuaStatic.addGameObject2Lua(L, obj.value, "Color");
+            return 1;
+        }
+        [MonoPInvokeCallback(typeof(LuaCSFunction))]
+        public static int set_value(IntPtr L)
+        {
+            TweenColor obj = Funcs.GetObj(L, 1) as TweenColor;
+            if (obj == null) { LuaStatic.traceback(L, "nullobj call"); LuaDLL.lua_error(L); return 1; }
+            obj.value = (LuaDLL.lua_isnoneornil(L, 2) ? default(Color) : (Color)Funcs.GetObj(L, 2));
+            return 0;
+        }
+        [MonoPInvokeCallback(typeof(LuaCSFunction))]
+        public static int Begin(IntPtr L)
+        {
+            GameObject a1 = (GameObject)Funcs.GetObj(L, 1);
+            float a2 = (float)LuaDLL.lua_tonumber(L, 2);
+            Color a3 = (LuaDLL.lua_isnoneornil(L, 3) ? default(Color) : (Color)Funcs.GetObj(L, 3));
+            TweenColor r = TweenColor.Begin(a1, a2, a3);
+            if (r == null) LuaDLL.lua_pushnil(L); else LuaStatic.addGameObject2Lua(L, r, LuaDLL.lua_isstring(L, 4) ? LuaDLL.lua_tostring(L, 4) : "TweenColor");
+            return 1;
+        }
+        [MonoPInvokeCallback(typeof(LuaCSFunction))]
+        public static int SetStartToCurrentValue(IntPtr L)
+        {
+            TweenColor obj = Funcs.GetObj(L, 1) as TweenColor;
+            if (obj == null) { LuaStatic.traceback(L, "nullobj call"); LuaDLL.lua_error(L); return 1; }
+            obj.SetStartToCurrentValue();
+            return 0;
+        }
+        [MonoPInvokeCallback(typeof(LuaCSFunction))]
+        public static int SetEndToCurrentValue(IntPtr L)
+        {
+            TweenColor obj = Funcs.GetObj(L, 1) as TweenColor;
+            if (obj == null) { LuaStatic.traceback(L, "nullobj call"); LuaDLL.lua_error(L); return 1; }
+            obj.SetEndToCurrentValue();
+            return 0;
+        }
+        [MonoPInvokeCallback(typeof(LuaCSFunction))]
+        public static int __towatch(IntPtr L)
+        {
+            TweenColor obj = Funcs.GetObj(L, 1) as TweenColor;
+            if (obj == null) { LuaStatic.traceback(L, "nullobj call"); LuaDLL.lua_error(L); return 1; }
+            Dictionary<object, bool> dumped = new Dictionary<object, bool>();
+            LuaDLL.lua_newtable(L);
+            LuaDump.DumpValue(L, obj, "TweenColor", 0, dumped);
+            return 1;
+        }
+        [MonoPInvokeCallback(typeof(LuaCSFunction))]
+        public static int get_isnil(IntPtr L)
+        {
+            object o;
+            if (objs.TryGetValue(LuaDLL.lua_touserdata(L, 1).ToInt64(), out o)) LuaDLL.lua_pushboolean(L, (TweenColor)o == null);
+            else LuaDLL.lua_pushboolean(L, true);
+            return 1;
+        }
+        public static void Register(IntPtr L)
+        {
+            LuaDLL.lua_newtable(L);
+            LuaDLL.lua_pushstdcallcfunction(L, get_from); LuaDLL.lua_setfield(L, -2, "get_from");
+            LuaDLL.lua_pushstdcallcfunction(L, set_from); LuaDLL.lua_setfield(L, -2, "set_from");
+            LuaDLL.lua_pushstdcallcfunction(L, get_to); LuaDLL.lua_setfield(L, -2, "get_to");
+            LuaDLL.lua_pushstdcallcfunction(L, set_to); LuaDLL.lua_setfield(L, -2, "set_to");
+            LuaDLL.lua_pushstdcallcfunction(L, get_color); LuaDLL.lua_setfield(L, -2, "get_color");
+            LuaDLL.lua_pushstdcallcfunction(L, set_color); LuaDLL.lua_setfield(L, -2, "set_color");
+            LuaDLL.lua_pushstdcallcfunction(L, get_value); LuaDLL.lua_setfield(L, -2, "get_value");
+            LuaDLL.lua_pushstdcallcfunction(L, set_value); LuaDLL.lua_setfield(L, -2, "set_value");
+            LuaDLL.lua_pushstdcallcfunction(L, Begin); LuaDLL.lua_setfield(L, -2, "Begin");
+            LuaDLL.lua_pushstdcallcfunction(L, SetStartToCurrentValue); LuaDLL.lua_setfield(L, -2, "SetStartToCurrentValue");
+            LuaDLL.lua_pushstdcallcfunction(L, SetEndToCurrentValue); LuaDLL.lua_setfield(L, -2, "SetEndToCurrentValue");
+            LuaDLL.lua_pushstdcallcfunction(L, get_isnil); LuaDLL.lua_setfield(L, -2, "get_isnil");
+            LuaDLL.lua_pushstdcallcfunction(L, LuaStatic.removeGameObjectFrameCache); LuaDLL.lua_setfield(L, -2, "unbind");
+            LuaDLL.lua_pushvalue(L, -1);
+            LuaDLL.lua_setglobal(L, "mtTweenColor");
+            LuaDLL.lua_newtable(L);
+            LuaDLL.lua_pushvalue(L, -2);
+            LuaDLL.lua_setfield(L, -2, "__index");
+            LuaDLL.lua_setglobal(L, "mtpTweenColor");
+            LuaDLL.lua_pop(L, 1);
+        }
+        public static void SetMtLink(IntPtr L)
+        {
+            LuaDLL.lua_getglobal(L, "mtTweenColor");
+            LuaDLL.lua_getglobal(L, "mtpUITweener");
+            LuaDLL.lua_setmetatable(L, -2);
+            LuaDLL.lua_newtable(L);
+            LuaDLL.lua_pushstring(L, "TweenColor");
+            LuaDLL.lua_setfield(L, -2, "name");
+            LuaDLL.lua_pushstdcallcfunction(L, LuaStatic.GameObjectGC);
+            LuaDLL.lua_setfield(L, -2, "__gc");
+            LuaDLL.lua_pushstdcallcfunction(L, __towatch);
+            LuaDLL.lua_setfield(L, -2, "__towatch");
+            LuaDLL.lua_newtable(L);
+            LuaDLL.lua_getglobal(L, "createcstable");
+            LuaDLL.lua_pushvalue(L, -4);
+            LuaDLL.lua_pushvalue(L, -4);
+            LuaDLL.lua_pushvalue(L, -4);
+            LuaDLL.lua_pcall(L, 3, 0, 0);
+            LuaDLL.lua_setmetatable(L, -2);
+            LuaDLL.lua_setglobal(L, "TweenColor");
+            LuaDLL.lua_pop(L, 1);
+        }
+    }
 }

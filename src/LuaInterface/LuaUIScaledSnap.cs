@@ -1,20 +1,113 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using Object = UnityEngine.Object;
+
 namespace LuaInterface
 {
-    using System;
-/// <summary>
-/// Lua binding class whose file is not in the first commit; only the two entry points that
-/// Lua_Register calls are declared here.
-/// </summary>
-public class LuaUIScaledSnap
-{
-	public static void Register(IntPtr L)
-	{
-		throw new System.NotImplementedException("pending: [C]");
-	}
-
-	public static void SetMtLink(IntPtr L)
-	{
-		throw new System.NotImplementedException("pending: [C]");
-	}
-}
+    /// <summary>
+    /// Lua binding for UIScaledSnap: method table mtUIScaledSnap (accessors get_/set_, methods, get_isnil, unbind) and the global "UIScaledSnap".
+    /// </summary>
+    public class LuaUIScaledSnap
+    {
+        public static readonly Dictionary<long, object> objs = LuaStatic.objs;
+        [MonoPInvokeCallback(typeof(LuaCSFunction))]
+        public static int get_container(IntPtr L)
+        {
+            UIScaledSnap obj = Funcs.GetObj(L, 1) as UIScaledSnap;
+            if (obj == null) { LuaStatic.traceback(L, "nullobj call"); LuaDLL.lua_error(L); return 1; }
+            if (obj.container == null) LuaDLL.lua_pushnil(L); else LuaStatic.addGameObject2Lua(L, obj.container, "GameObject");
+            return 1;
+        }
+        [MonoPInvokeCallback(typeof(LuaCSFunction))]
+        public static int set_container(IntPtr L)
+        {
+            UIScaledSnap obj = Funcs.GetObj(L, 1) as UIScaledSnap;
+            if (obj == null) { LuaStatic.traceback(L, "nullobj call"); LuaDLL.lua_error(L); return 1; }
+            obj.container = (GameObject)Funcs.GetObj(L, 2);
+            return 0;
+        }
+        [MonoPInvokeCallback(typeof(LuaCSFunction))]
+        public static int get_runOnlyOnce(IntPtr L)
+        {
+            UIScaledSnap obj = Funcs.GetObj(L, 1) as UIScaledSnap;
+            if (obj == null) { LuaStatic.traceback(L, "nullobj call"); LuaDLL.lua_error(L); return 1; }
+            LuaDLL.lua_pushboolean(L, obj.runOnlyOnce);
+            return 1;
+        }
+        [MonoPInvokeCallback(typeof(LuaCSFunction))]
+        public static int set_runOnlyOnce(IntPtr L)
+        {
+            UIScaledSnap obj = Funcs.GetObj(L, 1) as UIScaledSnap;
+            if (obj == null) { LuaStatic.traceback(L, "nullobj call"); LuaDLL.lua_error(L); return 1; }
+            obj.runOnlyOnce = LuaDLL.lua_toboolean(L, 2);
+            return 0;
+        }
+        [MonoPInvokeCallback(typeof(LuaCSFunction))]
+        public static int Reposition(IntPtr L)
+        {
+            UIScaledSnap obj = Funcs.GetObj(L, 1) as UIScaledSnap;
+            if (obj == null) { LuaStatic.traceback(L, "nullobj call"); LuaDLL.lua_error(L); return 1; }
+            obj.Reposition();
+            return 0;
+        }
+        [MonoPInvokeCallback(typeof(LuaCSFunction))]
+        public static int __towatch(IntPtr L)
+        {
+            UIScaledSnap obj = Funcs.GetObj(L, 1) as UIScaledSnap;
+            if (obj == null) { LuaStatic.traceback(L, "nullobj call"); LuaDLL.lua_error(L); return 1; }
+            Dictionary<object, bool> dumped = new Dictionary<object, bool>();
+            LuaDLL.lua_newtable(L);
+            LuaDump.DumpValue(L, obj, "UIScaledSnap", 0, dumped);
+            return 1;
+        }
+        [MonoPInvokeCallback(typeof(LuaCSFunction))]
+        public static int get_isnil(IntPtr L)
+        {
+            object o;
+            if (objs.TryGetValue(LuaDLL.lua_touserdata(L, 1).ToInt64(), out o)) LuaDLL.lua_pushboolean(L, (UIScaledSnap)o == null);
+            else LuaDLL.lua_pushboolean(L, true);
+            return 1;
+        }
+        public static void Register(IntPtr L)
+        {
+            LuaDLL.lua_newtable(L);
+            LuaDLL.lua_pushstdcallcfunction(L, get_container); LuaDLL.lua_setfield(L, -2, "get_container");
+            LuaDLL.lua_pushstdcallcfunction(L, set_container); LuaDLL.lua_setfield(L, -2, "set_container");
+            LuaDLL.lua_pushstdcallcfunction(L, get_runOnlyOnce); LuaDLL.lua_setfield(L, -2, "get_runOnlyOnce");
+            LuaDLL.lua_pushstdcallcfunction(L, set_runOnlyOnce); LuaDLL.lua_setfield(L, -2, "set_runOnlyOnce");
+            LuaDLL.lua_pushstdcallcfunction(L, Reposition); LuaDLL.lua_setfield(L, -2, "Reposition");
+            LuaDLL.lua_pushstdcallcfunction(L, get_isnil); LuaDLL.lua_setfield(L, -2, "get_isnil");
+            LuaDLL.lua_pushstdcallcfunction(L, LuaStatic.removeGameObjectFrameCache); LuaDLL.lua_setfield(L, -2, "unbind");
+            LuaDLL.lua_pushvalue(L, -1);
+            LuaDLL.lua_setglobal(L, "mtUIScaledSnap");
+            LuaDLL.lua_newtable(L);
+            LuaDLL.lua_pushvalue(L, -2);
+            LuaDLL.lua_setfield(L, -2, "__index");
+            LuaDLL.lua_setglobal(L, "mtpUIScaledSnap");
+            LuaDLL.lua_pop(L, 1);
+        }
+        public static void SetMtLink(IntPtr L)
+        {
+            LuaDLL.lua_getglobal(L, "mtUIScaledSnap");
+            LuaDLL.lua_getglobal(L, "mtpMonoBehaviour");
+            LuaDLL.lua_setmetatable(L, -2);
+            LuaDLL.lua_newtable(L);
+            LuaDLL.lua_pushstring(L, "UIScaledSnap");
+            LuaDLL.lua_setfield(L, -2, "name");
+            LuaDLL.lua_pushstdcallcfunction(L, LuaStatic.GameObjectGC);
+            LuaDLL.lua_setfield(L, -2, "__gc");
+            LuaDLL.lua_pushstdcallcfunction(L, __towatch);
+            LuaDLL.lua_setfield(L, -2, "__towatch");
+            LuaDLL.lua_newtable(L);
+            LuaDLL.lua_getglobal(L, "createcstable");
+            LuaDLL.lua_pushvalue(L, -4);
+            LuaDLL.lua_pushvalue(L, -4);
+            LuaDLL.lua_pushvalue(L, -4);
+            LuaDLL.lua_pcall(L, 3, 0, 0);
+            LuaDLL.lua_setmetatable(L, -2);
+            LuaDLL.lua_setglobal(L, "UIScaledSnap");
+            LuaDLL.lua_pop(L, 1);
+        }
+    }
 }

@@ -1,20 +1,349 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using Object = UnityEngine.Object;
+
 namespace LuaInterface
 {
-    using System;
-/// <summary>
-/// Lua binding class whose file is not in the first commit; only the two entry points that
-/// Lua_Register calls are declared here.
-/// </summary>
-public class LuaUISpriteData
-{
-	public static void Register(IntPtr L)
-	{
-		throw new System.NotImplementedException("pending: [C]");
-	}
-
-	public static void SetMtLink(IntPtr L)
-	{
-		throw new System.NotImplementedException("pending: [C]");
-	}
-}
+    /// <summary>
+    /// Lua binding for UISpriteData: method table mtUISpriteData (accessors get_/set_, methods, get_isnil, unbind) and the global "UISpriteData".
+    /// </summary>
+    public class LuaUISpriteData
+    {
+        public static readonly Dictionary<long, object> objs = LuaStatic.objs;
+        [MonoPInvokeCallback(typeof(LuaCSFunction))]
+        public static int get_name(IntPtr L)
+        {
+            UISpriteData obj = Funcs.GetObj(L, 1) as UISpriteData;
+            if (obj == null) { LuaStatic.traceback(L, "nullobj call"); LuaDLL.lua_error(L); return 1; }
+            LuaDLL.lua_pushstring(L, obj.name);
+            return 1;
+        }
+        [MonoPInvokeCallback(typeof(LuaCSFunction))]
+        public static int set_name(IntPtr L)
+        {
+            UISpriteData obj = Funcs.GetObj(L, 1) as UISpriteData;
+            if (obj == null) { LuaStatic.traceback(L, "nullobj call"); LuaDLL.lua_error(L); return 1; }
+            obj.name = LuaDLL.lua_tostring(L, 2);
+            return 0;
+        }
+        [MonoPInvokeCallback(typeof(LuaCSFunction))]
+        public static int get_x(IntPtr L)
+        {
+            UISpriteData obj = Funcs.GetObj(L, 1) as UISpriteData;
+            if (obj == null) { LuaStatic.traceback(L, "nullobj call"); LuaDLL.lua_error(L); return 1; }
+            LuaDLL.lua_pushinteger(L, obj.x);
+            return 1;
+        }
+        [MonoPInvokeCallback(typeof(LuaCSFunction))]
+        public static int set_x(IntPtr L)
+        {
+            UISpriteData obj = Funcs.GetObj(L, 1) as UISpriteData;
+            if (obj == null) { LuaStatic.traceback(L, "nullobj call"); LuaDLL.lua_error(L); return 1; }
+            obj.x = LuaDLL.lua_tointeger(L, 2);
+            return 0;
+        }
+        [MonoPInvokeCallback(typeof(LuaCSFunction))]
+        public static int get_y(IntPtr L)
+        {
+            UISpriteData obj = Funcs.GetObj(L, 1) as UISpriteData;
+            if (obj == null) { LuaStatic.traceback(L, "nullobj call"); LuaDLL.lua_error(L); return 1; }
+            LuaDLL.lua_pushinteger(L, obj.y);
+            return 1;
+        }
+        [MonoPInvokeCallback(typeof(LuaCSFunction))]
+        public static int set_y(IntPtr L)
+        {
+            UISpriteData obj = Funcs.GetObj(L, 1) as UISpriteData;
+            if (obj == null) { LuaStatic.traceback(L, "nullobj call"); LuaDLL.lua_error(L); return 1; }
+            obj.y = LuaDLL.lua_tointeger(L, 2);
+            return 0;
+        }
+        [MonoPInvokeCallback(typeof(LuaCSFunction))]
+        public static int get_width(IntPtr L)
+        {
+            UISpriteData obj = Funcs.GetObj(L, 1) as UISpriteData;
+            if (obj == null) { LuaStatic.traceback(L, "nullobj call"); LuaDLL.lua_error(L); return 1; }
+            LuaDLL.lua_pushinteger(L, obj.width);
+            return 1;
+        }
+        [MonoPInvokeCallback(typeof(LuaCSFunction))]
+        public static int set_width(IntPtr L)
+        {
+            UISpriteData obj = Funcs.GetObj(L, 1) as UISpriteData;
+            if (obj == null) { LuaStatic.traceback(L, "nullobj call"); LuaDLL.lua_error(L); return 1; }
+            obj.width = LuaDLL.lua_tointeger(L, 2);
+            return 0;
+        }
+        [MonoPInvokeCallback(typeof(LuaCSFunction))]
+        public static int get_height(IntPtr L)
+        {
+            UISpriteData obj = Funcs.GetObj(L, 1) as UISpriteData;
+            if (obj == null) { LuaStatic.traceback(L, "nullobj call"); LuaDLL.lua_error(L); return 1; }
+            LuaDLL.lua_pushinteger(L, obj.height);
+            return 1;
+        }
+        [MonoPInvokeCallback(typeof(LuaCSFunction))]
+        public static int set_height(IntPtr L)
+        {
+            UISpriteData obj = Funcs.GetObj(L, 1) as UISpriteData;
+            if (obj == null) { LuaStatic.traceback(L, "nullobj call"); LuaDLL.lua_error(L); return 1; }
+            obj.height = LuaDLL.lua_tointeger(L, 2);
+            return 0;
+        }
+        [MonoPInvokeCallback(typeof(LuaCSFunction))]
+        public static int get_borderLeft(IntPtr L)
+        {
+            UISpriteData obj = Funcs.GetObj(L, 1) as UISpriteData;
+            if (obj == null) { LuaStatic.traceback(L, "nullobj call"); LuaDLL.lua_error(L); return 1; }
+            LuaDLL.lua_pushinteger(L, obj.borderLeft);
+            return 1;
+        }
+        [MonoPInvokeCallback(typeof(LuaCSFunction))]
+        public static int set_borderLeft(IntPtr L)
+        {
+            UISpriteData obj = Funcs.GetObj(L, 1) as UISpriteData;
+            if (obj == null) { LuaStatic.traceback(L, "nullobj call"); LuaDLL.lua_error(L); return 1; }
+            obj.borderLeft = LuaDLL.lua_tointeger(L, 2);
+            return 0;
+        }
+        [MonoPInvokeCallback(typeof(LuaCSFunction))]
+        public static int get_borderRight(IntPtr L)
+        {
+            UISpriteData obj = Funcs.GetObj(L, 1) as UISpriteData;
+            if (obj == null) { LuaStatic.traceback(L, "nullobj call"); LuaDLL.lua_error(L); return 1; }
+            LuaDLL.lua_pushinteger(L, obj.borderRight);
+            return 1;
+        }
+        [MonoPInvokeCallback(typeof(LuaCSFunction))]
+        public static int set_borderRight(IntPtr L)
+        {
+            UISpriteData obj = Funcs.GetObj(L, 1) as UISpriteData;
+            if (obj == null) { LuaStatic.traceback(L, "nullobj call"); LuaDLL.lua_error(L); return 1; }
+            obj.borderRight = LuaDLL.lua_tointeger(L, 2);
+            return 0;
+        }
+        [MonoPInvokeCallback(typeof(LuaCSFunction))]
+        public static int get_borderTop(IntPtr L)
+        {
+            UISpriteData obj = Funcs.GetObj(L, 1) as UISpriteData;
+            if (obj == null) { LuaStatic.traceback(L, "nullobj call"); LuaDLL.lua_error(L); return 1; }
+            LuaDLL.lua_pushinteger(L, obj.borderTop);
+            return 1;
+        }
+        [MonoPInvokeCallback(typeof(LuaCSFunction))]
+        public static int set_borderTop(IntPtr L)
+        {
+            UISpriteData obj = Funcs.GetObj(L, 1) as UISpriteData;
+            if (obj == null) { LuaStatic.traceback(L, "nullobj call"); LuaDLL.lua_error(L); return 1; }
+            obj.borderTop = LuaDLL.lua_tointeger(L, 2);
+            return 0;
+        }
+        [MonoPInvokeCallback(typeof(LuaCSFunction))]
+        public static int get_borderBottom(IntPtr L)
+        {
+            UISpriteData obj = Funcs.GetObj(L, 1) as UISpriteData;
+            if (obj == null) { LuaStatic.traceback(L, "nullobj call"); LuaDLL.lua_error(L); return 1; }
+            LuaDLL.lua_pushinteger(L, obj.borderBottom);
+            return 1;
+        }
+        [MonoPInvokeCallback(typeof(LuaCSFunction))]
+        public static int set_borderBottom(IntPtr L)
+        {
+            UISpriteData obj = Funcs.GetObj(L, 1) as UISpriteData;
+            if (obj == null) { LuaStatic.traceback(L, "nullobj call"); LuaDLL.lua_error(L); return 1; }
+            obj.borderBottom = LuaDLL.lua_tointeger(L, 2);
+            return 0;
+        }
+        [MonoPInvokeCallback(typeof(LuaCSFunction))]
+        public static int get_paddingLeft(IntPtr L)
+        {
+            UISpriteData obj = Funcs.GetObj(L, 1) as UISpriteData;
+            if (obj == null) { LuaStatic.traceback(L, "nullobj call"); LuaDLL.lua_error(L); return 1; }
+            LuaDLL.lua_pushinteger(L, obj.paddingLeft);
+            return 1;
+        }
+        [MonoPInvokeCallback(typeof(LuaCSFunction))]
+        public static int set_paddingLeft(IntPtr L)
+        {
+            UISpriteData obj = Funcs.GetObj(L, 1) as UISpriteData;
+            if (obj == null) { LuaStatic.traceback(L, "nullobj call"); LuaDLL.lua_error(L); return 1; }
+            obj.paddingLeft = LuaDLL.lua_tointeger(L, 2);
+            return 0;
+        }
+        [MonoPInvokeCallback(typeof(LuaCSFunction))]
+        public static int get_paddingRight(IntPtr L)
+        {
+            UISpriteData obj = Funcs.GetObj(L, 1) as UISpriteData;
+            if (obj == null) { LuaStatic.traceback(L, "nullobj call"); LuaDLL.lua_error(L); return 1; }
+            LuaDLL.lua_pushinteger(L, obj.paddingRight);
+            return 1;
+        }
+        [MonoPInvokeCallback(typeof(LuaCSFunction))]
+        public static int set_paddingRight(IntPtr L)
+        {
+            UISpriteData obj = Funcs.GetObj(L, 1) as UISpriteData;
+            if (obj == null) { LuaStatic.traceback(L, "nullobj call"); LuaDLL.lua_error(L); return 1; }
+            obj.paddingRight = LuaDLL.lua_tointeger(L, 2);
+            return 0;
+        }
+        [MonoPInvokeCallback(typeof(LuaCSFunction))]
+        public static int get_paddingTop(IntPtr L)
+        {
+            UISpriteData obj = Funcs.GetObj(L, 1) as UISpriteData;
+            if (obj == null) { LuaStatic.traceback(L, "nullobj call"); LuaDLL.lua_error(L); return 1; }
+            LuaDLL.lua_pushinteger(L, obj.paddingTop);
+            return 1;
+        }
+        [MonoPInvokeCallback(typeof(LuaCSFunction))]
+        public static int set_paddingTop(IntPtr L)
+        {
+            UISpriteData obj = Funcs.GetObj(L, 1) as UISpriteData;
+            if (obj == null) { LuaStatic.traceback(L, "nullobj call"); LuaDLL.lua_error(L); return 1; }
+            obj.paddingTop = LuaDLL.lua_tointeger(L, 2);
+            return 0;
+        }
+        [MonoPInvokeCallback(typeof(LuaCSFunction))]
+        public static int get_paddingBottom(IntPtr L)
+        {
+            UISpriteData obj = Funcs.GetObj(L, 1) as UISpriteData;
+            if (obj == null) { LuaStatic.traceback(L, "nullobj call"); LuaDLL.lua_error(L); return 1; }
+            LuaDLL.lua_pushinteger(L, obj.paddingBottom);
+            return 1;
+        }
+        [MonoPInvokeCallback(typeof(LuaCSFunction))]
+        public static int set_paddingBottom(IntPtr L)
+        {
+            UISpriteData obj = Funcs.GetObj(L, 1) as UISpriteData;
+            if (obj == null) { LuaStatic.traceback(L, "nullobj call"); LuaDLL.lua_error(L); return 1; }
+            obj.paddingBottom = LuaDLL.lua_tointeger(L, 2);
+            return 0;
+        }
+        [MonoPInvokeCallback(typeof(LuaCSFunction))]
+        public static int get_hasBorder(IntPtr L)
+        {
+            UISpriteData obj = Funcs.GetObj(L, 1) as UISpriteData;
+            if (obj == null) { LuaStatic.traceback(L, "nullobj call"); LuaDLL.lua_error(L); return 1; }
+            LuaDLL.lua_pushboolean(L, obj.hasBorder);
+            return 1;
+        }
+        [MonoPInvokeCallback(typeof(LuaCSFunction))]
+        public static int get_hasPadding(IntPtr L)
+        {
+            UISpriteData obj = Funcs.GetObj(L, 1) as UISpriteData;
+            if (obj == null) { LuaStatic.traceback(L, "nullobj call"); LuaDLL.lua_error(L); return 1; }
+            LuaDLL.lua_pushboolean(L, obj.hasPadding);
+            return 1;
+        }
+        [MonoPInvokeCallback(typeof(LuaCSFunction))]
+        public static int SetRect(IntPtr L)
+        {
+            UISpriteData obj = Funcs.GetObj(L, 1) as UISpriteData;
+            if (obj == null) { LuaStatic.traceback(L, "nullobj call"); LuaDLL.lua_error(L); return 1; }
+            int a1 = LuaDLL.lua_tointeger(L, 2);
+            int a2 = LuaDLL.lua_tointeger(L, 3);
+            int a3 = LuaDLL.lua_tointeger(L, 4);
+            int a4 = LuaDLL.lua_tointeger(L, 5);
+            obj.SetRect(a1, a2, a3, a4);
+            return 0;
+        }
+        [MonoPInvokeCallback(typeof(LuaCSFunction))]
+        public static int CopyFrom(IntPtr L)
+        {
+            UISpriteData obj = Funcs.GetObj(L, 1) as UISpriteData;
+            if (obj == null) { LuaStatic.traceback(L, "nullobj call"); LuaDLL.lua_error(L); return 1; }
+            UISpriteData a1 = (UISpriteData)Funcs.GetObj(L, 2);
+            obj.CopyFrom(a1);
+            return 0;
+        }
+        [MonoPInvokeCallback(typeof(LuaCSFunction))]
+        public static int _New(IntPtr L)
+        {
+            UISpriteData r = new UISpriteData();
+            if (r == null) LuaDLL.lua_pushnil(L); else LuaStatic.addGameObject2Lua(L, r, LuaDLL.lua_isstring(L, 1) ? LuaDLL.lua_tostring(L, 1) : "UISpriteData");
+            return 1;
+        }
+        [MonoPInvokeCallback(typeof(LuaCSFunction))]
+        public static int __towatch(IntPtr L)
+        {
+            UISpriteData obj = Funcs.GetObj(L, 1) as UISpriteData;
+            if (obj == null) { LuaStatic.traceback(L, "nullobj call"); LuaDLL.lua_error(L); return 1; }
+            Dictionary<object, bool> dumped = new Dictionary<object, bool>();
+            LuaDLL.lua_newtable(L);
+            LuaDump.DumpValue(L, obj, "UISpriteData", 0, dumped);
+            return 1;
+        }
+        [MonoPInvokeCallback(typeof(LuaCSFunction))]
+        public static int get_isnil(IntPtr L)
+        {
+            object o;
+            if (objs.TryGetValue(LuaDLL.lua_touserdata(L, 1).ToInt64(), out o)) LuaDLL.lua_pushboolean(L, (UISpriteData)o == null);
+            else LuaDLL.lua_pushboolean(L, true);
+            return 1;
+        }
+        public static void Register(IntPtr L)
+        {
+            LuaDLL.lua_newtable(L);
+            LuaDLL.lua_pushstdcallcfunction(L, get_name); LuaDLL.lua_setfield(L, -2, "get_name");
+            LuaDLL.lua_pushstdcallcfunction(L, set_name); LuaDLL.lua_setfield(L, -2, "set_name");
+            LuaDLL.lua_pushstdcallcfunction(L, get_x); LuaDLL.lua_setfield(L, -2, "get_x");
+            LuaDLL.lua_pushstdcallcfunction(L, set_x); LuaDLL.lua_setfield(L, -2, "set_x");
+            LuaDLL.lua_pushstdcallcfunction(L, get_y); LuaDLL.lua_setfield(L, -2, "get_y");
+            LuaDLL.lua_pushstdcallcfunction(L, set_y); LuaDLL.lua_setfield(L, -2, "set_y");
+            LuaDLL.lua_pushstdcallcfunction(L, get_width); LuaDLL.lua_setfield(L, -2, "get_width");
+            LuaDLL.lua_pushstdcallcfunction(L, set_width); LuaDLL.lua_setfield(L, -2, "set_width");
+            LuaDLL.lua_pushstdcallcfunction(L, get_height); LuaDLL.lua_setfield(L, -2, "get_height");
+            LuaDLL.lua_pushstdcallcfunction(L, set_height); LuaDLL.lua_setfield(L, -2, "set_height");
+            LuaDLL.lua_pushstdcallcfunction(L, get_borderLeft); LuaDLL.lua_setfield(L, -2, "get_borderLeft");
+            LuaDLL.lua_pushstdcallcfunction(L, set_borderLeft); LuaDLL.lua_setfield(L, -2, "set_borderLeft");
+            LuaDLL.lua_pushstdcallcfunction(L, get_borderRight); LuaDLL.lua_setfield(L, -2, "get_borderRight");
+            LuaDLL.lua_pushstdcallcfunction(L, set_borderRight); LuaDLL.lua_setfield(L, -2, "set_borderRight");
+            LuaDLL.lua_pushstdcallcfunction(L, get_borderTop); LuaDLL.lua_setfield(L, -2, "get_borderTop");
+            LuaDLL.lua_pushstdcallcfunction(L, set_borderTop); LuaDLL.lua_setfield(L, -2, "set_borderTop");
+            LuaDLL.lua_pushstdcallcfunction(L, get_borderBottom); LuaDLL.lua_setfield(L, -2, "get_borderBottom");
+            LuaDLL.lua_pushstdcallcfunction(L, set_borderBottom); LuaDLL.lua_setfield(L, -2, "set_borderBottom");
+            LuaDLL.lua_pushstdcallcfunction(L, get_paddingLeft); LuaDLL.lua_setfield(L, -2, "get_paddingLeft");
+            LuaDLL.lua_pushstdcallcfunction(L, set_paddingLeft); LuaDLL.lua_setfield(L, -2, "set_paddingLeft");
+            LuaDLL.lua_pushstdcallcfunction(L, get_paddingRight); LuaDLL.lua_setfield(L, -2, "get_paddingRight");
+            LuaDLL.lua_pushstdcallcfunction(L, set_paddingRight); LuaDLL.lua_setfield(L, -2, "set_paddingRight");
+            LuaDLL.lua_pushstdcallcfunction(L, get_paddingTop); LuaDLL.lua_setfield(L, -2, "get_paddingTop");
+            LuaDLL.lua_pushstdcallcfunction(L, set_paddingTop); LuaDLL.lua_setfield(L, -2, "set_paddingTop");
+            LuaDLL.lua_pushstdcallcfunction(L, get_paddingBottom); LuaDLL.lua_setfield(L, -2, "get_paddingBottom");
+            LuaDLL.lua_pushstdcallcfunction(L, set_paddingBottom); LuaDLL.lua_setfield(L, -2, "set_paddingBottom");
+            LuaDLL.lua_pushstdcallcfunction(L, get_hasBorder); LuaDLL.lua_setfield(L, -2, "get_hasBorder");
+            LuaDLL.lua_pushstdcallcfunction(L, get_hasPadding); LuaDLL.lua_setfield(L, -2, "get_hasPadding");
+            LuaDLL.lua_pushstdcallcfunction(L, SetRect); LuaDLL.lua_setfield(L, -2, "SetRect");
+            LuaDLL.lua_pushstdcallcfunction(L, CopyFrom); LuaDLL.lua_setfield(L, -2, "CopyFrom");
+            LuaDLL.lua_pushstdcallcfunction(L, _New); LuaDLL.lua_setfield(L, -2, "UISpriteData");
+            LuaDLL.lua_pushstdcallcfunction(L, get_isnil); LuaDLL.lua_setfield(L, -2, "get_isnil");
+            LuaDLL.lua_pushstdcallcfunction(L, LuaStatic.removeGameObjectFrameCache); LuaDLL.lua_setfield(L, -2, "unbind");
+            LuaDLL.lua_pushvalue(L, -1);
+            LuaDLL.lua_setglobal(L, "mtUISpriteData");
+            LuaDLL.lua_newtable(L);
+            LuaDLL.lua_pushvalue(L, -2);
+            LuaDLL.lua_setfield(L, -2, "__index");
+            LuaDLL.lua_setglobal(L, "mtpUISpriteData");
+            LuaDLL.lua_pop(L, 1);
+        }
+        public static void SetMtLink(IntPtr L)
+        {
+            LuaDLL.lua_getglobal(L, "mtUISpriteData");
+            LuaDLL.lua_newtable(L);
+            LuaDLL.lua_pushstring(L, "UISpriteData");
+            LuaDLL.lua_setfield(L, -2, "name");
+            LuaDLL.lua_pushstdcallcfunction(L, LuaStatic.GameObjectGC);
+            LuaDLL.lua_setfield(L, -2, "__gc");
+            LuaDLL.lua_pushstdcallcfunction(L, __towatch);
+            LuaDLL.lua_setfield(L, -2, "__towatch");
+            LuaDLL.lua_newtable(L);
+            LuaDLL.lua_getglobal(L, "createcstable");
+            LuaDLL.lua_pushvalue(L, -4);
+            LuaDLL.lua_pushvalue(L, -4);
+            LuaDLL.lua_pushvalue(L, -4);
+            LuaDLL.lua_pcall(L, 3, 0, 0);
+            LuaDLL.lua_setmetatable(L, -2);
+            LuaDLL.lua_setglobal(L, "UISpriteData");
+            LuaDLL.lua_pop(L, 1);
+        }
+    }
 }

@@ -144,7 +144,19 @@ namespace LuaInterface
         // every delegate handed to Lua, kept for the life of the process; the index is the number the
         // C closure carries
         static readonly List<LuaCSFunction> functions = new List<LuaCSFunction>();
-        static readonly Dictionary<LuaCSFunction, int> functionIds = new Dictionary<LuaCSFunction, int>();
+        static readonly Dictionary<LuaCSFunction, int> functionIds = new Dictionary<LuaCSFunction, int>(new FunctionComparer());
+
+        // Delegate.GetHashCode of a static-method delegate is its type's hash, so every LuaCSFunction would
+        // land in one bucket (thousands are registered per state): hash by method and target instead.
+        sealed class FunctionComparer : IEqualityComparer<LuaCSFunction>
+        {
+            public bool Equals(LuaCSFunction a, LuaCSFunction b) { return a == b; }
+
+            public int GetHashCode(LuaCSFunction f)
+            {
+                return f.Method.GetHashCode() ^ RuntimeHelpers.GetHashCode(f.Target);
+            }
+        }
         static bool glueReady;
 
         // how many Lua-called C# functions are running on this thread, and whether the innermost one

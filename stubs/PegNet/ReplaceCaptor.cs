@@ -26,12 +26,148 @@ namespace PegUtility
 
             public object PreProcess(ICaptorState captorState)
             {
-                throw new System.NotImplementedException("pending: [L]");
+                Enter(captorState);
+                return OnPreProcess(SinkOf(captorState.Environment), captorState);
             }
 
             public void PostProcess(ICaptorState captorState, object childEnvironment)
             {
-                throw new System.NotImplementedException("pending: [L]");
+                OnPostProcess(SinkOf(captorState.Environment), captorState, childEnvironment);
+                Leave(captorState);
+            }
+        }
+
+        /// <summary>
+        /// Environment that RemainByDefault/CleanByDefault hand their inner captures: the sink, and
+        /// how far the text has been dealt with. Text that no inner captor takes is copied or dropped.
+        /// </summary>
+        private sealed class Scope
+        {
+            public readonly IStringSink sink;
+            private readonly bool m_remain;
+            private readonly string m_subject;
+            private int m_pos;
+
+            public Scope(IStringSink sink, bool remain, Substring capture)
+            {
+                this.sink = sink;
+                m_remain = remain;
+                m_subject = capture.Source;
+                m_pos = capture.Start;
+            }
+
+            public void TakeUpTo(int pos)
+            {
+                if (pos > m_pos)
+                {
+                    if (m_remain && sink != null)
+                    {
+                        sink.Append(m_subject.Substring(m_pos, pos - m_pos));
+                    }
+                    m_pos = pos;
+                }
+            }
+
+            public void SkipTo(int pos)
+            {
+                if (pos > m_pos)
+                {
+                    m_pos = pos;
+                }
+            }
+        }
+
+        private static IStringSink SinkOf(object environment)
+        {
+            Scope scope = environment as Scope;
+            return scope != null ? scope.sink : environment as IStringSink;
+        }
+
+        /// <summary>
+        /// A capture starts: the enclosing scope deals with the text before it.
+        /// </summary>
+        private static void Enter(ICaptorState captorState)
+        {
+            Scope scope = captorState.Environment as Scope;
+            if (scope != null)
+            {
+                scope.TakeUpTo(captorState.Capture.Start);
+            }
+        }
+
+        /// <summary>
+        /// A capture ends: its text was dealt with by the captor.
+        /// </summary>
+        private static void Leave(ICaptorState captorState)
+        {
+            Scope scope = captorState.Environment as Scope;
+            if (scope != null)
+            {
+                scope.SkipTo(captorState.Capture.End);
+            }
+        }
+
+        private sealed class DefaultCaptor : ICaptor
+        {
+            private readonly bool m_remain;
+
+            public DefaultCaptor(bool remain)
+            {
+                m_remain = remain;
+            }
+
+            public object PreProcess(ICaptorState captorState)
+            {
+                Enter(captorState);
+                return new Scope(SinkOf(captorState.Environment), m_remain, captorState.Capture);
+            }
+
+            public void PostProcess(ICaptorState captorState, object childEnvironment)
+            {
+                ((Scope)childEnvironment).TakeUpTo(captorState.Capture.End);
+                Leave(captorState);
+            }
+        }
+
+        /// <summary>
+        /// Writes one text in place of the capture (null: nothing).
+        /// </summary>
+        private sealed class TextCaptor : ICaptor
+        {
+            private readonly ReplaceFunc m_text;
+
+            public TextCaptor(ReplaceFunc text)
+            {
+                m_text = text;
+            }
+
+            public object PreProcess(ICaptorState captorState)
+            {
+                Enter(captorState);
+                return null;
+            }
+
+            public void PostProcess(ICaptorState captorState, object childEnvironment)
+            {
+                string text = m_text(captorState.Capture, captorState.ProcessParam);
+                IStringSink sink = SinkOf(captorState.Environment);
+                if (text != null && sink != null)
+                {
+                    sink.Append(text);
+                }
+                Leave(captorState);
+            }
+        }
+
+        private sealed class RootCaptor : ICaptor
+        {
+            public object PreProcess(ICaptorState captorState)
+            {
+                return captorState.ProcessParam;
+            }
+
+            public void PostProcess(ICaptorState captorState, object childEnvironment)
+            {
             }
         }
 
@@ -65,7 +201,7 @@ namespace PegUtility
         /// </summary>
         public static ICaptor Root()
         {
-            throw new System.NotImplementedException("pending: [L]");
+            return new RootCaptor();
         }
 
         /// <summary>
@@ -73,7 +209,7 @@ namespace PegUtility
         /// </summary>
         public static ICaptor RemainByDefault()
         {
-            throw new System.NotImplementedException("pending: [L]");
+            return new DefaultCaptor(true);
         }
 
         /// <summary>
@@ -81,27 +217,27 @@ namespace PegUtility
         /// </summary>
         public static ICaptor CleanByDefault()
         {
-            throw new System.NotImplementedException("pending: [L]");
+            return new DefaultCaptor(false);
         }
 
         public static ICaptor Remain()
         {
-            throw new System.NotImplementedException("pending: [L]");
+            return new TextCaptor(delegate(Substring capture, object processParam) { return capture.Value; });
         }
 
         public static ICaptor Remove()
         {
-            throw new System.NotImplementedException("pending: [L]");
+            return new TextCaptor(delegate(Substring capture, object processParam) { return null; });
         }
 
         public static ICaptor Replace(string replacement)
         {
-            throw new System.NotImplementedException("pending: [L]");
+            return new TextCaptor(delegate(Substring capture, object processParam) { return replacement; });
         }
 
         public static ICaptor Replace(ReplaceFunc replace)
         {
-            throw new System.NotImplementedException("pending: [L]");
+            return new TextCaptor(replace);
         }
     }
 
@@ -112,7 +248,31 @@ namespace PegUtility
         /// </summary>
         public static ICaptor SetArray(int index)
         {
-            throw new System.NotImplementedException("pending: [L]");
+            return new ArrayCaptor(index);
+        }
+
+        private sealed class ArrayCaptor : ICaptor
+        {
+            private readonly int m_index;
+
+            public ArrayCaptor(int index)
+            {
+                m_index = index;
+            }
+
+            public object PreProcess(ICaptorState captorState)
+            {
+                return null;
+            }
+
+            public void PostProcess(ICaptorState captorState, object childEnvironment)
+            {
+                Substring[] array = captorState.Environment as Substring[];
+                if (array != null && m_index >= 0 && m_index < array.Length)
+                {
+                    array[m_index] = captorState.Capture;
+                }
+            }
         }
     }
 }

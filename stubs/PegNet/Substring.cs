@@ -32,6 +32,21 @@ namespace PegNet
             get { return m_source == null ? null : Value; }
         }
 
+        internal string Source
+        {
+            get { return m_source; }
+        }
+
+        internal int Start
+        {
+            get { return m_start; }
+        }
+
+        internal int End
+        {
+            get { return m_start + m_length; }
+        }
+
         public char At(int index)
         {
             return m_source[m_start + index];

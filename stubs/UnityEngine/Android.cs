@@ -1,9 +1,10 @@
 // Stand-in for UnityEngine (Unity engine): the Java bridge (AndroidJavaObject, AndroidJavaClass,
 // AndroidJavaProxy). There is no Java VM. Each call is written to AndroidJavaObject.CallLog and
 // answered with a plain value that lets the game run: storage permission granted, the package name
-// (STANDIN_PACKAGE_NAME or "com.example.game"), files dir = Application.persistentDataPath, OBB download
-// complete, "currentActivity" and "getApplicationContext" give objects. Everything else answers
-// default(T). Store, billing, payment, licence and purchase queries always answer unpaid/refused.
+// (STANDIN_PACKAGE_NAME or "com.example.game"), files dir = Application.persistentDataPath, OBB dir =
+// persistentDataPath/obb, version code 1, OBB download complete, "currentActivity" and
+// "getApplicationContext" give objects. Everything else answers default(T). Store, billing, payment,
+// licence and purchase queries always answer unpaid/refused.
 using System;
 using System.Collections.Generic;
 
@@ -84,6 +85,10 @@ namespace UnityEngine
                 case "getExternalFilesDir":
                 case "getFilesDir":
                     return Application.persistentDataPath;
+                case "getObbDir":
+                    return Application.persistentDataPath + "/obb";
+                case "getVersionCode":
+                    return 1;
                 case "getObbState":
                     return 5; // completed
                 case "getObbProgress":

@@ -1,6 +1,7 @@
 // Stand-in for UnityEngine (Unity engine): legacy Animation with its states and clips, Animator, and
-// AnimationCurve. Nothing is posed; states keep their play flags and times, and curves evaluate for real
-// (Hermite interpolation between keys, as the engine does).
+// AnimationCurve. Nothing is posed; states keep their play flags and times, curves evaluate for real
+// (Hermite interpolation between keys, as the engine does), and each frame the playing clips write their
+// curves into the fields they name (SampleAll).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -243,7 +244,72 @@ namespace UnityEngine
 
         public void ClearCurves() { m_curves.Clear(); }
         public void EnsureQuaternionContinuity() { }
-        public void SampleAnimation(GameObject go, float time) { }
+
+        /// <summary>
+        /// Writes the curves' values at time into the fields or properties they name: the component
+        /// of the curve's type on the child at its path (a name such as "_RimColor.r" sets one
+        /// member of a Color or Vector field). Curves whose target is missing are skipped.
+        /// </summary>
+        public void SampleAnimation(GameObject go, float time)
+        {
+            if (go == null)
+                return;
+            foreach (KeyValuePair<string, AnimationCurve> kv in m_curves)
+            {
+                string[] parts = kv.Key.Split('|');
+                Transform t = parts[0].Length == 0 ? go.transform : go.transform.Find(parts[0]);
+                if (t == null)
+                    continue;
+                object target = null;
+                if (parts[1] == "GameObject")
+                    target = t.gameObject;
+                else
+                {
+                    foreach (Component c in t.gameObject.GetComponents<Component>())
+                    {
+                        if (c != null && c.GetType().Name == parts[1])
+                        {
+                            target = c;
+                            break;
+                        }
+                    }
+                }
+                if (target != null)
+                    SetMember(target, parts[2], kv.Value.Evaluate(time));
+            }
+        }
+
+        static void SetMember(object target, string propertyName, float value)
+        {
+            const System.Reflection.BindingFlags flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic;
+            int dot = propertyName.IndexOf('.');
+            string head = dot < 0 ? propertyName : propertyName.Substring(0, dot);
+            System.Reflection.FieldInfo f = target.GetType().GetField(head, flags);
+            System.Reflection.PropertyInfo p = f == null ? target.GetType().GetProperty(head, flags) : null;
+            if (f == null && (p == null || !p.CanRead || !p.CanWrite))
+                return;
+            Type memberType = f != null ? f.FieldType : p.PropertyType;
+            object v;
+            if (dot < 0)
+            {
+                if (memberType == typeof(float)) v = value;
+                else if (memberType == typeof(int)) v = (int)Math.Round(value);
+                else if (memberType == typeof(bool)) v = value != 0f;
+                else return;
+            }
+            else
+            {
+                v = f != null ? f.GetValue(target) : p.GetValue(target, null);
+                System.Reflection.FieldInfo sub = v != null ? v.GetType().GetField(propertyName.Substring(dot + 1)) : null;
+                if (sub == null || sub.FieldType != typeof(float))
+                    return;
+                sub.SetValue(v, value);
+            }
+            if (f != null)
+                f.SetValue(target, v);
+            else
+                p.SetValue(target, v, null);
+        }
     }
 
     /// <summary>Stand-in state: play flags, time and weights kept.</summary>
@@ -424,6 +490,7 @@ namespace UnityEngine
             AnimationState s = FindOrDefault(animation);
             if (s == null)
                 return false;
+            Track();
             StopOthers(s, mode);
             if (!s.enabled)
                 s.time = 0f;
@@ -444,6 +511,7 @@ namespace UnityEngine
             AnimationState s = FindOrDefault(animation);
             if (s == null)
                 return;
+            Track();
             s.enabled = true;
             s.weight = targetWeight;
         }
@@ -496,7 +564,41 @@ namespace UnityEngine
                 s.time = 0f;
         }
 
-        public void Sample() { }
+        /// <summary>Writes the playing states' curves (lower layers first) into their targets.</summary>
+        public void Sample()
+        {
+            List<AnimationState> playing = new List<AnimationState>();
+            foreach (AnimationState s in m_states)
+                if (s.enabled && s.clip != null)
+                    playing.Add(s);
+            playing.Sort((a, b) => a.layer.CompareTo(b.layer));
+            foreach (AnimationState s in playing)
+                s.clip.SampleAnimation(gameObject, s.time);
+        }
+
+        // Animations that played since they last stopped: the frame loop samples them (SampleAll).
+        static readonly List<Animation> s_tracked = new List<Animation>();
+
+        void Track()
+        {
+            if (!s_tracked.Contains(this))
+                s_tracked.Add(this);
+        }
+
+        /// <summary>The frame's animation step: every enabled animation samples its playing states.</summary>
+        internal static void SampleAll()
+        {
+            foreach (Animation a in s_tracked.ToArray())
+            {
+                if (a == null || !a.isPlaying)
+                {
+                    s_tracked.Remove(a);
+                    continue;
+                }
+                if (a.isActiveAndEnabled)
+                    a.Sample();
+            }
+        }
         public void SyncLayer(int layer) { }
 
         public IEnumerator GetEnumerator() { return new List<AnimationState>(m_states).GetEnumerator(); }

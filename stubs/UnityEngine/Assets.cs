@@ -3,7 +3,8 @@
 // TextAsset; art that is not there comes back as a blank placeholder of the asked type.
 // Stand-in bundle format: the bytes of a bundle are its main asset (name "1"). An optional first line
 // "#standin-asset <TypeName>" names the asset's type (the rest is then the content); without it the type is
-// taken from the bundle's file name (.prefab, .mat, .png, ...) or from the type the caller asks for.
+// taken from the bundle's file name (.prefab, .mat, .png, ...) or from the type the caller asks for. A component
+// type (e.g. "#standin-asset FxDuration") makes the main asset a GameObject holding that component.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -338,7 +339,10 @@ namespace UnityEngine
                 if (m_DeclaredType != null && type.IsAssignableFrom(m_DeclaredType)) make = m_DeclaredType;
                 else if (make == typeof(Object)) make = typeof(GameObject);
             }
+            else if (make == typeof(GameObject) && m_DeclaredType != null && typeof(Component).IsAssignableFrom(m_DeclaredType)) make = m_DeclaredType;
             o = Placeholders.Make(make, name, m_Content);
+            // a prefab's main asset is its GameObject: a declared component type gives the GameObject holding it
+            if (o is Component && (type == typeof(Object) || type == typeof(GameObject))) o = ((Component)o).gameObject;
             if (o != null && !type.IsInstanceOfType(o)) o = null;
             if (o != null) m_Loaded[name] = o;
             return o;

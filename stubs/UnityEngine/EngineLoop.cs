@@ -116,10 +116,18 @@ namespace UnityEngine
             RunInvokes();
             ResumeCoroutines(Phase.Update);
 
+            // Animation: playing legacy animations write their curves (see Animation.SampleAll).
+            Animation.SampleAll();
+
             foreach (MonoBehaviour mb in s_Behaviours.ToArray())
                 if (Ready(mb) && mb.m_Started) CallCallback(mb, "LateUpdate");
 
+            // Rendering: every enabled camera sends its render callbacks (see RenderStep).
+            Camera.RenderAllCameras();
+
             ResumeCoroutines(Phase.EndOfFrame);
+            // Key down/up flags and acceleration events last one frame, as on a device.
+            Input.EndFrame();
             RunPendingDestroys();
             Compact();
 
@@ -152,6 +160,9 @@ namespace UnityEngine
             foreach (Transform t in s_Roots) if (Object.IsAlive(t.m_GameObject)) r.Add(t.m_GameObject);
             return r.ToArray();
         }
+
+        // The scripts of the scene (RenderStep reads them).
+        internal static MonoBehaviour[] LiveBehaviours() { return s_Behaviours.ToArray(); }
 
         internal static bool IsMainThread { get { return s_MainThreadId == -1 || s_MainThreadId == Thread.CurrentThread.ManagedThreadId; } }
 

@@ -112,8 +112,26 @@ namespace UnityEngine
 
     public sealed class StaticBatchingUtility
     {
-        public static void Combine(GameObject staticBatchRoot) { }
-        public static void Combine(GameObject[] gos, GameObject staticBatchRoot) { }
+        /// <summary>Marks the mesh renderers under the root as part of a static batch (nothing is merged).</summary>
+        public static void Combine(GameObject staticBatchRoot)
+        {
+            if (staticBatchRoot == null)
+                return;
+            foreach (MeshRenderer r in staticBatchRoot.GetComponentsInChildren<MeshRenderer>(true))
+                r.m_staticBatched = true;
+        }
+
+        public static void Combine(GameObject[] gos, GameObject staticBatchRoot)
+        {
+            if (gos == null)
+                return;
+            foreach (GameObject go in gos)
+            {
+                MeshRenderer r = go != null ? go.GetComponent<MeshRenderer>() : null;
+                if (r != null)
+                    r.m_staticBatched = true;
+            }
+        }
     }
 
     /// <summary>Legacy profiler (UnityEngine namespace, uint sizes); memory figures come from the .NET runtime.</summary>

@@ -860,7 +860,8 @@ namespace UnityEngine
     public class Renderer : Component
     {
         Material[] m_materials = new Material[0];
-        bool m_instanced;
+        // The copies this renderer made of its materials: reading material(s) copies every other one.
+        readonly HashSet<Material> m_instances = new HashSet<Material>(ReferenceEqualityComparer.Instance);
         bool m_enabled = true;
 
         public bool enabled { get { return m_enabled; } set { m_enabled = value; } }
@@ -873,7 +874,8 @@ namespace UnityEngine
         public int sortingOrder;
         public int sortingLayerID;
         public string sortingLayerName = "Default";
-        public bool isPartOfStaticBatch { get { return false; } }
+        internal bool m_staticBatched;
+        public bool isPartOfStaticBatch { get { return m_staticBatched; } }
         public bool isVisible { get { return m_enabled; } }
         public Matrix4x4 localToWorldMatrix { get { return transform.localToWorldMatrix; } }
         public Matrix4x4 worldToLocalMatrix { get { return transform.worldToLocalMatrix; } }
@@ -897,7 +899,7 @@ namespace UnityEngine
             set { m_materials = value != null ? (Material[])value.Clone() : new Material[0]; }
         }
 
-        /// <summary>First use gives this renderer its own copies of the shared materials, as the engine does.</summary>
+        /// <summary>Reading gives this renderer its own copies of the materials it did not copy yet, as the engine does.</summary>
         public Material material
         {
             get
@@ -921,21 +923,19 @@ namespace UnityEngine
             set
             {
                 m_materials = value != null ? (Material[])value.Clone() : new Material[0];
-                m_instanced = true;
             }
         }
 
+        // Materials not made by this renderer are replaced by its own copies (kept until replaced).
         void MakeInstances()
         {
-            if (m_instanced)
-                return;
-            m_instanced = true;
             for (int i = 0; i < m_materials.Length; i++)
             {
-                if (m_materials[i] != null)
+                if (m_materials[i] != null && !m_instances.Contains(m_materials[i]))
                 {
                     Material copy = new Material(m_materials[i]);
                     copy.name = m_materials[i].name + " (Instance)";
+                    m_instances.Add(copy);
                     m_materials[i] = copy;
                 }
             }
@@ -1353,15 +1353,37 @@ namespace UnityEngine
             transform.rotation = other.transform.rotation;
         }
 
-        public void Render()
+        /// <summary>Shader of the last Render (null) or RenderWithShader call, and the culling mask it rendered (for tests).</summary>
+        public Shader lastRenderShader { get; private set; }
+        public int lastRenderCullingMask { get; private set; }
+
+        public void Render() { RenderNow(null); }
+
+        public void RenderWithShader(Shader shader, string replacementTag) { RenderNow(shader); }
+
+        void RenderNow(Shader shader)
         {
             renderCount++;
+            lastRenderShader = shader;
+            lastRenderCullingMask = cullingMask;
             Camera prev = s_current;
             s_current = this;
-            s_current = prev;
+            try
+            {
+                RenderStep.Render(this);
+            }
+            finally
+            {
+                s_current = prev;
+            }
         }
 
-        public void RenderWithShader(Shader shader, string replacementTag) { Render(); }
+        /// <summary>The frame's render step: each enabled camera renders, by depth.</summary>
+        internal static void RenderAllCameras()
+        {
+            foreach (Camera c in allCameras)
+                c.RenderNow(c.replacementShader);
+        }
 
         public void SetReplacementShader(Shader shader, string replacementTag)
         {
@@ -1380,14 +1402,42 @@ namespace UnityEngine
         public void SetTargetBuffers(RenderBuffer colorBuffer, RenderBuffer depthBuffer) { }
     }
 
-    /// <summary>Stand-in of the draw calls: records nothing, draws nothing.</summary>
+    /// <summary>Stand-in of the draw calls: draws nothing; a blit sets the active render texture and is recorded.</summary>
     public class Graphics
     {
-        public static void Blit(Texture source, RenderTexture dest) { }
-        public static void Blit(Texture source, RenderTexture dest, Material mat) { }
-        public static void Blit(Texture source, RenderTexture dest, Material mat, int pass) { }
-        public static void Blit(Texture source, Material mat) { }
-        public static void Blit(Texture source, Material mat, int pass) { }
+        /// <summary>One Blit call: its material and pass (-1: all passes).</summary>
+        public struct BlitCall
+        {
+            public Texture source;
+            public RenderTexture dest;
+            public Material material;
+            public int pass;
+        }
+
+        /// <summary>The last Blit calls (at most 1024), in order (for tests; cleared by them).</summary>
+        public static readonly List<BlitCall> blits = new List<BlitCall>();
+
+        public static void Blit(Texture source, RenderTexture dest) { Blit(source, dest, null, -1); }
+        public static void Blit(Texture source, RenderTexture dest, Material mat) { Blit(source, dest, mat, -1); }
+
+        public static void Blit(Texture source, RenderTexture dest, Material mat, int pass)
+        {
+            BlitCall call;
+            call.source = source;
+            call.dest = dest;
+            call.material = mat;
+            call.pass = pass;
+            lock (blits)
+            {
+                if (blits.Count >= 1024)
+                    blits.RemoveAt(0);
+                blits.Add(call);
+            }
+            RenderTexture.active = dest;
+        }
+
+        public static void Blit(Texture source, Material mat) { Blit(source, null, mat, -1); }
+        public static void Blit(Texture source, Material mat, int pass) { Blit(source, null, mat, pass); }
         public static void DrawTexture(Rect screenRect, Texture texture) { }
         public static void DrawTexture(Rect screenRect, Texture texture, Material mat) { }
         public static void DrawTexture(Rect screenRect, Texture texture, Rect sourceRect, int leftBorder, int rightBorder, int topBorder, int bottomBorder, Color color) { }

@@ -1,11 +1,12 @@
 /* Stand-in for libAngelicaMobile.so (the game engine's native plugin on Android): every function the C#
- * scripts DllImport from "AngelicaMobile", except AudioCode_* and float_denoise (voice codec, not here).
+ * scripts DllImport from "AngelicaMobile", except AudioCode_* and float_denoise (voice codec: AudioCode.c, same library).
  * Built by src/Assembly-CSharp.csproj (gcc, -llua5.1 -lz) into the output folder.
  *
  * - File layer: reads plain files. "assets://x" is <root>/Assets/StreamingAssets/x, with <root> the
  *   environment variable UNITY_PROJECT_ROOT, else the folder given to setupAssetFILEWrapper (the
  *   application's data folder, its StreamingAssets below it), else the current folder. Other relative
- *   paths are tried below each package layer folder, then as given. Buffers are malloc'd; the caller
+ *   paths are tried below each package layer folder, then below StreamingAssets (the app's own assets,
+ *   where e.g. "Configs/SkillData_1.xml" lives), then as given. Buffers are malloc'd; the caller
  *   frees them with exp_af_ReleaseFileBuffer. Packages (.pck) are not read: data is kept as plain files.
  * - zlib through the system zlib.
  * - Lua: exp_setup_luastate defines the class helpers cs_index, cs_newindex, csmt_index and
@@ -156,6 +157,16 @@ static char *resolve_file(const char *path)
                 }
                 free(q);
             }
+        }
+        {
+            char *dir = streaming_assets_dir();
+            char *q = join(dir, p);
+            free(dir);
+            if (is_file(q)) {
+                free(p);
+                return q;
+            }
+            free(q);
         }
     }
     if (is_file(p))
@@ -654,6 +665,22 @@ EXPORT BOOL task_InitInterface(const unsigned char *pActiveListBuf, int iActiveL
 EXPORT void task_OnServerNotify(const unsigned char *pBuf, int sz)
 {
     keep_bytes(&g_task.last_notify, &g_task.last_notify_len, pBuf, sz);
+}
+
+/* For tests and the host: what the quest system was given, and what the game's callbacks answer.
+ * out[0..3] = active, finished, finished-time and last-notify lengths, out[4] = timestamp,
+ * out[5] = current time, out[6] = time-zone bias (out[5], out[6] are -1 while no callback is set);
+ * first = the first byte of the active list (-1 when empty). */
+EXPORT void standin_task_state(int *out, int *first)
+{
+    out[0] = g_task.active_len;
+    out[1] = g_task.finished_len;
+    out[2] = g_task.finished_time_len;
+    out[3] = g_task.last_notify_len;
+    out[4] = g_task.timestamp;
+    out[5] = g_task_get_cur_time ? (int)g_task_get_cur_time() : -1;
+    out[6] = g_task_get_time_zone_bias ? g_task_get_time_zone_bias() : -1;
+    *first = g_task.active_len > 0 ? g_task.active[0] : -1;
 }
 
 /* ---------------------------------------------------------------- profiler */
