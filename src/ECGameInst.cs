@@ -72,9 +72,9 @@ public class ECGameInst
 
     /// <summary>
     /// Ticks the C# side of the game: cooldowns, the reconnect countdown, a running time-scale
-    /// change and the input (touches, then the current filter unless DisableCurFilter). limitedDelta enters as dt
-    /// and is passed on unchanged to the Lua TickGame: Time.deltaTime is already limited by
-    /// Time.maximumDeltaTime.
+    /// change and the input (the touches, then the current filter unless DisableCurFilter).
+    /// limitedDelta enters as dt and is passed on unchanged to the Lua TickGame: Time.deltaTime is
+    /// already limited by Time.maximumDeltaTime.
     /// </summary>
     public void Tick(float dt, ref float limitedDelta)
     {

@@ -9,13 +9,14 @@ public class FxLOD : MonoBehaviour
     public int costLevel;
 
     /// <summary>
-    /// The parts of the effect that depend on the detail level.
+    /// The parts of the effect that depend on the detail level; when empty, the direct children of
+    /// this object.
     /// </summary>
     public GameObject[] lodParts = new GameObject[0];
 
     /// <summary>
-    /// For each part of lodParts, the lowest detail level (FxCacheMan.lodLevel, 0..10) at which it
-    /// shows; a part without an entry shows at every level.
+    /// For each part, the lowest detail level (FxCacheMan.lodLevel, 0..10) at which it shows; a part
+    /// without an entry shows from level 1 up, so level 0 plays the effect without its parts.
     /// </summary>
     public int[] lodMinLevels = new int[0];
 
@@ -25,14 +26,19 @@ public class FxLOD : MonoBehaviour
     /// </summary>
     public void TurnEnable(bool enable, int lodLevel)
     {
-        if (lodParts == null)
-            return;
-        for (int i = 0; i < lodParts.Length; i++)
+        GameObject[] parts = lodParts;
+        if (parts == null || parts.Length == 0)
         {
-            GameObject part = lodParts[i];
+            parts = new GameObject[transform.childCount];
+            for (int i = 0; i < parts.Length; i++)
+                parts[i] = transform.GetChild(i).gameObject;
+        }
+        for (int i = 0; i < parts.Length; i++)
+        {
+            GameObject part = parts[i];
             if (part == null)
                 continue;
-            int minLevel = (lodMinLevels != null && i < lodMinLevels.Length) ? lodMinLevels[i] : 0;
+            int minLevel = (lodMinLevels != null && i < lodMinLevels.Length) ? lodMinLevels[i] : 1;
             part.SetActive(enable && lodLevel >= minLevel);
         }
     }

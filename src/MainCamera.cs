@@ -45,6 +45,11 @@ public class MainCamera
     private int m_posGlideId;
     private int m_rotGlideId;
 
+    // The pose last put on the camera; a fresh controller's pose counts as put.
+    private Vector3 m_appliedPos = CECGameCamCtrl.g_vOrig;
+    private Vector3 m_appliedDir = CECGameCamCtrl.g_vAxisZ;
+    private Vector3 m_appliedUp = CECGameCamCtrl.g_vAxisY;
+
     /// <summary>
     /// The instance the static members act on: ECGameInst's, made there when there is none yet.
     /// </summary>
@@ -125,26 +130,36 @@ public class MainCamera
 
     /// <summary>
     /// Advances the controller by dt (Time.unscaledDeltaTime instead while a glide started with
-    /// bBlockTimeScale runs), ends a finished camera animation and puts the pose on the camera.
+    /// bBlockTimeScale runs), ends a finished camera animation and puts the pose on the camera
+    /// while it follows a host or when the pose changed.
     /// </summary>
     public void Tick(float dt)
     {
         float step = m_blockTimeScale ? Time.unscaledDeltaTime : dt;
-        m_ctrl.Tick(step);
+        bool following = m_ctrl.Tick(step);
         if (m_blockTimeScale && !m_posGliding && !m_rotGliding)
             m_blockTimeScale = false;
 
         if (m_animName != null && (m_anim == null || !m_anim.IsPlaying(m_animName)))
             EndAnimation(false);
 
+        // Without a host (and off the login screen) the controller keeps its pose; the camera is
+        // left where it is unless a glide or a setting moved that pose.
+        Vector3 pos = m_ctrl.RealPos;
+        Vector3 dir = m_ctrl.GetRealDir();
+        Vector3 up = m_ctrl.GetRealUp();
+        if (!following && pos == m_appliedPos && dir == m_appliedDir && up == m_appliedUp)
+            return;
         Camera cam = s_controledCamera != null ? s_controledCamera : Camera.main;
         if (cam == null)
             return;
+        m_appliedPos = pos;
+        m_appliedDir = dir;
+        m_appliedUp = up;
         Transform t = cam.transform;
-        t.position = m_ctrl.RealPos;
-        Vector3 dir = m_ctrl.GetRealDir();
+        t.position = pos;
         if (dir.sqrMagnitude > 0.0f)
-            t.rotation = Quaternion.LookRotation(dir, m_ctrl.GetRealUp());
+            t.rotation = Quaternion.LookRotation(dir, up);
     }
 
     public static void s_OnGestureZoom(GESTURE_STATE state, float fDistDeltaRatio)

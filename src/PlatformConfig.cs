@@ -28,7 +28,7 @@ public static class PlatformConfig {
             try
             {
                 string configText = StreamingAssetHelper.ReadFileText(Path.Combine("config","platform.xml"));
-                SecurityElement xmlElement = SecurityElement.FromString(configText);
+                SecurityElement xmlElement = Mono.Xml.MonoSecurityElement.FromString(configText);
                 m_platformString = xmlElement.Attributes["value"].ToString();
 
 			}
@@ -55,7 +55,7 @@ public static class PlatformConfig {
 		{
 			//配置文件
 			string configText = StreamingAssetHelper.ReadFileText(Path.Combine("config", "platform.xml"));
-			SecurityElement xmlElement = SecurityElement.FromString(configText);
+			SecurityElement xmlElement = Mono.Xml.MonoSecurityElement.FromString(configText);
 
 			//增加特殊内容
 			if (xmlElement.Attributes["special_region"] != null)
@@ -78,7 +78,7 @@ public static class PlatformConfig {
             string configText = StreamingAssetHelper.ReadFileText(Path.Combine("config","all_platform_config.xml"));
             // Only the child tagged with the current platform is kept. If there is no such tag,
             // this stays null, the file is read again on each call, and GetConfig throws.
-            m_allConfig = SecurityElement.FromString(configText).SearchForChildByTag(PlatformConfig.GetPlatForm());
+            m_allConfig = Mono.Xml.MonoSecurityElement.FromString(configText).SearchForChildByTag(PlatformConfig.GetPlatForm());
             
         }
         return m_allConfig;

@@ -196,7 +196,7 @@ public static class ProgramUpdate
         var versionParam = new VersionParam();
         try
         {
-            System.Security.SecurityElement versionDoc = System.Security.SecurityElement.FromString(newestVersionInfo);
+            System.Security.SecurityElement versionDoc = Mono.Xml.MonoSecurityElement.FromString(newestVersionInfo);
             System.Security.SecurityElement verNode = versionDoc;
             versionParam.newestVersion = Convert.ToInt32(verNode.Attributes["value"].ToString());
             int.TryParse(verNode.Attributes["compatible_version"].ToString(), out versionParam.compatibleVersion);
@@ -455,7 +455,7 @@ public static class ProgramUpdate
     public static int GetProgramCurrentVersion()
     {
         string fileText = StreamingAssetHelper.ReadFileText(Path.Combine("config", "local_version.xml"));
-        System.Security.SecurityElement versionDoc = System.Security.SecurityElement.FromString(fileText);
+        System.Security.SecurityElement versionDoc = Mono.Xml.MonoSecurityElement.FromString(fileText);
         System.Security.SecurityElement verNode = versionDoc;
         return Convert.ToInt32(verNode.Attributes["value"].ToString());
     }
@@ -464,7 +464,7 @@ public static class ProgramUpdate
     {
         ProgramVersionInfo versionInfo = null;
         string fileText = StreamingAssetHelper.ReadFileText(Path.Combine("config", "local_version.xml"));
-        System.Security.SecurityElement versionDoc = System.Security.SecurityElement.FromString(fileText);
+        System.Security.SecurityElement versionDoc = Mono.Xml.MonoSecurityElement.FromString(fileText);
         System.Security.SecurityElement verNode = versionDoc;
         versionInfo = new ProgramVersionInfo(Convert.ToInt32(verNode.Attributes["value"].ToString()),
                                              verNode.SearchForChildByTag("description").Attributes["name"].ToString(),

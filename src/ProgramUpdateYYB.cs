@@ -15,7 +15,7 @@ public class ProgramUpdateYYB : MonoBehaviour
         Debug.Log("OnCheckNeedUpdateInfo: " + paramXml);
         // The SDK sends its result as an XML string; a missing tag makes SearchForChildByTag
         // return null and the .Text access throws, so every listed tag must be present.
-        SecurityElement element = SecurityElement.FromString(paramXml);
+        SecurityElement element = Mono.Xml.MonoSecurityElement.FromString(paramXml);
         long newApkSize = Convert.ToInt64(element.SearchForChildByTag("newApkSize").Text);
         string newFeature = element.SearchForChildByTag("newFeature").Text;
         long patchSize = Convert.ToInt64(element.SearchForChildByTag("patchSize").Text);
@@ -81,7 +81,7 @@ public class ProgramUpdateYYB : MonoBehaviour
     void OnDownloadAppProgressChanged(string paramXml)
     {
         Debug.Log("OnDownloadAppProgressChanged: " + paramXml);
-        SecurityElement element = SecurityElement.FromString(paramXml);
+        SecurityElement element = Mono.Xml.MonoSecurityElement.FromString(paramXml);
         long receiveDataLen = Convert.ToInt64(element.SearchForChildByTag("receiveDataLen").Text);
         long totalDataLen = Convert.ToInt64(element.SearchForChildByTag("totalDataLen").Text);
         if (this.m_OnDownloadAppProgressChangedEvent != null)
@@ -93,7 +93,7 @@ public class ProgramUpdateYYB : MonoBehaviour
     void OnDownloadAppStateChanged(string paramXml)
     {
         Debug.Log("OnDownloadAppStateChanged: " + paramXml);
-        SecurityElement element = SecurityElement.FromString(paramXml);
+        SecurityElement element = Mono.Xml.MonoSecurityElement.FromString(paramXml);
         int state = Convert.ToInt32(element.SearchForChildByTag("state").Text);
         int errorCode = Convert.ToInt32(element.SearchForChildByTag("errorCode").Text);
         string errorMsg = element.SearchForChildByTag("errorMsg").Text;
@@ -106,7 +106,7 @@ public class ProgramUpdateYYB : MonoBehaviour
     void OnDownloadYYBProgressChanged(string paramXml)
     {
         Debug.Log("OnDownloadYYBProgressChanged: " + paramXml);
-        SecurityElement element = SecurityElement.FromString(paramXml);
+        SecurityElement element = Mono.Xml.MonoSecurityElement.FromString(paramXml);
         string url = element.SearchForChildByTag("url").Text;
         long receiveDataLen = Convert.ToInt64(element.SearchForChildByTag("receiveDataLen").Text);
         long totalDataLen = Convert.ToInt64(element.SearchForChildByTag("totalDataLen").Text);
@@ -119,7 +119,7 @@ public class ProgramUpdateYYB : MonoBehaviour
     void OnDownloadYYBStateChanged(string paramXml)
     {
         Debug.Log("OnDownloadYYBStateChanged: " + paramXml);
-        SecurityElement element = SecurityElement.FromString(paramXml);
+        SecurityElement element = Mono.Xml.MonoSecurityElement.FromString(paramXml);
         string url = element.SearchForChildByTag("url").Text;
         int state = Convert.ToInt32(element.SearchForChildByTag("state").Text);
         int errorCode = Convert.ToInt32(element.SearchForChildByTag("errorCode").Text);

@@ -261,7 +261,7 @@ public static class ResourceUpdate
         try
         {
             string content = StreamingAssetHelper.ReadFileText(Path.Combine(GetResBaseStreamingAssetPath(), "res_base_version.xml"));
-            SecurityElement e = SecurityElement.FromString(content);
+            SecurityElement e = Mono.Xml.MonoSecurityElement.FromString(content);
             string verStr = e.Attributes["value"].ToString();
             int ver = Convert.ToInt32(verStr);
             Debug.Log("LoadResBaseVersion: str " + verStr + ", int " + ver);

@@ -22,7 +22,7 @@ namespace PatcherSpace
             
             try
             {
-                var root = SecurityElement.FromString(content);
+                var root = Mono.Xml.MonoSecurityElement.FromString(content);
                 if (root == null)
                 {
                     return false;

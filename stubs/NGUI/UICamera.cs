@@ -357,6 +357,8 @@ public class UICamera : MonoBehaviour
     {
         if (eventHandler != this) return;
         current = this;
+        // As NGUI's input pass does, the first event camera becomes the current one for the frame's events.
+        currentCamera = cachedCamera;
         int w = Screen.width;
         int h = Screen.height;
         if (w != mWidth || h != mHeight)

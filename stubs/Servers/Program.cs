@@ -24,6 +24,8 @@ namespace Servers
         {
             { "game", port => GameServer.Start(port) },
             { "cos", port => CosServer.Start(port) },
+            { "dir", port => DirServer.Start(port) },
+            { "update", port => UpdateServer.Start(port) },
         };
 
         public static int Main(string[] args)

@@ -4,7 +4,8 @@
 // (STANDIN_PACKAGE_NAME or "com.example.game"), files dir = Application.persistentDataPath, OBB dir =
 // persistentDataPath/obb, version code 1, OBB download complete, "currentActivity" and
 // "getApplicationContext" give objects. Everything else answers default(T). Store, billing, payment,
-// licence and purchase queries always answer unpaid/refused.
+// licence and purchase queries always answer unpaid/refused. The store's update check
+// (WGPlatform.WGCheckNeedUpdate) answers "no update" through a Unity message.
 using System;
 using System.Collections.Generic;
 
@@ -126,7 +127,20 @@ namespace UnityEngine
             return Convert<ReturnType>(Answer(methodName));
         }
 
-        public void CallStatic(string methodName, params object[] args) { Log(methodName, args); }
+        public void CallStatic(string methodName, params object[] args)
+        {
+            Log(methodName, args);
+            // The store SDK's update check (WGPlatform.WGCheckNeedUpdate) answers on a later frame by a
+            // Unity message to "ProgramUpdateYYB": no update (updateMethod 0).
+            if (methodName == "WGCheckNeedUpdate")
+                EngineLoop.Post(() =>
+                {
+                    GameObject target = GameObject.Find("ProgramUpdateYYB");
+                    if (target != null)
+                        target.SendMessage("OnCheckNeedUpdateInfo", "<info><newApkSize>0</newApkSize><newFeature></newFeature>"
+                            + "<patchSize>0</patchSize><status>0</status><updateDownloadUrl></updateDownloadUrl><updateMethod>0</updateMethod></info>");
+                });
+        }
 
         public ReturnType CallStatic<ReturnType>(string methodName, params object[] args)
         {

@@ -125,7 +125,9 @@ namespace UnityEngine
             }
         }
 
-        public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
+        /// <summary>Android; the host or a test may set another platform.</summary>
+        public static RuntimePlatform platform { get { return s_platform; } set { s_platform = value; } }
+        static RuntimePlatform s_platform = RuntimePlatform.Android;
         public static bool isEditor { get { return false; } }
         public static bool isPlaying { get { return true; } }
         public static bool isWebPlayer { get { return false; } }

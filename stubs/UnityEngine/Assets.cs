@@ -1,6 +1,7 @@
 // Stand-in for UnityEngine (Unity engine): ScriptableObject, TextAsset, Resources, AssetBundle and the
 // asynchronous requests. Resources.Load reads <project>/Assets/Resources/<path>.*: text and data files become
-// TextAsset; art that is not there comes back as a blank placeholder of the asked type.
+// TextAsset; art that is not there comes back as a blank placeholder of the asked type; a .prefab file in plain
+// text ("#standin-prefab", see Placeholders.BuildPrefab) gives a GameObject tree with the named components.
 // Stand-in bundle format: the bytes of a bundle are its main asset (name "1"). An optional first line
 // "#standin-asset <TypeName>" names the asset's type (the rest is then the content); without it the type is
 // taken from the bundle's file name (.prefab, .mat, .png, ...) or from the type the caller asks for. A component
@@ -130,6 +131,7 @@ namespace UnityEngine
             if (type == typeof(GameObject))
             {
                 o = GameObject.CreateAsset(name);
+                if (bytes != null) BuildPrefab((GameObject)o, bytes);
             }
             else if (typeof(Component).IsAssignableFrom(type))
             {
@@ -153,6 +155,63 @@ namespace UnityEngine
             }
             if (o != null) o.name = name;
             return o;
+        }
+
+        const string kPrefabHeader = "#standin-prefab";
+
+        // A prefab in plain text: the first line "#standin-prefab", then one line per object,
+        // "<path>[: Component ...]", the path of names from the root ("." is the root itself), e.g.
+        // "Widget/Btn_Yes: UIButton" ("Animation=hidelogo:2" adds a default clip of that name and length). Objects
+        // named on the way are made; "#" starts a comment line.
+        internal static void BuildPrefab(GameObject root, byte[] bytes)
+        {
+            string text = Encoding.UTF8.GetString(bytes);
+            if (!text.StartsWith(kPrefabHeader)) return;
+            foreach (string raw in text.Split('\n'))
+            {
+                string line = raw.Trim();
+                if (line.Length == 0 || line.StartsWith("#")) continue;
+                int colon = line.IndexOf(':');
+                string path = (colon < 0 ? line : line.Substring(0, colon)).Trim();
+                string[] comps = colon < 0 ? new string[0]
+                    : line.Substring(colon + 1).Split(new char[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
+                Transform node = root.transform;
+                if (path != ".")
+                {
+                    foreach (string childName in path.Split('/'))
+                    {
+                        Transform next = node.Find(childName);
+                        if (next == null)
+                        {
+                            GameObject child = GameObject.CreateAsset(childName);
+                            child.transform.SetParent(node, false);
+                            next = child.transform;
+                        }
+                        node = next;
+                    }
+                }
+                foreach (string token in comps)
+                {
+                    // "Animation=clip:seconds" gives the animation a placeholder default clip of that length
+                    int eq = token.IndexOf('=');
+                    string compName = eq < 0 ? token : token.Substring(0, eq);
+                    Type ct = EngineLoop.FindTypeByName(compName, typeof(Component));
+                    if (ct == null || ct.IsAbstract) { Debug.LogWarning("prefab " + root.name + ": no component " + compName); continue; }
+                    Component comp = node.gameObject.GetComponent(ct);
+                    if (comp == null) comp = node.gameObject.AddComponentNoCallbacks(ct);
+                    Animation anim = comp as Animation;
+                    if (anim != null && eq > 0)
+                    {
+                        string[] clipArg = token.Substring(eq + 1).Split(':');
+                        AnimationClip clip = new AnimationClip();
+                        clip.name = clipArg[0];
+                        float seconds;
+                        if (clipArg.Length > 1 && float.TryParse(clipArg[1], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out seconds))
+                            clip.SetLength(seconds);
+                        anim.clip = clip;
+                    }
+                }
+            }
         }
 
         static Object Construct(Type type)
@@ -232,6 +291,8 @@ namespace UnityEngine
                     }
                 }
                 if (type == typeof(Object) && suggested != null) type = suggested;
+                if (bytes == null && type == typeof(GameObject) && file.EndsWith(".prefab", StringComparison.OrdinalIgnoreCase))
+                    bytes = File.ReadAllBytes(file);
             }
             else if (type == typeof(TextAsset))
             {

@@ -13,7 +13,8 @@
  *   csmt_newindex that LuaState's createcstable uses (a Lua chunk run from C).
  * - Terrain and walk map: flat walkable ground at height 0.
  * - CPU name and maximum frequency (kHz) from /proc/cpuinfo and /sys.
- * - Log and task callbacks, profiler and quest-system entries: kept as given (see native_log).
+ * - Log and task callbacks, profiler and quest-system entries: kept as given (see native_log); tests
+ *   read the quest system's state through standin_task_state.
  */
 #include <stdio.h>
 #include <stdlib.h>
@@ -427,7 +428,9 @@ EXPORT void exp_GetTerrainWL(float *width, float *height)
 
 EXPORT BOOL exp_GetPixel_Movable(float x, float z) { (void)x; (void)z; return 1; }
 EXPORT BOOL exp_GetPixel_Reachable(float x, float z) { (void)x; (void)z; return 1; }
-EXPORT BOOL exp_GetPixel_Block(BOOL bRealReachable, float x, float z) { (void)bRealReachable; (void)x; (void)z; return 0; }
+/* the pixel of the reachable (bRealReachable) or movable map: set where one may walk, as
+   ECUtility.CheckArcPointAvailable reads it */
+EXPORT BOOL exp_GetPixel_Block(BOOL bRealReachable, float x, float z) { (void)bRealReachable; (void)x; (void)z; return 1; }
 
 EXPORT BOOL exp_CanWalkNeighbor(BOOL bRealReachable, float sx, float sz, float ex, float ez)
 {

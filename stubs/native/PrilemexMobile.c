@@ -3,7 +3,7 @@
  * folder.
  * - Coroutine actions are native work items that the stand-in never creates: a step reports the action
  *   finished, deleting one does nothing.
- * - showQuitTips (the platform's quit dialog): counted, nothing shown.
+ * - showQuitTips (the platform's quit dialog): counted (standin_quit_tips_shown, for tests), nothing shown.
  */
 #define EXPORT __attribute__((visibility("default")))
 
@@ -26,4 +26,10 @@ EXPORT void exp_DeleteCoroutineAction(void *pAction)
 EXPORT void showQuitTips(void)
 {
     g_quit_tips_shown++;
+}
+
+/* For tests and the host: how many times the quit dialog was asked for. */
+EXPORT int standin_quit_tips_shown(void)
+{
+    return g_quit_tips_shown;
 }

@@ -45,6 +45,34 @@ namespace Game.Tests
         /// </summary>
         public static EntryPoint Start(params string[] settings)
         {
+            string lastError = null;
+            Application.LogCallback onLog = (condition, stackTrace, type) =>
+            {
+                if (type == LogType.Error || type == LogType.Exception)
+                    lastError = condition;
+            };
+            Application.logMessageReceived += onLog;
+            try
+            {
+                EntryPoint entry = Boot(settings);
+                for (int i = 0; i < MaxStartFrames && !IsInited(entry); ++i)
+                    EngineLoop.RunFrame();
+                if (!IsInited(entry))
+                    throw new InvalidOperationException("the game did not start; last error: " + lastError);
+                return entry;
+            }
+            finally
+            {
+                Application.logMessageReceived -= onLog;
+            }
+        }
+
+        /// <summary>
+        /// Builds the scene as Start does, without running frames (for tests that drive the start
+        /// themselves, e.g. answering the dialogs of the update).
+        /// </summary>
+        public static EntryPoint Boot(params string[] settings)
+        {
             if (s_tempDir != null)
             {
                 try { Directory.Delete(s_tempDir, true); } catch (IOException) { }
@@ -58,27 +86,7 @@ namespace Game.Tests
             all.Add("AssetsPath=" + Path.Combine(s_tempDir, "assets"));
             all.Add("PersistentDataPath=" + Path.Combine(s_tempDir, "persistent"));
             all.AddRange(settings);
-
-            string lastError = null;
-            Application.LogCallback onLog = (condition, stackTrace, type) =>
-            {
-                if (type == LogType.Error || type == LogType.Exception)
-                    lastError = condition;
-            };
-            Application.logMessageReceived += onLog;
-            try
-            {
-                EntryPoint entry = Player.Scene.Create(all.ToArray());
-                for (int i = 0; i < MaxStartFrames && !IsInited(entry); ++i)
-                    EngineLoop.RunFrame();
-                if (!IsInited(entry))
-                    throw new InvalidOperationException("the game did not start; last error: " + lastError);
-                return entry;
-            }
-            finally
-            {
-                Application.logMessageReceived -= onLog;
-            }
+            return Player.Scene.Create(all.ToArray());
         }
 
         /// <summary>

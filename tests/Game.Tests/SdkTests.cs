@@ -22,6 +22,9 @@ namespace Game.Tests
         [DllImport("AngelicaMobile")]
         static extern void standin_task_state(int[] state, out int firstActiveByte);
 
+        [DllImport("PrilemexMobile")]
+        static extern int standin_quit_tips_shown();
+
         // What Java sends to the GameObject named obj (UnitySendMessage).
         static void Java(string obj, string method, string arg = null)
         {
@@ -44,7 +47,13 @@ namespace Game.Tests
 
         static string Got()
         {
-            return (string)GameHost.Lua("local s = table.concat(Got, '\\n') Got = {} return s");
+            return string.Join("\n", GotRows());
+        }
+
+        static string[] GotRows()
+        {
+            string s = (string)GameHost.Lua("local s = table.concat(Got, '\\1') Got = {} return s");
+            return s.Length == 0 ? new string[0] : s.Split('\u0001');
         }
 
         [Fact]
@@ -87,7 +96,7 @@ namespace Game.Tests
             Java("ZENROVAN", "onLoginCancel", "{\"message\":\"cancelled\",\"customparams\":\"cp\"}");
             string goods = "[{\"goods_id\":\"g1\",\"goods_icon\":\"i\",\"goods_number\":\"60\",\"goods_describe\":\"d\","
                 + "\"goods_price\":\"6.00\",\"type\":\"1\",\"goods_register_id\":\"r1\",\"goods_name\":\"Gems\"}]";
-            Java("ZENROVAN", "onGetProductsListSuccess", "{\"data\":" + LitJson.JsonMapper.ToJson(goods) + "}");
+            Java("ZENROVAN", "onGetProductsListSuccess", "{\"data\":\"" + goods.Replace("\"", "\\\"") + "\"}");
             Java("ZENROVAN", "onGetProductsListSuccess", "not json");   // not an object: dropped
             Java("ZENROVAN", "onPayFailed", "{\"message\":\"declined\"}");
             Java("ZENROVAN", "onExitSuccess", "{\"data\":\"d\",\"message\":\"bye\"}");
@@ -235,33 +244,38 @@ namespace Game.Tests
         public void BackKeyCallsOnReturnFunction()
         {
             GameHost.Start();
-            GameHost.Lua(Recorder + " OnReturnFunction = rec('back') GameObject.GameObject('QuitTips'):AddComponent('ShowQuitTips')");
+            GameHost.Lua(Recorder + " OnReturnFunction = rec('back') QuitTips = GameObject.GameObject('QuitTips'):AddComponent('ShowQuitTips')");
             GameHost.Frames(1);
             Input.PressKey(KeyCode.Escape);
             GameHost.Frames(2);
             Input.ReleaseKey(KeyCode.Escape);
             GameHost.Frames(1);
             Assert.Equal("back|true\nback|false", Got());
+
+            // the script asks the platform for its quit dialog
+            int shown = standin_quit_tips_shown();
+            GameHost.Lua("QuitTips:ShowQuitHint()");
+            Assert.Equal(shown + 1, standin_quit_tips_shown());
         }
 
         [Fact]
         public void SleepTimeoutFollowsTheControllerOfHighestPriority()
         {
             GameHost.Start();
-            // above the start's own controller (priority 20000, never sleep)
+            // above every controller the game itself sets (the start's is 20000, a message box's 30000)
             object r = GameHost.Lua(@"
                 local t = {}
                 local a = GameUtil.AddSleepTimeoutController()
-                GameUtil.SetSleepTimeoutController(a, 30000, 60)
+                GameUtil.SetSleepTimeoutController(a, 900000, 60)
                 t[#t + 1] = Screen.sleepTimeout
                 local b = GameUtil.AddSleepTimeoutController()
-                GameUtil.SetSleepTimeoutController(b, 40000, -2)
+                GameUtil.SetSleepTimeoutController(b, 950000, -2)
                 t[#t + 1] = Screen.sleepTimeout
-                GameUtil.SetSleepTimeoutController(b, 30000, 120)
+                GameUtil.SetSleepTimeoutController(b, 900000, 120)
                 t[#t + 1] = Screen.sleepTimeout
-                GameUtil.SetSleepTimeoutController(b, 30000, -1)
+                GameUtil.SetSleepTimeoutController(b, 900000, -1)
                 t[#t + 1] = Screen.sleepTimeout
-                GameUtil.SetSleepTimeoutController(a + b + 100, 50000, 5)
+                GameUtil.SetSleepTimeoutController(a + b + 100, 990000, 5)
                 t[#t + 1] = Screen.sleepTimeout
                 GameUtil.RemoveSleepTimeoutController(b)
                 t[#t + 1] = Screen.sleepTimeout
@@ -279,7 +293,7 @@ namespace Game.Tests
                 GameHost.Lua(Recorder + " OnUnityLog = rec('log') ToggleDebugConsole = rec('console') ToggleNetworkDebug = rec('network')");
                 Debug.LogWarning("sdk warning");
                 Debug.LogError("sdk error");
-                string[] got = Got().Split('\n');
+                string[] got = GotRows();
                 // what was logged while Lua had no OnUnityLog was kept, and comes first
                 Assert.Contains(got, l => l.StartsWith("log|3|After Update: "));
                 Assert.Equal("log|2|sdk warning", got[got.Length - 3]);

@@ -1,0 +1,118 @@
+// Stand-in for the update server (the game's own server, not part of the client): HTTP on 127.0.0.1 that
+// serves the files of a folder (resource version list, patch packages, program packages, expansion packs)
+// by their path, GET only; 404 for anything else. Query strings are ignored. The folder is given to Start,
+// or by the environment variable UPDATE_SERVER_DATA (default: the current folder).
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using System.Threading.Tasks;
+
+namespace Servers
+{
+    public class UpdateServer : IStandInServer
+    {
+        /// <summary>The folder served (may be changed while it runs).</summary>
+        public volatile string DataDir;
+
+        private readonly HttpListener m_listener = new HttpListener();
+        private int m_port;
+        private int m_requests;
+        private readonly List<string> m_paths = new List<string>();
+
+        public int Port { get { return m_port; } }
+
+        /// <summary>How many requests have been served so far.</summary>
+        public int Requests { get { return m_requests; } }
+
+        /// <summary>The paths asked for so far, in order.</summary>
+        public List<string> Paths()
+        {
+            lock (m_paths)
+            {
+                return new List<string>(m_paths);
+            }
+        }
+
+        public static UpdateServer Start(int port)
+        {
+            return Start(port, Environment.GetEnvironmentVariable("UPDATE_SERVER_DATA") ?? Directory.GetCurrentDirectory());
+        }
+
+        public static UpdateServer Start(int port, string dataDir)
+        {
+            UpdateServer server = new UpdateServer();
+            server.DataDir = dataDir;
+            if (port == 0)
+            {
+                TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+                probe.Start();
+                port = ((IPEndPoint)probe.LocalEndpoint).Port;
+                probe.Stop();
+            }
+            server.m_port = port;
+            server.m_listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
+            server.m_listener.Start();
+            Thread thread = new Thread(server.Loop);
+            thread.IsBackground = true;
+            thread.Name = "update server";
+            thread.Start();
+            return server;
+        }
+
+        public void Stop()
+        {
+            try { m_listener.Stop(); } catch (ObjectDisposedException) { }
+        }
+
+        private void Loop()
+        {
+            while (m_listener.IsListening)
+            {
+                HttpListenerContext ctx;
+                try
+                {
+                    ctx = m_listener.GetContext();
+                }
+                catch (Exception)
+                {
+                    return;
+                }
+                Task.Run(() => Serve(ctx));
+            }
+        }
+
+        private void Serve(HttpListenerContext ctx)
+        {
+            Interlocked.Increment(ref m_requests);
+            lock (m_paths)
+            {
+                m_paths.Add(ctx.Request.Url.AbsolutePath);
+            }
+            try
+            {
+                string root = Path.GetFullPath(DataDir ?? ".");
+                string rel = Uri.UnescapeDataString(ctx.Request.Url.AbsolutePath).TrimStart('/');
+                string path = Path.GetFullPath(Path.Combine(root, rel));
+                if (ctx.Request.HttpMethod != "GET" || !path.StartsWith(root + Path.DirectorySeparatorChar) || !File.Exists(path))
+                {
+                    ctx.Response.StatusCode = 404;
+                    ctx.Response.Close();
+                    return;
+                }
+                byte[] data = File.ReadAllBytes(path);
+                ctx.Response.StatusCode = 200;
+                ctx.Response.ContentType = "application/octet-stream";
+                ctx.Response.ContentLength64 = data.Length;
+                ctx.Response.OutputStream.Write(data, 0, data.Length);
+                ctx.Response.Close();
+            }
+            catch (Exception)
+            {
+                try { ctx.Response.Abort(); } catch (Exception) { }
+            }
+        }
+    }
+}
