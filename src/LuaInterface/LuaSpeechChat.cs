@@ -98,7 +98,8 @@ namespace LuaInterface
         {
             SpeechChat obj = Funcs.GetObj(L, 1) as SpeechChat;
             if (obj == null) { LuaStatic.traceback(L, "nullobj call"); LuaDLL.lua_error(L); return 1; }
-            int a1 = LuaDLL.lua_tointeger(L, 2);
+            LuaDLL.lua_pushvalue(L, 2);
+            int a1 = LuaStatic.lua_ref(L, LuaIndexes.LUA_REGISTRYINDEX, 3);
             obj.SetLuaCallback(a1);
             return 0;
         }

@@ -371,8 +371,7 @@ public class UIButtonScale : MonoBehaviour
     {
         if (!enabled) return;
         Start();
-        Vector3 s = isPressed ? pressed : (mIsHovered ? hover : Vector3.one);
-        TweenScale.Begin(tweenTarget.gameObject, duration, new Vector3(mScale.x * s.x, mScale.y * s.y, mScale.z * s.z));
+        ScaleTo(isPressed ? pressed : (mIsHovered ? hover : Vector3.one));
     }
 
     void OnHover(bool isOver)
@@ -380,7 +379,12 @@ public class UIButtonScale : MonoBehaviour
         if (!enabled) return;
         Start();
         mIsHovered = isOver;
-        Vector3 s = isOver ? hover : Vector3.one;
+        ScaleTo(isOver ? hover : Vector3.one);
+    }
+
+    // Tweens to the start scale times s, axis by axis.
+    void ScaleTo(Vector3 s)
+    {
         TweenScale.Begin(tweenTarget.gameObject, duration, new Vector3(mScale.x * s.x, mScale.y * s.y, mScale.z * s.z));
     }
 }

@@ -46,21 +46,32 @@ public class UIAnchor : MonoBehaviour
 
     void Update()
     {
-        Vector3 min, max;
-        if (!GetArea(uiCamera, container, out min, out max)) return;
-        Vector3 pos = SidePoint(side, min, max);
-        Vector3 size = max - min;
-        pos.x += relativeOffset.x * size.x + pixelOffset.x * WorldPerPixel(uiCamera, size);
-        pos.y += relativeOffset.y * size.y + pixelOffset.y * WorldPerPixel(uiCamera, size);
+        Vector3 pos;
+        if (!AnchorPoint(uiCamera, container, side, relativeOffset, pixelOffset, out pos)) return;
         Transform t = transform;
         pos.z = t.position.z;
         if (t.position != pos) t.position = pos;
         if (runOnlyOnce && Application.isPlaying) enabled = false;
     }
 
+    // The side's point of the area (see GetArea), moved by the offsets: relative ones in parts of
+    // the area's size, pixel ones in screen pixels.
+    internal static bool AnchorPoint(Camera cam, GameObject container, Side side, Vector2 relativeOffset, Vector2 pixelOffset, out Vector3 pos)
+    {
+        Vector3 min, max;
+        pos = Vector3.zero;
+        if (!GetArea(cam, container, out min, out max)) return false;
+        pos = SidePoint(side, min, max);
+        Vector3 size = max - min;
+        float wpp = WorldPerPixel(cam, size);
+        pos.x += relativeOffset.x * size.x + pixelOffset.x * wpp;
+        pos.y += relativeOffset.y * size.y + pixelOffset.y * wpp;
+        return true;
+    }
+
     // The world-space rectangle to anchor to (container widget/panel, else the camera's view),
     // less the project's indents.
-    internal static bool GetArea(Camera cam, GameObject container, out Vector3 min, out Vector3 max)
+    static bool GetArea(Camera cam, GameObject container, out Vector3 min, out Vector3 max)
     {
         min = Vector3.zero;
         max = Vector3.zero;
@@ -97,7 +108,7 @@ public class UIAnchor : MonoBehaviour
         return true;
     }
 
-    internal static Vector3 SidePoint(Side side, Vector3 min, Vector3 max)
+    static Vector3 SidePoint(Side side, Vector3 min, Vector3 max)
     {
         float cx = (min.x + max.x) * 0.5f;
         float cy = (min.y + max.y) * 0.5f;
@@ -115,7 +126,7 @@ public class UIAnchor : MonoBehaviour
         return new Vector3(cx, cy, 0f);
     }
 
-    internal static float WorldPerPixel(Camera cam, Vector3 size)
+    static float WorldPerPixel(Camera cam, Vector3 size)
     {
         if (cam != null && Screen.height > 0) return (cam.orthographic ? cam.orthographicSize * 2f : size.y) / Screen.height;
         return 1f;
@@ -142,13 +153,8 @@ public class UIBoundsAnchor : MonoBehaviour
 
     void Update()
     {
-        Vector3 min, max;
-        if (!UIAnchor.GetArea(uiCamera, container, out min, out max)) return;
-        Vector3 pos = UIAnchor.SidePoint(side, min, max);
-        Vector3 size = max - min;
-        float wpp = UIAnchor.WorldPerPixel(uiCamera, size);
-        pos.x += relativeOffset.x * size.x + pixelOffset.x * wpp;
-        pos.y += relativeOffset.y * size.y + pixelOffset.y * wpp;
+        Vector3 pos;
+        if (!UIAnchor.AnchorPoint(uiCamera, container, side, relativeOffset, pixelOffset, out pos)) return;
 
         Transform t = transform;
         Bounds b = NGUIMath.CalculateRelativeWidgetBounds(t);

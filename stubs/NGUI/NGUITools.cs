@@ -148,15 +148,7 @@ public static class NGUITools
     public static GameObject AddChild(GameObject parent, bool undo)
     {
         GameObject go = new GameObject();
-        if (parent != null)
-        {
-            Transform t = go.transform;
-            t.parent = parent.transform;
-            t.localPosition = Vector3.zero;
-            t.localRotation = Quaternion.identity;
-            t.localScale = Vector3.one;
-            go.layer = parent.layer;
-        }
+        if (parent != null) PlaceUnder(go, parent);
         return go;
     }
 
@@ -164,16 +156,19 @@ public static class NGUITools
     public static GameObject AddChild(GameObject parent, GameObject prefab)
     {
         GameObject go = Object.Instantiate(prefab) as GameObject;
-        if (go != null && parent != null)
-        {
-            Transform t = go.transform;
-            t.parent = parent.transform;
-            t.localPosition = Vector3.zero;
-            t.localRotation = Quaternion.identity;
-            t.localScale = Vector3.one;
-            go.layer = parent.layer;
-        }
+        if (go != null && parent != null) PlaceUnder(go, parent);
         return go;
+    }
+
+    // Makes go a child of parent with an identity local transform, on the parent's layer.
+    static void PlaceUnder(GameObject go, GameObject parent)
+    {
+        Transform t = go.transform;
+        t.parent = parent.transform;
+        t.localPosition = Vector3.zero;
+        t.localRotation = Quaternion.identity;
+        t.localScale = Vector3.one;
+        go.layer = parent.layer;
     }
 
     public static T AddChild<T>(GameObject parent) where T : Component
@@ -378,44 +373,33 @@ public static class NGUITools
     public static void NormalizeWidgetDepths()
     {
         UIWidget[] list = FindActive<UIWidget>();
-        int size = list.Length;
-        if (size > 0)
-        {
-            System.Array.Sort(list, delegate (UIWidget a, UIWidget b) { return a.depth.CompareTo(b.depth); });
-            int start = 0;
-            int current = list[0].depth;
-            for (int i = 0; i < size; ++i)
-            {
-                UIWidget w = list[i];
-                if (w.depth == current) w.depth = start;
-                else
-                {
-                    current = w.depth;
-                    w.depth = ++start;
-                }
-            }
-        }
+        System.Array.Sort(list, delegate (UIWidget a, UIWidget b) { return a.depth.CompareTo(b.depth); });
+        RenumberDepths(list, w => w.depth, (w, d) => w.depth = d);
     }
 
     /// <summary>Renumbers all panels 0, 1, 2... keeping their order.</summary>
     public static void NormalizePanelDepths()
     {
         UIPanel[] list = FindActive<UIPanel>();
-        int size = list.Length;
-        if (size > 0)
+        System.Array.Sort(list, UIPanel.CompareFunc);
+        RenumberDepths(list, p => p.depth, (p, d) => p.depth = d);
+    }
+
+    // Gives the sorted list the depths 0, 1, 2...: items of one depth keep one depth.
+    static void RenumberDepths<T>(T[] list, System.Func<T, int> getDepth, System.Action<T, int> setDepth)
+    {
+        if (list.Length == 0) return;
+        int start = 0;
+        int current = getDepth(list[0]);
+        for (int i = 0; i < list.Length; ++i)
         {
-            System.Array.Sort(list, UIPanel.CompareFunc);
-            int start = 0;
-            int current = list[0].depth;
-            for (int i = 0; i < size; ++i)
+            T item = list[i];
+            int depth = getDepth(item);
+            if (depth == current) setDepth(item, start);
+            else
             {
-                UIPanel p = list[i];
-                if (p.depth == current) p.depth = start;
-                else
-                {
-                    current = p.depth;
-                    p.depth = ++start;
-                }
+                current = depth;
+                setDepth(item, ++start);
             }
         }
     }

@@ -123,20 +123,10 @@ public class ActiveAnimation : MonoBehaviour
     public static ActiveAnimation Play(Animation anim, string clipName, Direction playDirection,
         EnableCondition enableBeforePlay, DisableCondition disableCondition)
     {
-        if (anim == null) return null;
-        if (!NGUITools.GetActive(anim.gameObject))
-        {
-            if (enableBeforePlay != EnableCondition.EnableThenPlay) return null;
-            NGUITools.SetActive(anim.gameObject, true);
-        }
-        ActiveAnimation aa = anim.GetComponent<ActiveAnimation>();
-        if (aa == null) aa = anim.gameObject.AddComponent<ActiveAnimation>();
+        ActiveAnimation aa = On(anim, enableBeforePlay);
+        if (aa == null) return null;
         aa.mAnim = anim;
-        aa.mDisableDirection = (Direction)(int)disableCondition;
-        aa.onFinished.Clear();
-        aa.PlayClip(clipName, playDirection);
-        current = aa;
-        return aa;
+        return aa.Begin(clipName, playDirection, disableCondition);
     }
 
     public static ActiveAnimation Play(Animation anim, string clipName, Direction playDirection)
@@ -154,6 +144,17 @@ public class ActiveAnimation : MonoBehaviour
     public static ActiveAnimation Play(Animator anim, string clipName, Direction playDirection,
         EnableCondition enableBeforePlay, DisableCondition disableCondition)
     {
+        ActiveAnimation aa = On(anim, enableBeforePlay);
+        if (aa == null) return null;
+        aa.mAnimator = anim;
+        aa.mAnim = null;
+        return aa.Begin(clipName, playDirection, disableCondition);
+    }
+
+    // The ActiveAnimation of anim's object (added when missing); an inactive object is made active
+    // first when enableBeforePlay says so, else there is none (null).
+    static ActiveAnimation On(Component anim, EnableCondition enableBeforePlay)
+    {
         if (anim == null) return null;
         if (!NGUITools.GetActive(anim.gameObject))
         {
@@ -162,13 +163,17 @@ public class ActiveAnimation : MonoBehaviour
         }
         ActiveAnimation aa = anim.GetComponent<ActiveAnimation>();
         if (aa == null) aa = anim.gameObject.AddComponent<ActiveAnimation>();
-        aa.mAnimator = anim;
-        aa.mAnim = null;
-        aa.mDisableDirection = (Direction)(int)disableCondition;
-        aa.onFinished.Clear();
-        aa.PlayClip(clipName, playDirection);
-        current = aa;
         return aa;
+    }
+
+    // Plays the clip from a fresh onFinished list and makes this the current one.
+    ActiveAnimation Begin(string clipName, Direction playDirection, DisableCondition disableCondition)
+    {
+        mDisableDirection = (Direction)(int)disableCondition;
+        onFinished.Clear();
+        PlayClip(clipName, playDirection);
+        current = this;
+        return this;
     }
 }
 
@@ -213,29 +218,10 @@ public class AnimatedColor : MonoBehaviour
     }
 }
 
-public class UIPlayAnimation : MonoBehaviour
+// Shared by UIPlayAnimation and UIPlayTween: the events that start them, as trigger says.
+public abstract class UIPlayTrigger : MonoBehaviour
 {
-    public static UIPlayAnimation current;
-
-    public Animation target;
-    public Animator animator;
-    public string clipName;
     public Trigger trigger = Trigger.OnClick;
-    public Direction playDirection = Direction.Forward;
-    public bool resetOnPlay;
-    public bool clearSelection;
-    public EnableCondition ifDisabledOnPlay = EnableCondition.DoNothing;
-    public DisableCondition disableWhenFinished = DisableCondition.DoNotDisable;
-    public List<EventDelegate> onFinished = new List<EventDelegate>();
-
-    void Awake()
-    {
-        if (target == null && animator == null)
-        {
-            target = GetComponentInChildren<Animation>();
-            if (target == null) animator = GetComponentInChildren<Animator>();
-        }
-    }
 
     void OnEnable()
     {
@@ -270,7 +256,33 @@ public class UIPlayAnimation : MonoBehaviour
             Play(isSelected);
     }
 
-    public void Play(bool forward)
+    public abstract void Play(bool forward);
+}
+
+public class UIPlayAnimation : UIPlayTrigger
+{
+    public static UIPlayAnimation current;
+
+    public Animation target;
+    public Animator animator;
+    public string clipName;
+    public Direction playDirection = Direction.Forward;
+    public bool resetOnPlay;
+    public bool clearSelection;
+    public EnableCondition ifDisabledOnPlay = EnableCondition.DoNothing;
+    public DisableCondition disableWhenFinished = DisableCondition.DoNotDisable;
+    public List<EventDelegate> onFinished = new List<EventDelegate>();
+
+    void Awake()
+    {
+        if (target == null && animator == null)
+        {
+            target = GetComponentInChildren<Animation>();
+            if (target == null) animator = GetComponentInChildren<Animator>();
+        }
+    }
+
+    public override void Play(bool forward)
     {
         if (!enabled) return;
         Direction dir = playDirection;
@@ -292,14 +304,13 @@ public class UIPlayAnimation : MonoBehaviour
     }
 }
 
-public class UIPlayTween : MonoBehaviour
+public class UIPlayTween : UIPlayTrigger
 {
     // The player whose onFinished list is running.
     public static UIPlayTween current;
 
     public GameObject tweenTarget;
     public int tweenGroup;
-    public Trigger trigger = Trigger.OnClick;
     public Direction playDirection = Direction.Forward;
     public bool resetOnPlay;
     public bool resetIfDisabled;
@@ -311,40 +322,7 @@ public class UIPlayTween : MonoBehaviour
     List<UITweener> mPlaying = new List<UITweener>();
     bool mForward;
 
-    void OnEnable()
-    {
-        if (trigger == Trigger.OnActivate || trigger == Trigger.OnActivateTrue) Play(true);
-    }
-
-    void OnHover(bool isOver)
-    {
-        if (trigger == Trigger.OnHover || (trigger == Trigger.OnHoverTrue && isOver) || (trigger == Trigger.OnHoverFalse && !isOver))
-            Play(isOver);
-    }
-
-    void OnPress(bool isPressed)
-    {
-        if (trigger == Trigger.OnPress || (trigger == Trigger.OnPressTrue && isPressed) || (trigger == Trigger.OnPressFalse && !isPressed))
-            Play(isPressed);
-    }
-
-    void OnClick()
-    {
-        if (trigger == Trigger.OnClick) Play(true);
-    }
-
-    void OnDoubleClick()
-    {
-        if (trigger == Trigger.OnDoubleClick) Play(true);
-    }
-
-    void OnSelect(bool isSelected)
-    {
-        if (trigger == Trigger.OnSelect || (trigger == Trigger.OnSelectTrue && isSelected) || (trigger == Trigger.OnSelectFalse && !isSelected))
-            Play(isSelected);
-    }
-
-    public void Play(bool forward)
+    public override void Play(bool forward)
     {
         GameObject go = tweenTarget != null ? tweenTarget : gameObject;
         if (!NGUITools.GetActive(go))

@@ -222,6 +222,20 @@ public abstract class UITweener : MonoBehaviour
 
     protected abstract void OnUpdate(float factor, bool isFinished);
 
+    // The tween's target component on this object, looked up once into cache.
+    protected T Cached<T>(ref T cache) where T : Component
+    {
+        if (cache == null) cache = GetComponent<T>();
+        return cache;
+    }
+
+    // The tween's target transform: this object's unless one was set into cache.
+    protected Transform CachedTransform(ref Transform cache)
+    {
+        if (cache == null) cache = transform;
+        return cache;
+    }
+
     public void Play()
     {
         Play(true);
@@ -286,11 +300,7 @@ public class TweenAlpha : UITweener
 
     public UIRect cachedRect
     {
-        get
-        {
-            if (mRect == null) mRect = GetComponent<UIRect>();
-            return mRect;
-        }
+        get { return Cached(ref mRect); }
     }
 
     [Obsolete("Use 'value' instead")]
@@ -334,11 +344,7 @@ public class TweenColor : UITweener
 
     UIWidget cachedWidget
     {
-        get
-        {
-            if (mWidget == null) mWidget = GetComponent<UIWidget>();
-            return mWidget;
-        }
+        get { return Cached(ref mWidget); }
     }
 
     [Obsolete("Use 'value' instead")]
@@ -384,11 +390,7 @@ public class TweenPosition : UITweener
     // The project sets the moved transform from outside (CGLuaEventUITween).
     public Transform cachedTransform
     {
-        get
-        {
-            if (mTrans == null) mTrans = transform;
-            return mTrans;
-        }
+        get { return CachedTransform(ref mTrans); }
         set { mTrans = value; }
     }
 
@@ -431,11 +433,7 @@ public class TweenRotation : UITweener
     // The project sets the rotated transform from outside (CGLuaEventUITween).
     public Transform cachedTransform
     {
-        get
-        {
-            if (mTrans == null) mTrans = transform;
-            return mTrans;
-        }
+        get { return CachedTransform(ref mTrans); }
         set { mTrans = value; }
     }
 
@@ -475,11 +473,7 @@ public class TweenRotation360 : UITweener
 
     public Transform cachedTransform
     {
-        get
-        {
-            if (mTrans == null) mTrans = transform;
-            return mTrans;
-        }
+        get { return CachedTransform(ref mTrans); }
         set { mTrans = value; }
     }
 
@@ -506,11 +500,7 @@ public class TweenScale : UITweener
     // The project sets the scaled transform from outside (CGLuaEventUITween).
     public Transform cachedTransform
     {
-        get
-        {
-            if (mTrans == null) mTrans = transform;
-            return mTrans;
-        }
+        get { return CachedTransform(ref mTrans); }
         set { mTrans = value; }
     }
 
@@ -603,11 +593,7 @@ public class TweenFOV : UITweener
 
     public Camera cachedCamera
     {
-        get
-        {
-            if (mCam == null) mCam = GetComponent<Camera>();
-            return mCam;
-        }
+        get { return Cached(ref mCam); }
     }
 
     [Obsolete("Use 'value' instead")]
@@ -642,11 +628,7 @@ public class TweenOrthoSize : UITweener
 
     public Camera cachedCamera
     {
-        get
-        {
-            if (mCam == null) mCam = GetComponent<Camera>();
-            return mCam;
-        }
+        get { return Cached(ref mCam); }
     }
 
     [Obsolete("Use 'value' instead")]
@@ -682,11 +664,7 @@ public class TweenHeight : UITweener
 
     public UIWidget cachedWidget
     {
-        get
-        {
-            if (mWidget == null) mWidget = GetComponent<UIWidget>();
-            return mWidget;
-        }
+        get { return Cached(ref mWidget); }
     }
 
     [Obsolete("Use 'value' instead")]
@@ -732,11 +710,7 @@ public class TweenWidth : UITweener
 
     public UIWidget cachedWidget
     {
-        get
-        {
-            if (mWidget == null) mWidget = GetComponent<UIWidget>();
-            return mWidget;
-        }
+        get { return Cached(ref mWidget); }
     }
 
     [Obsolete("Use 'value' instead")]
@@ -781,11 +755,7 @@ public class TweenVolume : UITweener
 
     public AudioSource audioSource
     {
-        get
-        {
-            if (mSource == null) mSource = GetComponent<AudioSource>();
-            return mSource;
-        }
+        get { return Cached(ref mSource); }
     }
 
     public float value

@@ -39,12 +39,7 @@ public class UI2DSprite : UIBasicSprite
 
     public override Shader shader
     {
-        get
-        {
-            if (mMat != null) return mMat.shader;
-            if (mShader == null) mShader = Shader.Find("Unlit/Transparent Colored");
-            return mShader;
-        }
+        get { return MaterialOrDefaultShader(); }
         set
         {
             if (mShader != value)
@@ -73,15 +68,7 @@ public class UI2DSprite : UIBasicSprite
 
     public override bool premultipliedAlpha
     {
-        get
-        {
-            if (mPMA == -1)
-            {
-                Shader sh = shader;
-                mPMA = (sh != null && sh.name != null && sh.name.Contains("Premultiplied")) ? 1 : 0;
-            }
-            return (mPMA == 1);
-        }
+        get { return PremultipliedShader(ref mPMA); }
     }
 
     public override Vector4 border
@@ -107,15 +94,7 @@ public class UI2DSprite : UIBasicSprite
     {
         base.MakePixelPerfect();
         if (mSprite == null) return;
-        if (type == Type.Simple || type == Type.Filled || !hasBorder)
-        {
-            Rect rect = mSprite.rect;
-            int w = Mathf.RoundToInt(rect.width);
-            int h = Mathf.RoundToInt(rect.height);
-            if ((w & 1) == 1) ++w;
-            if ((h & 1) == 1) ++h;
-            width = w;
-            height = h;
-        }
+        Rect rect = mSprite.rect;
+        SetPictureSize(Mathf.RoundToInt(rect.width), Mathf.RoundToInt(rect.height));
     }
 }

@@ -158,6 +158,39 @@ public abstract class UIBasicSprite : UIWidget
 
     public virtual bool premultipliedAlpha { get { return false; } }
 
+    // For the widgets with a material of their own (UITexture, UI2DSprite): the material's shader,
+    // else the default one, kept in mShader.
+    protected Shader MaterialOrDefaultShader()
+    {
+        if (mMat != null) return mMat.shader;
+        if (mShader == null) mShader = Shader.Find("Unlit/Transparent Colored");
+        return mShader;
+    }
+
+    // True when the shader's name says premultiplied alpha; pma caches it (-1: not known yet).
+    protected bool PremultipliedShader(ref int pma)
+    {
+        if (pma == -1)
+        {
+            Shader sh = shader;
+            pma = (sh != null && sh.name != null && sh.name.Contains("Premultiplied")) ? 1 : 0;
+        }
+        return (pma == 1);
+    }
+
+    // The pixel-perfect size for the picture's w x h: odd sizes grow to even ones; only for the
+    // types that show the picture whole (simple, filled, or without a border).
+    protected void SetPictureSize(int w, int h)
+    {
+        if (type == Type.Simple || type == Type.Filled || !hasBorder)
+        {
+            if ((w & 1) == 1) ++w;
+            if ((h & 1) == 1) ++h;
+            width = w;
+            height = h;
+        }
+    }
+
     public virtual float pixelSize { get { return 1f; } }
 
     /// <summary>Project member: the polygon shape has five corners instead of six.</summary>

@@ -148,28 +148,23 @@ public class UICamera : MonoBehaviour
 
     public static int touchCount
     {
-        get
-        {
-            int count = 0;
-            foreach (KeyValuePair<int, MouseOrTouch> touch in mTouches)
-                if (touch.Value.pressed != null) ++count;
-            for (int i = 0; i < mMouse.Length; ++i)
-                if (mMouse[i].pressed != null) ++count;
-            return count;
-        }
+        get { return CountTouches(t => t.pressed); }
     }
 
     public static int dragCount
     {
-        get
-        {
-            int count = 0;
-            foreach (KeyValuePair<int, MouseOrTouch> touch in mTouches)
-                if (touch.Value.dragged != null) ++count;
-            for (int i = 0; i < mMouse.Length; ++i)
-                if (mMouse[i].dragged != null) ++count;
-            return count;
-        }
+        get { return CountTouches(t => t.dragged); }
+    }
+
+    // How many touches and mouse buttons hold an object (what holds: pressed or dragged).
+    static int CountTouches(System.Func<MouseOrTouch, GameObject> holds)
+    {
+        int count = 0;
+        foreach (KeyValuePair<int, MouseOrTouch> touch in mTouches)
+            if (holds(touch.Value) != null) ++count;
+        for (int i = 0; i < mMouse.Length; ++i)
+            if (holds(mMouse[i]) != null) ++count;
+        return count;
     }
 
     public static Camera mainCamera

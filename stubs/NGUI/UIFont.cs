@@ -97,8 +97,7 @@ public class UIFont : MonoBehaviour
             if (mAtlas != null) return mAtlas.premultipliedAlpha;
             if (mPMA == -1)
             {
-                Material mat = material;
-                mPMA = (mat != null && mat.shader != null && mat.shader.name != null && mat.shader.name.Contains("Premultiplied")) ? 1 : 0;
+                mPMA = ShaderNameHas("Premultiplied");
             }
             return (mPMA == 1);
         }
@@ -112,11 +111,17 @@ public class UIFont : MonoBehaviour
             if (mAtlas != null) return false;
             if (mPacked == -1)
             {
-                Material mat = material;
-                mPacked = (mat != null && mat.shader != null && mat.shader.name != null && mat.shader.name.Contains("Packed")) ? 1 : 0;
+                mPacked = ShaderNameHas("Packed");
             }
             return (mPacked == 1);
         }
+    }
+
+    // 1 when the material's shader name holds word, else 0.
+    int ShaderNameHas(string word)
+    {
+        Material mat = material;
+        return (mat != null && mat.shader != null && mat.shader.name != null && mat.shader.name.Contains(word)) ? 1 : 0;
     }
 
     public Texture2D texture

@@ -204,10 +204,7 @@ public class UIPanel : UIRect
                 float y0 = -0.5f * size.y;
                 float x1 = x0 + size.x;
                 float y1 = y0 + size.y;
-                mCorners[0] = new Vector3(x0, y0);
-                mCorners[1] = new Vector3(x0, y1);
-                mCorners[2] = new Vector3(x1, y1);
-                mCorners[3] = new Vector3(x1, y0);
+                SetCorners(mCorners, x0, y0, x1, y1);
             }
             else
             {
@@ -215,10 +212,7 @@ public class UIPanel : UIRect
                 float y0 = mClipOffset.y + mClipRange.y - 0.5f * mClipRange.w;
                 float x1 = x0 + mClipRange.z;
                 float y1 = y0 + mClipRange.w;
-                mCorners[0] = new Vector3(x0, y0);
-                mCorners[1] = new Vector3(x0, y1);
-                mCorners[2] = new Vector3(x1, y1);
-                mCorners[3] = new Vector3(x1, y0);
+                SetCorners(mCorners, x0, y0, x1, y1);
             }
             return mCorners;
         }
@@ -226,14 +220,7 @@ public class UIPanel : UIRect
 
     public override Vector3[] worldCorners
     {
-        get
-        {
-            Vector3[] lc = localCorners;
-            Transform t = cachedTransform;
-            Vector3[] wc = new Vector3[4];
-            for (int i = 0; i < 4; ++i) wc[i] = t.TransformPoint(lc[i]);
-            return wc;
-        }
+        get { return LocalCornersInWorld(); }
     }
 
     /// <summary>Project member: world corners of the area this panel (and its clipped parents) shows; null when nothing clips.</summary>

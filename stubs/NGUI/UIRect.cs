@@ -94,6 +94,26 @@ public abstract class UIRect : MonoBehaviour
     public abstract Vector3[] localCorners { get; }
     public abstract Vector3[] worldCorners { get; }
 
+    // Fills corners with the rectangle x0..x1, y0..y1: bottom left, top left, top right, bottom right.
+    protected static Vector3[] SetCorners(Vector3[] corners, float x0, float y0, float x1, float y1)
+    {
+        corners[0] = new Vector3(x0, y0);
+        corners[1] = new Vector3(x0, y1);
+        corners[2] = new Vector3(x1, y1);
+        corners[3] = new Vector3(x1, y0);
+        return corners;
+    }
+
+    // The local corners placed in the world by this object's transform (a new array).
+    protected Vector3[] LocalCornersInWorld()
+    {
+        Vector3[] lc = localCorners;
+        Transform t = cachedTransform;
+        Vector3[] wc = new Vector3[4];
+        for (int i = 0; i < 4; ++i) wc[i] = t.TransformPoint(lc[i]);
+        return wc;
+    }
+
     /// <summary>Product of this rect's alpha and its parents' alpha.</summary>
     public abstract float CalculateFinalAlpha(int frameID);
 

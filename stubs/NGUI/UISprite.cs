@@ -101,38 +101,29 @@ public class UISprite : UIBasicSprite
 
     public override int minWidth
     {
-        get
-        {
-            if (type == Type.Sliced || type == Type.Advanced)
-            {
-                UISpriteData sp = GetAtlasSprite();
-                if (sp != null && sp.hasPadding)
-                {
-                    float ps = pixelSize;
-                    int min = Mathf.RoundToInt(ps * (sp.borderLeft + sp.borderRight + sp.paddingLeft + sp.paddingRight));
-                    return Mathf.Max(base.minWidth, ((min & 1) == 1) ? min + 1 : min);
-                }
-            }
-            return base.minWidth;
-        }
+        get { return PaddedMin(base.minWidth, sp => sp.borderLeft + sp.borderRight + sp.paddingLeft + sp.paddingRight); }
     }
 
     public override int minHeight
     {
-        get
+        get { return PaddedMin(base.minHeight, sp => sp.borderBottom + sp.borderTop + sp.paddingBottom + sp.paddingTop); }
+    }
+
+    // For sliced and advanced sprites with padding: the size that holds the borders and padding
+    // along one axis (edges: their sum in the sprite's pixels), made even; at least baseMin.
+    int PaddedMin(int baseMin, System.Func<UISpriteData, int> edges)
+    {
+        if (type == Type.Sliced || type == Type.Advanced)
         {
-            if (type == Type.Sliced || type == Type.Advanced)
+            UISpriteData sp = GetAtlasSprite();
+            if (sp != null && sp.hasPadding)
             {
-                UISpriteData sp = GetAtlasSprite();
-                if (sp != null && sp.hasPadding)
-                {
-                    float ps = pixelSize;
-                    int min = Mathf.RoundToInt(ps * (sp.borderBottom + sp.borderTop + sp.paddingBottom + sp.paddingTop));
-                    return Mathf.Max(base.minHeight, ((min & 1) == 1) ? min + 1 : min);
-                }
+                float ps = pixelSize;
+                int min = Mathf.RoundToInt(ps * edges(sp));
+                return Mathf.Max(baseMin, ((min & 1) == 1) ? min + 1 : min);
             }
-            return base.minHeight;
         }
+        return baseMin;
     }
 
     public UISpriteData GetAtlasSprite()

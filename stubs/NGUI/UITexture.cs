@@ -48,12 +48,7 @@ public class UITexture : UIBasicSprite
 
     public override Shader shader
     {
-        get
-        {
-            if (mMat != null) return mMat.shader;
-            if (mShader == null) mShader = Shader.Find("Unlit/Transparent Colored");
-            return mShader;
-        }
+        get { return MaterialOrDefaultShader(); }
         set
         {
             if (mShader != value)
@@ -69,15 +64,7 @@ public class UITexture : UIBasicSprite
 
     public override bool premultipliedAlpha
     {
-        get
-        {
-            if (mPMA == -1)
-            {
-                Shader sh = shader;
-                mPMA = (sh != null && sh.name != null && sh.name.Contains("Premultiplied")) ? 1 : 0;
-            }
-            return (mPMA == 1);
-        }
+        get { return PremultipliedShader(ref mPMA); }
     }
 
     public override Vector4 border
@@ -117,15 +104,7 @@ public class UITexture : UIBasicSprite
         if (type == Type.Tiled) return;
         Texture tex = mainTexture;
         if (tex == null) return;
-        if (type == Type.Simple || type == Type.Filled || !hasBorder)
-        {
-            int w = tex.width;
-            int h = tex.height;
-            if ((w & 1) == 1) ++w;
-            if ((h & 1) == 1) ++h;
-            width = w;
-            height = h;
-        }
+        SetPictureSize(tex.width, tex.height);
     }
 
     protected override void OnEnable()

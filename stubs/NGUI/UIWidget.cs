@@ -205,11 +205,7 @@ public class UIWidget : UIRect
             float y0 = -offset.y * mHeight;
             float x1 = x0 + mWidth;
             float y1 = y0 + mHeight;
-            mCorners[0] = new Vector3(x0, y0);
-            mCorners[1] = new Vector3(x0, y1);
-            mCorners[2] = new Vector3(x1, y1);
-            mCorners[3] = new Vector3(x1, y0);
-            return mCorners;
+            return SetCorners(mCorners, x0, y0, x1, y1);
         }
     }
 
@@ -233,14 +229,7 @@ public class UIWidget : UIRect
 
     public override Vector3[] worldCorners
     {
-        get
-        {
-            Vector3[] cr = localCorners;
-            Transform t = cachedTransform;
-            Vector3[] wc = new Vector3[4];
-            for (int i = 0; i < 4; ++i) wc[i] = t.TransformPoint(cr[i]);
-            return wc;
-        }
+        get { return LocalCornersInWorld(); }
     }
 
     public Vector3 worldCenter { get { return cachedTransform.TransformPoint(localCenter); } }

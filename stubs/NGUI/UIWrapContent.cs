@@ -84,92 +84,32 @@ public class UIWrapContent : MonoBehaviour
         bool allWithinRange = true;
         float ext2 = extents * 2f;
 
-        if (mHorizontal)
+        int axis = mHorizontal ? 0 : 1;
+        float min = corners[0][axis] - itemSize;
+        float max = corners[2][axis] + itemSize;
+        for (int i = 0, imax = mChildren.Count; i < imax; ++i)
         {
-            float min = corners[0].x - itemSize;
-            float max = corners[2].x + itemSize;
-            for (int i = 0, imax = mChildren.Count; i < imax; ++i)
+            Transform t = mChildren[i];
+            float distance = t.localPosition[axis] - center[axis];
+            if (distance < -extents || distance > extents)
             {
-                Transform t = mChildren[i];
-                float distance = t.localPosition.x - center.x;
-                if (distance < -extents)
+                Vector3 pos = t.localPosition;
+                pos[axis] += distance < -extents ? ext2 : -ext2;
+                int realIndex = Mathf.RoundToInt(pos[axis] / itemSize);
+                if (minIndex == maxIndex || (minIndex <= realIndex && realIndex <= maxIndex))
                 {
-                    Vector3 pos = t.localPosition;
-                    pos.x += ext2;
-                    distance = pos.x - center.x;
-                    int realIndex = Mathf.RoundToInt(pos.x / itemSize);
-                    if (minIndex == maxIndex || (minIndex <= realIndex && realIndex <= maxIndex))
-                    {
-                        t.localPosition = pos;
-                        UpdateItem(t, i);
-                    }
-                    else allWithinRange = false;
+                    t.localPosition = pos;
+                    UpdateItem(t, i);
                 }
-                else if (distance > extents)
-                {
-                    Vector3 pos = t.localPosition;
-                    pos.x -= ext2;
-                    distance = pos.x - center.x;
-                    int realIndex = Mathf.RoundToInt(pos.x / itemSize);
-                    if (minIndex == maxIndex || (minIndex <= realIndex && realIndex <= maxIndex))
-                    {
-                        t.localPosition = pos;
-                        UpdateItem(t, i);
-                    }
-                    else allWithinRange = false;
-                }
-                else if (mFirstTime) UpdateItem(t, i);
-
-                if (cullContent)
-                {
-                    float x = t.localPosition.x;
-                    bool visible = (x > min && x < max);
-                    if (!UICamera.IsPressed(t.gameObject)) NGUITools.SetActive(t.gameObject, visible, false);
-                }
+                else allWithinRange = false;
             }
-        }
-        else
-        {
-            float min = corners[0].y - itemSize;
-            float max = corners[2].y + itemSize;
-            for (int i = 0, imax = mChildren.Count; i < imax; ++i)
-            {
-                Transform t = mChildren[i];
-                float distance = t.localPosition.y - center.y;
-                if (distance < -extents)
-                {
-                    Vector3 pos = t.localPosition;
-                    pos.y += ext2;
-                    distance = pos.y - center.y;
-                    int realIndex = Mathf.RoundToInt(pos.y / itemSize);
-                    if (minIndex == maxIndex || (minIndex <= realIndex && realIndex <= maxIndex))
-                    {
-                        t.localPosition = pos;
-                        UpdateItem(t, i);
-                    }
-                    else allWithinRange = false;
-                }
-                else if (distance > extents)
-                {
-                    Vector3 pos = t.localPosition;
-                    pos.y -= ext2;
-                    distance = pos.y - center.y;
-                    int realIndex = Mathf.RoundToInt(pos.y / itemSize);
-                    if (minIndex == maxIndex || (minIndex <= realIndex && realIndex <= maxIndex))
-                    {
-                        t.localPosition = pos;
-                        UpdateItem(t, i);
-                    }
-                    else allWithinRange = false;
-                }
-                else if (mFirstTime) UpdateItem(t, i);
+            else if (mFirstTime) UpdateItem(t, i);
 
-                if (cullContent)
-                {
-                    float y = t.localPosition.y;
-                    bool visible = (y > min && y < max);
-                    if (!UICamera.IsPressed(t.gameObject)) NGUITools.SetActive(t.gameObject, visible, false);
-                }
+            if (cullContent)
+            {
+                float p = t.localPosition[axis];
+                bool visible = (p > min && p < max);
+                if (!UICamera.IsPressed(t.gameObject)) NGUITools.SetActive(t.gameObject, visible, false);
             }
         }
         mScroll.restrictWithinPanel = !allWithinRange;

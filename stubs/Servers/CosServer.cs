@@ -19,16 +19,13 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net;
-using System.Net.Sockets;
 using System.Security.Cryptography;
 using System.Text;
 using System.Text.Json;
-using System.Threading;
-using System.Threading.Tasks;
 
 namespace Servers
 {
-    public class CosServer : IStandInServer
+    public class CosServer : HttpStandInServer
     {
         public const string DefaultSecretId = "AKIDStandInCos";
         public const string DefaultSecretKey = "StandInCosSecretKey";
@@ -47,34 +44,12 @@ namespace Servers
 
         // key: "/<appid>/<bucket>/<path>"
         private readonly ConcurrentDictionary<string, StoredFile> m_files = new ConcurrentDictionary<string, StoredFile>();
-        private readonly HttpListener m_listener = new HttpListener();
-        private int m_port;
-
-        public int Port { get { return m_port; } }
 
         public static CosServer Start(int port)
         {
             CosServer server = new CosServer();
-            if (port == 0)
-            {
-                TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-                probe.Start();
-                port = ((IPEndPoint)probe.LocalEndpoint).Port;
-                probe.Stop();
-            }
-            server.m_port = port;
-            server.m_listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
-            server.m_listener.Start();
-            Thread thread = new Thread(server.Loop);
-            thread.IsBackground = true;
-            thread.Name = "cos server";
-            thread.Start();
+            server.Listen(port, "cos server");
             return server;
-        }
-
-        public void Stop()
-        {
-            try { m_listener.Stop(); } catch (ObjectDisposedException) { }
         }
 
         /// <summary>Names of the stored files ("/appid/bucket/path").</summary>
@@ -87,29 +62,12 @@ namespace Servers
             return m_files.TryGetValue(key, out f) ? f.Data : null;
         }
 
-        private void Loop()
-        {
-            while (m_listener.IsListening)
-            {
-                HttpListenerContext ctx;
-                try
-                {
-                    ctx = m_listener.GetContext();
-                }
-                catch (Exception)
-                {
-                    return;
-                }
-                Task.Run(() => Serve(ctx));
-            }
-        }
-
         private static long Now()
         {
             return DateTimeOffset.UtcNow.ToUnixTimeSeconds();
         }
 
-        private void Serve(HttpListenerContext ctx)
+        protected override void Serve(HttpListenerContext ctx)
         {
             try
             {
@@ -242,7 +200,7 @@ namespace Servers
 
         private string AccessUrl(string key)
         {
-            return "http://127.0.0.1:" + m_port + "/files/v2" + string.Join("/", key.Split('/').Select(Uri.EscapeDataString));
+            return "http://127.0.0.1:" + Port + "/files/v2" + string.Join("/", key.Split('/').Select(Uri.EscapeDataString));
         }
 
         private void Upload(HttpListenerContext ctx, string appid, string bucket, string remote, string key)

@@ -7,7 +7,6 @@
 using System;
 using System.IO;
 using System.IO.Compression;
-using System.Net;
 using System.Net.Sockets;
 using System.Text;
 using System.Threading;
@@ -16,7 +15,7 @@ using LANRAREL.Common;
 
 namespace Servers
 {
-    public class DirServer : IStandInServer
+    public class DirServer : TcpStandInServer
     {
         public const string ServerListFile = "serverlist.txt";
         public const string VersionFile = "version.xml";
@@ -25,13 +24,11 @@ namespace Servers
         /// <summary>The data folder (may be changed while it runs).</summary>
         public volatile string DataDir;
 
-        private readonly TcpListener m_listener;
-        private volatile bool m_stopped;
         private int m_connections;
 
         private DirServer(int port, string dataDir)
+            : base(port, "dir")
         {
-            m_listener = new TcpListener(IPAddress.Loopback, port);
             DataDir = dataDir;
         }
 
@@ -43,17 +40,8 @@ namespace Servers
         public static DirServer Start(int port, string dataDir)
         {
             DirServer server = new DirServer(port, dataDir);
-            server.m_listener.Start();
-            Thread thread = new Thread(server.AcceptLoop);
-            thread.IsBackground = true;
-            thread.Name = "dir server";
-            thread.Start();
+            server.Listen();
             return server;
-        }
-
-        public int Port
-        {
-            get { return ((IPEndPoint)m_listener.LocalEndpoint).Port; }
         }
 
         /// <summary>How many clients have connected so far.</summary>
@@ -62,31 +50,9 @@ namespace Servers
             get { return m_connections; }
         }
 
-        public void Stop()
+        protected override void Accepted(TcpClient client)
         {
-            m_stopped = true;
-            m_listener.Stop();
-        }
-
-        private void AcceptLoop()
-        {
-            while (!m_stopped)
-            {
-                TcpClient client;
-                try
-                {
-                    client = m_listener.AcceptTcpClient();
-                }
-                catch (Exception)
-                {
-                    return;
-                }
-                Interlocked.Increment(ref m_connections);
-                Thread thread = new Thread(() => Serve(client));
-                thread.IsBackground = true;
-                thread.Name = "dir server link";
-                thread.Start();
-            }
+            Interlocked.Increment(ref m_connections);
         }
 
         /// <summary>The DirInfo made from the data folder.</summary>
@@ -125,7 +91,7 @@ namespace Servers
             return ms.ToArray();
         }
 
-        private void Serve(TcpClient client)
+        protected override void Serve(TcpClient client)
         {
             try
             {

@@ -6,7 +6,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Net;
 using System.Net.Sockets;
 using System.Security.Cryptography;
 using System.Threading;
@@ -16,7 +15,7 @@ using LANRAREL.IO;
 
 namespace Servers
 {
-    public class GameServer : IStandInServer
+    public class GameServer : TcpStandInServer
     {
         /// <summary>What Challenge carries.</summary>
         public int Version = 1;
@@ -26,30 +25,19 @@ namespace Servers
         /// <summary>False makes it a dead server that leaves KeepAlive unanswered.</summary>
         public volatile bool AnswerKeepAlive = true;
 
-        private readonly TcpListener m_listener;
         private readonly List<TcpClient> m_clients = new List<TcpClient>();
         private readonly List<CommonData> m_received = new List<CommonData>();
-        private volatile bool m_stopped;
 
         private GameServer(int port)
+            : base(port, "game")
         {
-            m_listener = new TcpListener(IPAddress.Loopback, port);
         }
 
         public static GameServer Start(int port)
         {
             GameServer server = new GameServer(port);
-            server.m_listener.Start();
-            Thread thread = new Thread(server.AcceptLoop);
-            thread.IsBackground = true;
-            thread.Name = "game server";
-            thread.Start();
+            server.Listen();
             return server;
-        }
-
-        public int Port
-        {
-            get { return ((IPEndPoint)m_listener.LocalEndpoint).Port; }
         }
 
         public int ClientCount
@@ -57,10 +45,9 @@ namespace Servers
             get { lock (m_clients) { return m_clients.Count; } }
         }
 
-        public void Stop()
+        public override void Stop()
         {
-            m_stopped = true;
-            m_listener.Stop();
+            base.Stop();
             DropClients();
         }
 
@@ -158,28 +145,12 @@ namespace Servers
             return gds;
         }
 
-        private void AcceptLoop()
+        protected override void Accepted(TcpClient client)
         {
-            while (!m_stopped)
+            client.NoDelay = true;
+            lock (m_clients)
             {
-                TcpClient client;
-                try
-                {
-                    client = m_listener.AcceptTcpClient();
-                }
-                catch (Exception)
-                {
-                    return;
-                }
-                client.NoDelay = true;
-                lock (m_clients)
-                {
-                    m_clients.Add(client);
-                }
-                Thread thread = new Thread(() => Serve(client));
-                thread.IsBackground = true;
-                thread.Name = "game server link";
-                thread.Start();
+                m_clients.Add(client);
             }
         }
 
@@ -200,7 +171,7 @@ namespace Servers
             }
         }
 
-        private void Serve(TcpClient client)
+        protected override void Serve(TcpClient client)
         {
             Challenge challenge = new Challenge();
             challenge.version = Version;

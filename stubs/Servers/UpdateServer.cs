@@ -6,23 +6,17 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Net;
-using System.Net.Sockets;
 using System.Threading;
-using System.Threading.Tasks;
 
 namespace Servers
 {
-    public class UpdateServer : IStandInServer
+    public class UpdateServer : HttpStandInServer
     {
         /// <summary>The folder served (may be changed while it runs).</summary>
         public volatile string DataDir;
 
-        private readonly HttpListener m_listener = new HttpListener();
-        private int m_port;
         private int m_requests;
         private readonly List<string> m_paths = new List<string>();
-
-        public int Port { get { return m_port; } }
 
         /// <summary>How many requests have been served so far.</summary>
         public int Requests { get { return m_requests; } }
@@ -45,46 +39,11 @@ namespace Servers
         {
             UpdateServer server = new UpdateServer();
             server.DataDir = dataDir;
-            if (port == 0)
-            {
-                TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-                probe.Start();
-                port = ((IPEndPoint)probe.LocalEndpoint).Port;
-                probe.Stop();
-            }
-            server.m_port = port;
-            server.m_listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
-            server.m_listener.Start();
-            Thread thread = new Thread(server.Loop);
-            thread.IsBackground = true;
-            thread.Name = "update server";
-            thread.Start();
+            server.Listen(port, "update server");
             return server;
         }
 
-        public void Stop()
-        {
-            try { m_listener.Stop(); } catch (ObjectDisposedException) { }
-        }
-
-        private void Loop()
-        {
-            while (m_listener.IsListening)
-            {
-                HttpListenerContext ctx;
-                try
-                {
-                    ctx = m_listener.GetContext();
-                }
-                catch (Exception)
-                {
-                    return;
-                }
-                Task.Run(() => Serve(ctx));
-            }
-        }
-
-        private void Serve(HttpListenerContext ctx)
+        protected override void Serve(HttpListenerContext ctx)
         {
             Interlocked.Increment(ref m_requests);
             lock (m_paths)

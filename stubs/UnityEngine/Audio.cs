@@ -51,19 +51,17 @@ namespace UnityEngine
         /// <summary>Copies samples from offsetSamples on, wrapping around the end like a looping clip.</summary>
         public bool GetData(float[] data, int offsetSamples)
         {
-            if (data == null || m_data.Length == 0)
-                return false;
-            int start = offsetSamples * m_channels;
-            for (int i = 0; i < data.Length; i++)
-            {
-                int k = (start + i) % m_data.Length;
-                if (k < 0) k += m_data.Length;
-                data[i] = m_data[k];
-            }
-            return true;
+            return CopySamples(data, offsetSamples, true);
         }
 
         public bool SetData(float[] data, int offsetSamples)
+        {
+            return CopySamples(data, offsetSamples, false);
+        }
+
+        // Copies between data and the clip's samples from offsetSamples on (wrapping around the end),
+        // into data when toData, else into the clip.
+        bool CopySamples(float[] data, int offsetSamples, bool toData)
         {
             if (data == null || m_data.Length == 0)
                 return false;
@@ -72,7 +70,8 @@ namespace UnityEngine
             {
                 int k = (start + i) % m_data.Length;
                 if (k < 0) k += m_data.Length;
-                m_data[k] = data[i];
+                if (toData) data[i] = m_data[k];
+                else m_data[k] = data[i];
             }
             return true;
         }

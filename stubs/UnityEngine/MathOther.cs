@@ -175,6 +175,15 @@ namespace UnityEngine
         public void Expand(float amount) { amount *= 0.5f; m_Extents += new Vector3(amount, amount, amount); }
         public void Expand(Vector3 amount) { m_Extents += amount * 0.5f; }
 
+        // The world bounds of the local box (center, extents) that m places: its eight corners encapsulated.
+        internal static Bounds OfBox(Matrix4x4 m, Vector3 center, Vector3 e)
+        {
+            Bounds b = new Bounds(m.MultiplyPoint(center), new Vector3(0f, 0f, 0f));
+            for (int i = 0; i < 8; i++)
+                b.Encapsulate(m.MultiplyPoint(center + new Vector3((i & 1) != 0 ? e.x : -e.x, (i & 2) != 0 ? e.y : -e.y, (i & 4) != 0 ? e.z : -e.z)));
+            return b;
+        }
+
         public bool Contains(Vector3 point)
         {
             Vector3 lo = min, hi = max;

@@ -215,12 +215,7 @@ namespace UnityEngine
         {
             get
             {
-                Matrix4x4 m = transform.localToWorldMatrix;
-                Bounds b = new Bounds(m.MultiplyPoint(center), new Vector3(0f, 0f, 0f));
-                Vector3 e = size * 0.5f;
-                for (int i = 0; i < 8; i++)
-                    b.Encapsulate(m.MultiplyPoint(center + new Vector3((i & 1) != 0 ? e.x : -e.x, (i & 2) != 0 ? e.y : -e.y, (i & 4) != 0 ? e.z : -e.z)));
-                return b;
+                return Bounds.OfBox(transform.localToWorldMatrix, center, size * 0.5f);
             }
         }
 
@@ -275,12 +270,7 @@ namespace UnityEngine
             {
                 Vector3 s = new Vector3(radius * 2f, radius * 2f, radius * 2f);
                 s[direction] = Math.Max(height, radius * 2f);
-                Matrix4x4 m = transform.localToWorldMatrix;
-                Bounds b = new Bounds(m.MultiplyPoint(center), new Vector3(0f, 0f, 0f));
-                Vector3 e = s * 0.5f;
-                for (int i = 0; i < 8; i++)
-                    b.Encapsulate(m.MultiplyPoint(center + new Vector3((i & 1) != 0 ? e.x : -e.x, (i & 2) != 0 ? e.y : -e.y, (i & 4) != 0 ? e.z : -e.z)));
-                return b;
+                return Bounds.OfBox(transform.localToWorldMatrix, center, s * 0.5f);
             }
         }
     }
@@ -299,12 +289,7 @@ namespace UnityEngine
                 if (sharedMesh == null)
                     return base.bounds;
                 Bounds local = sharedMesh.bounds;
-                Matrix4x4 m = transform.localToWorldMatrix;
-                Bounds b = new Bounds(m.MultiplyPoint(local.center), new Vector3(0f, 0f, 0f));
-                Vector3 e = local.extents;
-                for (int i = 0; i < 8; i++)
-                    b.Encapsulate(m.MultiplyPoint(local.center + new Vector3((i & 1) != 0 ? e.x : -e.x, (i & 2) != 0 ? e.y : -e.y, (i & 4) != 0 ? e.z : -e.z)));
-                return b;
+                return Bounds.OfBox(transform.localToWorldMatrix, local.center, local.extents);
             }
         }
     }

@@ -952,12 +952,7 @@ namespace UnityEngine
                 if (mf == null || mf.sharedMesh == null)
                     return base.bounds;
                 Bounds local = mf.sharedMesh.bounds;
-                Matrix4x4 m = transform.localToWorldMatrix;
-                Bounds b = new Bounds(m.MultiplyPoint(local.center), new Vector3(0f, 0f, 0f));
-                Vector3 e = local.extents;
-                for (int i = 0; i < 8; i++)
-                    b.Encapsulate(m.MultiplyPoint(local.center + new Vector3((i & 1) != 0 ? e.x : -e.x, (i & 2) != 0 ? e.y : -e.y, (i & 4) != 0 ? e.z : -e.z)));
-                return b;
+                return Bounds.OfBox(transform.localToWorldMatrix, local.center, local.extents);
             }
         }
     }

@@ -138,36 +138,36 @@ static char *plain_path(const char *path)
     return dup_n(path, -1);
 }
 
+/* dir/p when that is an existing file, malloc'd, or NULL; frees dir */
+static char *file_in(char *dir, const char *p)
+{
+    char *q = join(dir, p);
+    free(dir);
+    if (is_file(q))
+        return q;
+    free(q);
+    return 0;
+}
+
 /* the existing file a game path names, malloc'd, or NULL */
 static char *resolve_file(const char *path)
 {
     char *p;
+    char *q;
     int i;
     if (!path || !path[0])
         return 0;
     p = plain_path(path);
     if (p[0] != '/' && strncmp(path, "assets://", 9) != 0) {
         for (i = 0; i < MAX_LAYERS; i++) {
-            if (g_layers[i].dir) {
-                char *dir = plain_path(g_layers[i].dir);
-                char *q = join(dir, p);
-                free(dir);
-                if (is_file(q)) {
-                    free(p);
-                    return q;
-                }
-                free(q);
-            }
-        }
-        {
-            char *dir = streaming_assets_dir();
-            char *q = join(dir, p);
-            free(dir);
-            if (is_file(q)) {
+            if (g_layers[i].dir && (q = file_in(plain_path(g_layers[i].dir), p)) != 0) {
                 free(p);
                 return q;
             }
-            free(q);
+        }
+        if ((q = file_in(streaming_assets_dir(), p)) != 0) {
+            free(p);
+            return q;
         }
     }
     if (is_file(p))

@@ -56,12 +56,6 @@ public class BindingTests : IDisposable
         return Path.GetDirectoryName(file);
     }
 
-    void SetGlobal(string name, object obj, string cls)
-    {
-        LuaStatic.addGameObject2Lua(L, obj, cls);
-        LuaDLL.lua_setglobal(L, name);
-    }
-
     [Fact]
     public void EveryClassOfLuaRegisterHasItsTables()
     {
@@ -93,10 +87,10 @@ public class BindingTests : IDisposable
         UILabel label = child.AddComponent<UILabel>();
         UISprite sprite = child.AddComponent<UISprite>();
         BoxCollider box = go.AddComponent<BoxCollider>();
-        SetGlobal("go", go, "GameObject");
-        SetGlobal("label", label, "UILabel");
-        SetGlobal("sprite", sprite, "UISprite");
-        SetGlobal("box", box, "BoxCollider");
+        Game.Tests.GameHost.Global("go", go, "GameObject");
+        Game.Tests.GameHost.Global("label", label, "UILabel");
+        Game.Tests.GameHost.Global("sprite", sprite, "UISprite");
+        Game.Tests.GameHost.Global("box", box, "BoxCollider");
 
         Assert.Equal("1 2 3 child", Lua("local p = go.transform.position local t = go.transform:Find('child') " +
             "return p.x .. ' ' .. p.y .. ' ' .. p.z .. ' ' .. t.name"));

@@ -90,16 +90,26 @@ namespace Game.Tests
             return Node(name, drama).AddComponent<T>();
         }
 
+        // Drama<n>: its step Move drives Driver<n> along Path<n> (segmentTime a point), and a 0.1 s
+        // step Child under the move runs once the move is done.
+        static CGLuaDrama MoveDrama(int n, float segmentTime, Vector3[] points, out Transform driver, out WEventMove move)
+        {
+            GameObject root = Node("Drama" + n, null);
+            CGLuaDrama drama = root.AddComponent<CGLuaDrama>();
+            GameObject path = Path("Path" + n, root, segmentTime, points);
+            driver = Node("Driver" + n, null).transform;
+            move = Move(Node("Move", root), path, driver);
+            Node("Child", move.gameObject).AddComponent<ProbeStep>().duration = 0.1f;
+            return drama;
+        }
+
         [Fact]
         public void MoveFollowsThePathThenTheChildRunsAndReleaseIsReversed()
         {
-            GameObject root = Node("Drama1", null);
-            CGLuaDrama drama = root.AddComponent<CGLuaDrama>();
-            GameObject path = Path("Path1", root, 1f, Vector3.zero, new Vector3(10, 0, 0), new Vector3(10, 0, 10));
-            Transform driver = Node("Driver1", null).transform;
-            WEventMove move = Move(Node("Move", root), path, driver);
-            Node("Child", move.gameObject).AddComponent<ProbeStep>().duration = 0.1f;
-            Step<ProbeStep>(root, "Sibling").duration = 0.5f;
+            Transform driver;
+            WEventMove move;
+            CGLuaDrama drama = MoveDrama(1, 1f, new[] { Vector3.zero, new Vector3(10, 0, 0), new Vector3(10, 0, 10) }, out driver, out move);
+            Step<ProbeStep>(drama.gameObject, "Sibling").duration = 0.5f;
 
             GameHost.Frames(1);
             int first = Time.frameCount;
@@ -246,12 +256,8 @@ namespace Game.Tests
         [Fact]
         public void StopEndsAPlayingDrama()
         {
-            GameObject root = Node("Drama4", null);
-            CGLuaDrama drama = root.AddComponent<CGLuaDrama>();
-            GameObject path = Path("Path4", root, 10f, Vector3.zero, new Vector3(0, 0, 50), new Vector3(50, 0, 50));
-            Transform driver = Node("Driver4", null).transform;
-            WEventMove move = Move(Node("Move", root), path, driver);
-            Node("Child", move.gameObject).AddComponent<ProbeStep>().duration = 0.1f;
+            Transform driver;
+            CGLuaDrama drama = MoveDrama(4, 10f, new[] { Vector3.zero, new Vector3(0, 0, 50), new Vector3(50, 0, 50) }, out driver, out _);
 
             GameHost.Frames(5);
             Assert.False(drama.IsFinish());

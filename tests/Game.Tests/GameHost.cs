@@ -129,6 +129,27 @@ namespace Game.Tests
         }
 
         /// <summary>
+        /// Hands a C# object to Lua as the global name, pushed as the game's bindings push it (as
+        /// an object of the binding class type).
+        /// </summary>
+        public static void Global(string name, object obj, string type)
+        {
+            LuaStatic.addGameObject2Lua(L, obj, type);
+            LuaDLL.lua_setglobal(L, name);
+        }
+
+        /// <summary>
+        /// The C# object behind the Lua global name.
+        /// </summary>
+        public static object FromLua(string name)
+        {
+            LuaDLL.lua_getglobal(L, name);
+            object o = Funcs.GetObj(L, -1);
+            LuaDLL.lua_pop(L, 1);
+            return o;
+        }
+
+        /// <summary>
         /// Runs chunk in the game's Lua state and gives its first result as string, double, bool or
         /// null (other values give null). A Lua error throws LuaException with its message.
         /// </summary>

@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using LuaInterface;
 using UnityEngine;
 using Xunit;
 
@@ -25,20 +24,6 @@ namespace Game.Tests
         {
             GameHost.Lua("GameUtil.RecordProtocolEnd(); GameUtil.ReplayProtocolEnd()");
             try { Directory.Delete(m_dir, true); } catch (IOException) { }
-        }
-
-        static void Global(string name, object obj, string type)
-        {
-            LuaStatic.addGameObject2Lua(GameHost.L, obj, type);
-            LuaDLL.lua_setglobal(GameHost.L, name);
-        }
-
-        static object FromLua(string name)
-        {
-            LuaDLL.lua_getglobal(GameHost.L, name);
-            object o = Funcs.GetObj(GameHost.L, -1);
-            LuaDLL.lua_pop(GameHost.L, 1);
-            return o;
         }
 
         [Fact]
@@ -99,7 +84,7 @@ namespace Game.Tests
             for (int y = 0; y < 4; y++)
                 for (int x = 0; x < 4; x++)
                     src.SetPixel(x, y, new Color(x / 4f, y / 4f, 0f, 1f));
-            Global("src", src, "Texture2D");
+            GameHost.Global("src", src, "Texture2D");
             object r = GameHost.Lua(@"
                 local g1, g2 = GameUtil.NewGUID(), GameUtil.NewGUID()
                 local seed = GameUtil.GenRandomSeed()
@@ -113,7 +98,7 @@ namespace Game.Tests
             Assert.Equal("36|true|true|true|true|true|true|nil", r);
             Assert.True(Directory.Exists(Path.Combine(m_dir, "a", "b")));
 
-            Texture2D cut = (Texture2D)FromLua("cut");
+            Texture2D cut = (Texture2D)GameHost.FromLua("cut");
             Assert.Equal(2, cut.width);
             Assert.Equal(src.GetPixel(1, 2), cut.GetPixel(0, 0));
             Assert.Equal(src.GetPixel(2, 3), cut.GetPixel(1, 1));
@@ -122,7 +107,7 @@ namespace Game.Tests
             Assert.Equal(cut.GetPixels32(), back.GetPixels32());
 
             GameHost.Frames(1);
-            Texture2D shot = (Texture2D)FromLua("shot");
+            Texture2D shot = (Texture2D)GameHost.FromLua("shot");
             Assert.Equal(Screen.width, shot.width);
             Assert.Equal(Screen.height, shot.height);
         }
@@ -143,8 +128,8 @@ namespace Game.Tests
             widgets[1].gameObject.SetActive(false);   // inactive widgets count too
             GameObject barGo = new GameObject("bar");
             UIProgressBar bar = barGo.AddComponent<UIProgressBar>();
-            Global("dlg", root, "GameObject");
-            Global("bar", barGo, "GameObject");
+            GameHost.Global("dlg", root, "GameObject");
+            GameHost.Global("bar", barGo, "GameObject");
 
             object r = GameHost.Lua(@"
                 local before = GameUtil.GetMaxNGUIDepthRecursively(dlg)

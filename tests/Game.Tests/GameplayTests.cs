@@ -413,11 +413,12 @@ namespace Game.Tests
             // press is sent again every 0.5 s while the stick is held.
             GameHost.Frames(15);
             Assert.Equal("3.00|0.00|0.00", Lua("return Pos(h)"));
+            GameHost.Frames(1);     // past the 0.5 s resend boundary whatever the float rounding
 
             stick.SendMessage("OnPress", false);
             Assert.Equal(Vector3.zero, joy.JoyStickValue);
             GameHost.Frames(5);
-            Assert.Equal("joy true,joy false|3.00", Lua("return Calls() .. '|' .. Fmt(h.go.transform.position.x)"));
+            Assert.Equal("joy true,joy false|3.20", Lua("return Calls() .. '|' .. Fmt(h.go.transform.position.x)"));
         }
 
         [Fact]

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using LuaInterface;
 using UnityEngine;
 using Xunit;
 
@@ -19,22 +18,6 @@ namespace Game.Tests
         {
             GameHost.Start();
             Graphics.blits.Clear();
-        }
-
-        // Hands a C# object to Lua as a global, as the game's bindings push it.
-        static void Global(string name, object obj, string type)
-        {
-            LuaStatic.addGameObject2Lua(GameHost.L, obj, type);
-            LuaDLL.lua_setglobal(GameHost.L, name);
-        }
-
-        // The C# object behind a Lua global.
-        static object FromLua(string name)
-        {
-            LuaDLL.lua_getglobal(GameHost.L, name);
-            object o = Funcs.GetObj(GameHost.L, -1);
-            LuaDLL.lua_pop(GameHost.L, 1);
-            return o;
         }
 
         static GameObject NewCamera(string name)
@@ -67,8 +50,8 @@ namespace Game.Tests
             GameObject sun = new GameObject("Sun");
             sun.transform.rotation = Quaternion.Euler(0f, 180f, 0f);   // shines toward the camera
             Texture2D lut = new Texture2D(16, 16);
-            Global("sun", sun, "GameObject");
-            Global("lut", lut, "Texture2D");
+            GameHost.Global("sun", sun, "GameObject");
+            GameHost.Global("lut", lut, "Texture2D");
             GameHost.Lua(@"
                 pp = GameObject.Find('Main Camera'):GetComponent('PostProcessSetSBW')
                 pp.postProcessShader = Shader.Find('Custom/PostProcessSBW')
@@ -99,7 +82,7 @@ namespace Game.Tests
 
             // a simple material replaces the chain with one blit
             Material simple = Mat("Custom/PpSimple");
-            Global("simple", simple, "Material");
+            GameHost.Global("simple", simple, "Material");
             GameHost.Lua("pp.ppSimpleMat = simple");
             Graphics.blits.Clear();
             GameHost.Frames(1);
@@ -141,7 +124,7 @@ namespace Game.Tests
             Material distort = Mat("Custom/PhaseDistort");
             distort.SetVector("_DistortScale", new Vector4(0f, 0f, 1f, 3f));
             NewCamera("Main Camera");
-            Global("distort", distort, "Material");
+            GameHost.Global("distort", distort, "Material");
             GameHost.Lua(@"
                 local pd = GameObject.Find('Main Camera'):AddComponent('PostProcessPhaseDistort')
                 pd.distortMat = distort
@@ -188,7 +171,7 @@ namespace Game.Tests
             postCam.enabled = false;
             camGo.AddComponent<MainPostCamera>();
             RadialBlur blur = camGo.AddComponent<RadialBlur>();
-            Global("postCam", postCam, "Camera");
+            GameHost.Global("postCam", postCam, "Camera");
             GameHost.Lua(@"
                 local mpc = GameObject.Find('Main Camera'):GetComponent('MainPostCamera')
                 mpc.postShader = Shader.Find('Custom/PostLayer')
@@ -262,8 +245,8 @@ namespace Game.Tests
             Cubemap newCube = new Cubemap(8, TextureFormat.RGBA32, false);
             mat.SetTexture("_Cube", oldCube);
             sky.AddComponent<MeshRenderer>().sharedMaterial = mat;
-            Global("sky", sky, "GameObject");
-            Global("cube", newCube, "Cubemap");
+            GameHost.Global("sky", sky, "GameObject");
+            GameHost.Global("cube", newCube, "Cubemap");
             GameHost.Lua(@"
                 GameUtil.AddSkyBoxBehavior(sky)
                 sky:GetComponent('SkyBoxBehavior'):TransSky(cube, 1)");
@@ -381,7 +364,7 @@ namespace Game.Tests
             img.transform.parent = sub.transform;
             UITexture tex = img.AddComponent<UITexture>();
             RenderTexture pic = new RenderTexture(64, 64, 16);
-            Global("pic", pic, "RenderTexture");
+            GameHost.Global("pic", pic, "RenderTexture");
             GameHost.Lua("GameObject.GameObject('rtt'):AddComponent('RTT').pic = pic");
             GameHost.Frames(1);
             Assert.Same(pic, tex.mainTexture);
@@ -404,7 +387,7 @@ namespace Game.Tests
         {
             Material original;
             GameObject hero = Character("hero", out original);
-            Global("hero", hero, "GameObject");
+            GameHost.Global("hero", hero, "GameObject");
             GameHost.Lua("flash = hero:AddComponent('MaterialFlash'); flash.duringTime = 0.5");
 
             Material m = hero.GetComponentInChildren<MeshRenderer>().sharedMaterial;
@@ -438,8 +421,8 @@ namespace Game.Tests
             fx.clip.SetCurve("", typeof(MaterialParameters), "_RimColor.a", AnimationCurve.Linear(0f, 1f, 1f, 1f));
             fx.propertyNames = new[] { "_RimColor" };
             fx.isColor = new[] { true };
-            Global("fx", fx, "MaterialFxV2");
-            Global("player", fxGo.GetComponent<MaterialFxPlayer>(), "MaterialFxPlayer");
+            GameHost.Global("fx", fx, "MaterialFxV2");
+            GameHost.Global("player", fxGo.GetComponent<MaterialFxPlayer>(), "MaterialFxPlayer");
             GameHost.Lua("player:Play(fx)");
 
             GameHost.Frames(16);
@@ -521,7 +504,7 @@ namespace Game.Tests
             AnimationClip fly = new AnimationClip { name = "fly" };
             fly.SetLength(1f);
             ani.AddClip(fly, "fly");
-            Global("dead", body, "GameObject");
+            GameHost.Global("dead", body, "GameObject");
             GameHost.Lua("GameUtil.AddDieFlyEffect(dead, {x = 4, y = 0, z = 0}, 'fly')");
             Assert.True(ani.IsPlaying("fly"));
 
@@ -551,7 +534,7 @@ namespace Game.Tests
             lod.lodMinLevels = new[] { 5 };
             fx.mFx = art;
             FxCacheMan.lodLevel = 10;
-            Global("fx", fx, "FxOne");
+            GameHost.Global("fx", fx, "FxOne");
 
             GameHost.Lua("fx.shaderParam = 30; fx:Play(1)");
             Assert.Equal(30f, m.GetFloat("_MaxAngle"));
@@ -589,13 +572,13 @@ namespace Game.Tests
             GameObject head = new GameObject("Head");
             head.transform.parent = spine.transform;
 
-            Global("fence", fence, "GameObject");
-            Global("statics", statics, "GameObject");
-            Global("far", far, "Texture2D");
-            Global("near", near, "Texture2D");
-            Global("probes", probes, "LightProbes");
-            Global("smr", smr, "SkinnedMeshRenderer");
-            Global("skeleton", skeleton, "GameObject");
+            GameHost.Global("fence", fence, "GameObject");
+            GameHost.Global("statics", statics, "GameObject");
+            GameHost.Global("far", far, "Texture2D");
+            GameHost.Global("near", near, "Texture2D");
+            GameHost.Global("probes", probes, "LightProbes");
+            GameHost.Global("smr", smr, "SkinnedMeshRenderer");
+            GameHost.Global("skeleton", skeleton, "GameObject");
             GameHost.Lua(@"
                 GameUtil.SetTerrainPixelError(3)
                 GameUtil.CreateFencingMesh(fence, { {x = 0, y = 1, z = 0}, {x = 4, y = 1, z = 0}, {x = 4, y = 1, z = 3} })
@@ -626,11 +609,11 @@ namespace Game.Tests
             rgb.SetPixels32(Enumerable.Repeat(new Color32(200, 100, 50, 255), 4).ToArray());
             Texture2D alpha = new Texture2D(2, 2);
             alpha.SetPixels32(new[] { new Color32(0, 0, 0, 255), new Color32(128, 128, 128, 255), new Color32(255, 255, 255, 255), new Color32(64, 64, 64, 255) });
-            Global("rgb", new ByteArray(rgb.EncodeToPNG()), "ByteArray");
-            Global("alpha", new ByteArray(alpha.EncodeToPNG()), "ByteArray");
+            GameHost.Global("rgb", new ByteArray(rgb.EncodeToPNG()), "ByteArray");
+            GameHost.Global("alpha", new ByteArray(alpha.EncodeToPNG()), "ByteArray");
             GameHost.Lua("combined = GameUtil.GenAlphaTexFromJPG(rgb, alpha)");
 
-            Texture2D tex = (Texture2D)FromLua("combined");
+            Texture2D tex = (Texture2D)GameHost.FromLua("combined");
             Color32[] px = tex.GetPixels32();
             Assert.Equal(new byte[] { 0, 128, 255, 64 }, px.Select(p => p.a));
             Assert.All(px, p => Assert.Equal(new Color32(200, 100, 50, p.a), p));

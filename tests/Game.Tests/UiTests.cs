@@ -18,12 +18,6 @@ namespace Game.Tests
             GameHost.Start();
         }
 
-        static void Global(string name, object obj, string type)
-        {
-            LuaStatic.addGameObject2Lua(GameHost.L, obj, type);
-            LuaDLL.lua_setglobal(GameHost.L, name);
-        }
-
         static GameObject Child(GameObject parent, string name)
         {
             GameObject go = new GameObject(name);
@@ -71,7 +65,7 @@ namespace Game.Tests
             played.duration = 0.1f;
             played.enabled = false;
             UIPlayTween playTween = player.AddComponent<UIPlayTween>();
-            Global("win", win, "GameObject");
+            GameHost.Global("win", win, "GameObject");
 
             GameHost.Lua(@"
                 log = {}
@@ -150,7 +144,7 @@ namespace Game.Tests
         {
             GameObject win = new GameObject("bare");
             GameObject ok = Button(win, "ok");
-            Global("bare", win, "GameObject");
+            GameHost.Global("bare", win, "GameObject");
             GameHost.Lua("h = bare:AddComponent('GUIMsgHandler') h:Touch(bare)");
             UICamera.Notify(ok, "OnClick", null);
             UICamera.Notify(ok, "OnPress", true);
@@ -220,10 +214,10 @@ namespace Game.Tests
             GameObject panel = ScrollPanel("chat", UIScrollView.Movement.Vertical, 200, 400);
             GameObject grid = new GameObject("grid");
             grid.transform.parent = panel.transform;
-            Global("gridObj", grid, "GameObject");
-            Global("a", Item("a", 40), "Transform");
-            Global("b", Item("b", 60), "Transform");
-            Global("c", Item("c", 30), "Transform");
+            GameHost.Global("gridObj", grid, "GameObject");
+            GameHost.Global("a", Item("a", 40), "Transform");
+            GameHost.Global("b", Item("b", 60), "Transform");
+            GameHost.Global("c", Item("c", 30), "Transform");
             Assert.Equal("3 -40 -70 1 nil -1", GameHost.Lua(@"
                 grid = gridObj:AddComponent('UIBetterGrid')
                 grid:AddChild(a, true)
@@ -292,7 +286,7 @@ namespace Game.Tests
             EventDelegate.Add(p.onChange, () => changes++);
             GameHost.Frames(1);
             changes = 0;
-            Global("star", p, "UIProgress6D");
+            GameHost.Global("star", p, "UIProgress6D");
             Assert.Equal("0.25 1 true", GameHost.Lua(@"
                 star:SetValue(0, 0.25)
                 star:SetValue(1, 2)
@@ -479,7 +473,7 @@ namespace Game.Tests
             PixelPainter painter = pad.AddComponent<PixelPainter>();
             painter.image_width = 64;
             painter.image_height = 64;
-            Global("painter", painter, "PixelPainter");
+            GameHost.Global("painter", painter, "PixelPainter");
             GameHost.Frames(1);
             GameHost.Lua("painter:BeginPaint()");
             Vector2 centre = new Vector2(Screen.width / 2, Screen.height / 2);
@@ -524,9 +518,9 @@ namespace Game.Tests
             panel.AddComponent<UIPanel>();
             GameObject w1 = Child(panel, "m1"), w2 = Child(panel, "m2");
             GameObject model = new GameObject("model");
-            Global("w1", w1, "GameObject");
-            Global("w2", w2, "GameObject");
-            Global("model", model, "GameObject");
+            GameHost.Global("w1", w1, "GameObject");
+            GameHost.Global("w2", w2, "GameObject");
+            GameHost.Global("model", model, "GameObject");
             GameHost.Lua("m1 = w1:AddComponent('UIModel') m2 = w2:AddComponent('UIModel')");
             UIModel m2 = w2.GetComponent<UIModel>();
             m2.modelGameObject = model;

@@ -68,11 +68,8 @@ namespace Game.Tests
                 function Voice.onSpeechStop(ba, len) Voice.data = ba Voice.len = len Voice.log[#Voice.log + 1] = 'stop' end
                 function Voice.onSpeechCancel() Voice.log[#Voice.log + 1] = 'cancel' end
                 VoiceGo = GameObject.GameObject('voice')
-                Speech = VoiceGo:AddComponent('SpeechChat')");
-            // SetLuaCallback takes a registry reference of the handler table
-            LuaDLL.lua_getglobal(GameHost.L, "Voice");
-            int handlers = LuaStatic.lua_ref(GameHost.L, LuaIndexes.LUA_REGISTRYINDEX);
-            GameHost.Lua("Speech:SetLuaCallback(" + handlers + ")");
+                Speech = VoiceGo:AddComponent('SpeechChat')
+                Speech:SetLuaCallback(Voice)");
 
             Assert.Equal(true, GameHost.Lua("return Speech:StartRecording('', false, 10, 8000)"));
             Microphone.FeedSamples(Tone(8000, 0.5f));
