@@ -1,3 +1,4 @@
+// Stand-in for Unity's player (the host program): runs the engine stand-in's frame loop over the scene.
 using System;
 using System.Collections.Generic;
 using UnityEngine;

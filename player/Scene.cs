@@ -1,3 +1,4 @@
+// Stand-in for Unity's player (the host program): the scene's objects and EntryPoint's inspector fields.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
