@@ -383,14 +383,6 @@ namespace LuaInterface
             return 1;
         }
         [MonoPInvokeCallback(typeof(LuaCSFunction))]
-        public static int get_renderCount(IntPtr L)
-        {
-            Camera obj = Funcs.GetObj(L, 1) as Camera;
-            if (obj == null) { LuaStatic.traceback(L, "nullobj call"); LuaDLL.lua_error(L); return 1; }
-            LuaDLL.lua_pushinteger(L, obj.renderCount);
-            return 1;
-        }
-        [MonoPInvokeCallback(typeof(LuaCSFunction))]
         public static int get_isOrthoGraphic(IntPtr L)
         {
             Camera obj = Funcs.GetObj(L, 1) as Camera;
@@ -526,22 +518,6 @@ namespace LuaInterface
             if (obj == null) { LuaStatic.traceback(L, "nullobj call"); LuaDLL.lua_error(L); return 1; }
             obj.projectionMatrix = (LuaDLL.lua_isnoneornil(L, 2) ? default(Matrix4x4) : (Matrix4x4)Funcs.GetObj(L, 2));
             return 0;
-        }
-        [MonoPInvokeCallback(typeof(LuaCSFunction))]
-        public static int get_lastRenderShader(IntPtr L)
-        {
-            Camera obj = Funcs.GetObj(L, 1) as Camera;
-            if (obj == null) { LuaStatic.traceback(L, "nullobj call"); LuaDLL.lua_error(L); return 1; }
-            if (obj.lastRenderShader == null) LuaDLL.lua_pushnil(L); else LuaStatic.addGameObject2Lua(L, obj.lastRenderShader, "Shader");
-            return 1;
-        }
-        [MonoPInvokeCallback(typeof(LuaCSFunction))]
-        public static int get_lastRenderCullingMask(IntPtr L)
-        {
-            Camera obj = Funcs.GetObj(L, 1) as Camera;
-            if (obj == null) { LuaStatic.traceback(L, "nullobj call"); LuaDLL.lua_error(L); return 1; }
-            LuaDLL.lua_pushinteger(L, obj.lastRenderCullingMask);
-            return 1;
         }
         [MonoPInvokeCallback(typeof(LuaCSFunction))]
         public static int ResetAspect(IntPtr L)
@@ -789,7 +765,6 @@ namespace LuaInterface
             LuaDLL.lua_pushstdcallcfunction(L, get_velocity); LuaDLL.lua_setfield(L, -2, "get_velocity");
             LuaDLL.lua_pushstdcallcfunction(L, get_replacementShader); LuaDLL.lua_setfield(L, -2, "get_replacementShader");
             LuaDLL.lua_pushstdcallcfunction(L, get_replacementTag); LuaDLL.lua_setfield(L, -2, "get_replacementTag");
-            LuaDLL.lua_pushstdcallcfunction(L, get_renderCount); LuaDLL.lua_setfield(L, -2, "get_renderCount");
             LuaDLL.lua_pushstdcallcfunction(L, get_isOrthoGraphic); LuaDLL.lua_setfield(L, -2, "get_isOrthoGraphic");
             LuaDLL.lua_pushstdcallcfunction(L, set_isOrthoGraphic); LuaDLL.lua_setfield(L, -2, "set_isOrthoGraphic");
             LuaDLL.lua_pushstdcallcfunction(L, get_actualRenderingPath); LuaDLL.lua_setfield(L, -2, "get_actualRenderingPath");
@@ -808,8 +783,6 @@ namespace LuaInterface
             LuaDLL.lua_pushstdcallcfunction(L, get_cameraToWorldMatrix); LuaDLL.lua_setfield(L, -2, "get_cameraToWorldMatrix");
             LuaDLL.lua_pushstdcallcfunction(L, get_projectionMatrix); LuaDLL.lua_setfield(L, -2, "get_projectionMatrix");
             LuaDLL.lua_pushstdcallcfunction(L, set_projectionMatrix); LuaDLL.lua_setfield(L, -2, "set_projectionMatrix");
-            LuaDLL.lua_pushstdcallcfunction(L, get_lastRenderShader); LuaDLL.lua_setfield(L, -2, "get_lastRenderShader");
-            LuaDLL.lua_pushstdcallcfunction(L, get_lastRenderCullingMask); LuaDLL.lua_setfield(L, -2, "get_lastRenderCullingMask");
             LuaDLL.lua_pushstdcallcfunction(L, ResetAspect); LuaDLL.lua_setfield(L, -2, "ResetAspect");
             LuaDLL.lua_pushstdcallcfunction(L, ResetWorldToCameraMatrix); LuaDLL.lua_setfield(L, -2, "ResetWorldToCameraMatrix");
             LuaDLL.lua_pushstdcallcfunction(L, ResetProjectionMatrix); LuaDLL.lua_setfield(L, -2, "ResetProjectionMatrix");

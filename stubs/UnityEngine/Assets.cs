@@ -149,6 +149,14 @@ namespace UnityEngine
                 if (type.IsAbstract) type = typeof(ScriptableObject);
                 o = ScriptableObject.CreateInstance(type);
             }
+            else if (type == typeof(Material))
+            {
+                o = new Material(Shader.Find("Diffuse"));
+            }
+            else if (type == typeof(Cubemap))
+            {
+                o = new Cubemap(4, TextureFormat.RGBA32, false);
+            }
             else if (typeof(Object).IsAssignableFrom(type) && !type.IsAbstract)
             {
                 o = Construct(type);
@@ -209,6 +217,7 @@ namespace UnityEngine
                         if (clipArg.Length > 1 && float.TryParse(clipArg[1], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out seconds))
                             clip.SetLength(seconds);
                         anim.clip = clip;
+                        anim.AddClip(clip, clip.name);
                     }
                 }
             }

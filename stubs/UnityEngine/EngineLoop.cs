@@ -125,6 +125,10 @@ namespace UnityEngine
             // Rendering: every enabled camera sends its render callbacks (see RenderStep).
             Camera.RenderAllCameras();
 
+            // GUI: OnGUI once a frame (the Repaint event), after rendering.
+            foreach (MonoBehaviour mb in s_Behaviours.ToArray())
+                if (Ready(mb) && mb.m_Started) CallCallback(mb, "OnGUI");
+
             ResumeCoroutines(Phase.EndOfFrame);
             // Key down/up flags and acceleration events last one frame, as on a device.
             Input.EndFrame();

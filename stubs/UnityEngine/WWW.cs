@@ -123,12 +123,16 @@ namespace UnityEngine
             }
         }
 
-        // A blank texture standing in for the downloaded image.
+        // The downloaded image (PNG, as Texture2D.LoadImage reads it); a blank texture when it is not one.
         public Texture2D texture
         {
             get
             {
-                if (m_Texture == null) m_Texture = (Texture2D)Placeholders.Make(typeof(Texture2D), Path.GetFileName(m_Url ?? ""), null);
+                if (m_Texture == null)
+                {
+                    m_Texture = (Texture2D)Placeholders.Make(typeof(Texture2D), Path.GetFileName(m_Url ?? ""), null);
+                    if (m_IsDone && m_Error == null) m_Texture.LoadImage(m_Bytes);
+                }
                 return m_Texture;
             }
         }

@@ -551,7 +551,7 @@ namespace Game.Tests
             Assert.True(stat.enabled);
             entry.AddStatInfo(new Rect(0f, 0f, 100f, 40f), "fps 30");
             // the engine's GUI pass: the overlay's glyphs are made once, then EntryPoint draws the stats
-            stat.SendMessage("OnGUI");
+            GameHost.Frames(1);
             CharacterInfo glyph;
             Assert.True(GUI.skin.font.GetCharacterInfo('Q', out glyph, 40));
             GameHost.Lua("GameUtil.ShowStat(false)");
