@@ -30,8 +30,10 @@ public abstract class CGLuaEvent : WEvent
         IntPtr lua = wLua.L.L;
         ReleaseLuaData(lua);
 
+        int top = LuaDLL.lua_gettop(lua);
         LuaDLL.lua_newtable(lua);
-        PushDataToLua(lua);
+        try { PushDataToLua(lua); }
+        catch { LuaDLL.lua_settop(lua, top); throw; }
         mLuaDataTable = LuaStatic.lua_ref(lua, LuaIndexes.LUA_REGISTRYINDEX);
 
         LuaDLL.lua_getglobal(lua, "DramaEvent_Start");

@@ -302,7 +302,8 @@ public static class ECGameUtility
                 finally
                 {
                     // The stream is disposed on every path, including when the callback throws.
-                    stm.Dispose();
+                    if (stm != null)
+                        stm.Dispose();
                 }
             }, priority);
         }, priority);

@@ -29,12 +29,13 @@ public class TouchState
 
     /// <summary>
     /// A touch that begins becomes BeginTouch and clears HasMoved; a later touch at another
-    /// position than BeginTouch sets HasMoved.
+    /// position than BeginTouch sets HasMoved. A forced end (ECInputCtrl.set_ForceEndState) ends the
+    /// gesture: the touch becomes a BeginTouch that did not begin, so it neither drags nor taps.
     /// </summary>
     public void Update()
     {
         Touch3 touch = ThisTouch;
-        if (touch.phase == TouchPhase.Began)
+        if (touch.phase == TouchPhase.Began || touch.ForceEndState)
         {
             BeginTouch = touch;
             HasMoved = false;

@@ -28,7 +28,6 @@ namespace PatcherSpace
         private string m_statusText = string.Empty;
         private double m_progress;
         private long m_totalSize;
-        private string m_packagePath;
 
         public static Launcher instance()
         {
@@ -44,16 +43,7 @@ namespace PatcherSpace
                 m_statusText = string.Empty;
                 m_progress = 0;
                 m_totalSize = 0;
-                m_packagePath = null;
             }
-        }
-
-        /// <summary>
-        /// The downloaded and checked package (null before a successful install).
-        /// </summary>
-        public string PackagePath
-        {
-            get { lock (m_lock) { return m_packagePath; } }
         }
 
         public void startInstall(Action<Exception> onException)
@@ -132,7 +122,6 @@ namespace PatcherSpace
             {
                 m_totalSize = new FileInfo(path).Length;
                 m_progress = 1;
-                m_packagePath = path;
             }
             UnityEngine.Debug.Log("Launcher: package " + path + " ready to install (version " + config.targetVersion + ")");
             SetStatus("waiting for finish install");

@@ -245,6 +245,7 @@ namespace PatcherSpace
                 }
                 if (!ConfirmDownload(total))
                 {
+                    CheckMinimum(local);
                     return;
                 }
                 lock (m_lock)

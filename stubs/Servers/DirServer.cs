@@ -9,7 +9,6 @@ using System.IO;
 using System.IO.Compression;
 using System.Net.Sockets;
 using System.Text;
-using System.Threading;
 using LANRAREL;
 using LANRAREL.Common;
 
@@ -23,8 +22,6 @@ namespace Servers
 
         /// <summary>The data folder (may be changed while it runs).</summary>
         public volatile string DataDir;
-
-        private int m_connections;
 
         private DirServer(int port, string dataDir)
             : base(port, "dir")
@@ -42,17 +39,6 @@ namespace Servers
             DirServer server = new DirServer(port, dataDir);
             server.Listen();
             return server;
-        }
-
-        /// <summary>How many clients have connected so far.</summary>
-        public int Connections
-        {
-            get { return m_connections; }
-        }
-
-        protected override void Accepted(TcpClient client)
-        {
-            Interlocked.Increment(ref m_connections);
         }
 
         /// <summary>The DirInfo made from the data folder.</summary>

@@ -6,7 +6,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Net;
-using System.Threading;
 
 namespace Servers
 {
@@ -15,11 +14,7 @@ namespace Servers
         /// <summary>The folder served (may be changed while it runs).</summary>
         public volatile string DataDir;
 
-        private int m_requests;
         private readonly List<string> m_paths = new List<string>();
-
-        /// <summary>How many requests have been served so far.</summary>
-        public int Requests { get { return m_requests; } }
 
         /// <summary>The paths asked for so far, in order.</summary>
         public List<string> Paths()
@@ -45,7 +40,6 @@ namespace Servers
 
         protected override void Serve(HttpListenerContext ctx)
         {
-            Interlocked.Increment(ref m_requests);
             lock (m_paths)
             {
                 m_paths.Add(ctx.Request.Url.AbsolutePath);

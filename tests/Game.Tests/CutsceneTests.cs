@@ -272,7 +272,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void ADramaRootHoldingAStepIsRejectedAtStart()
+        public void ADramaRootHoldingAStepOrAStepWithoutItsDataIsRejectedAtStart()
         {
             List<string> errors = new List<string>();
             Application.LogCallback onLog = (text, stack, type) =>
@@ -286,12 +286,21 @@ namespace Game.Tests
                 root.AddComponent<CGLuaDrama>();
                 root.AddComponent<ProbeStep>();
                 GameHost.Frames(1);
+
+                // a step whose data cannot be pushed leaves the Lua stack as it was
+                int top = LuaInterface.LuaDLL.lua_gettop(GameHost.L);
+                GameObject noId = Node("DramaNoId", null);
+                noId.AddComponent<CGLuaDrama>();
+                Step<CGLuaEventScale>(noId, "scale");
+                GameHost.Frames(2);
+                Assert.Equal(top, LuaInterface.LuaDLL.lua_gettop(GameHost.L));
             }
             finally
             {
                 Application.logMessageReceived -= onLog;
             }
             Assert.Contains(errors, e => e.Contains("Drama can't have Event too:DramaBad"));
+            Assert.Contains(errors, e => e.Contains("not set EventScale id,scale"));
         }
 
         [Fact]

@@ -339,6 +339,27 @@ namespace Game.Tests
             Assert.Equal((yaw + 10f) % 360f, ECGameInst.Instance.MainCamera.Ctrl.GetCurYawDeg(), 3);
             Assert.Equal("", Lua("return Calls()"));
 
+            // A forced end finishes the drag under way: the 100 px after it, and the next touch
+            // under the flag, turn nothing.
+            Input.SetTouches(new[] { MakeTouch(TouchPhase.Began, new Vector2(100f, 100f)) });
+            GameHost.Frames(1);
+            Input.SetTouches(new[] { MakeTouch(TouchPhase.Moved, new Vector2(150f, 100f)) });
+            GameHost.Frames(1);
+            Lua("ECInputCtrl.set_ForceEndState(true)");
+            Input.SetTouches(new[] { MakeTouch(TouchPhase.Moved, new Vector2(250f, 100f)) });
+            GameHost.Frames(1);
+            Input.SetTouches(null);
+            GameHost.Frames(1);
+            Input.SetTouches(new[] { MakeTouch(TouchPhase.Began, new Vector2(400f, 100f)) });
+            GameHost.Frames(1);
+            Input.SetTouches(new[] { MakeTouch(TouchPhase.Moved, new Vector2(450f, 100f)) });
+            GameHost.Frames(1);
+            Input.SetTouches(null);
+            Lua("ECInputCtrl.set_ForceEndState(false)");
+            GameHost.Frames(1);
+            Assert.Equal((yaw + 20f) % 360f, ECGameInst.Instance.MainCamera.Ctrl.GetCurYawDeg(), 3);
+            Assert.Equal("", Lua("return Calls()"));
+
             // While DisableCurFilter is set, taps do nothing.
             ECGameInst.Instance.InputCtrl.DisableCurFilter = true;
             Tap(groundPt);

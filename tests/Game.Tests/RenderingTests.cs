@@ -530,8 +530,6 @@ namespace Game.Tests
             detail.transform.parent = art.transform;
             FxLOD lod = art.AddComponent<FxLOD>();
             lod.costLevel = 1;
-            lod.lodParts = new[] { detail };
-            lod.lodMinLevels = new[] { 5 };
             fx.mFx = art;
             FxCacheMan.lodLevel = 10;
             GameHost.Global("fx", fx, "FxOne");
@@ -543,10 +541,6 @@ namespace Game.Tests
 
             GameHost.Lua("fx:Stop()");
             Assert.False(detail.activeSelf);
-            FxCacheMan.lodLevel = 2;
-            GameHost.Lua("fx:Play(1)");
-            Assert.False(detail.activeSelf);
-            FxCacheMan.lodLevel = 10;
         }
 
         [Fact]

@@ -77,7 +77,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void SyncLoadAndAMissingPath()
+        public void SyncLoadAndMissingPaths()
         {
             WriteBundle("res/sync.txt", 0, "#standin-asset TextAsset\nsync text");
             Assert.Equal("sync text", GameHost.Lua("return GameUtil.SyncLoad('res/sync.txt').text"));
@@ -85,6 +85,19 @@ namespace Game.Tests
             GameHost.Lua("resMissing = 'pending' GameUtil.AsyncLoad('res/none.txt', function(a) resMissing = a end)");
             Settle();
             Assert.Equal(true, GameHost.Lua("return resMissing == nil"));
+
+            // A missing Lua buffer answers -1, and the loads after it still call back.
+            WriteBundle("res/after.txt", 0, "#standin-asset TextAsset\nafter");
+            GameHost.Lua("GameUtil.AsyncLoadLuaBuffer('lua/none.lua', function(code) luaMissing = code end)");
+            for (int i = 0; i < 200 && GameHost.Lua("return luaMissing") == null; i++)
+            {
+                GameHost.Frames(1);
+                Thread.Sleep(2);
+            }
+            Assert.Equal(-1.0, GameHost.Lua("return luaMissing"));
+            GameHost.Lua("GameUtil.AsyncLoad('res/after.txt', function(a) resAfter = a end)");
+            Settle();
+            Assert.Equal("after", GameHost.Lua("return resAfter.text"));
         }
 
         [Fact]

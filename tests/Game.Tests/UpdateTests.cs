@@ -283,6 +283,27 @@ namespace Game.Tests
             Assert.True(RunUntil(() => Inited(entry)));
         }
 
+        [Fact]
+        public void MobileDataDeclinedBelowTheMinimumResourceVersion_ShowsUpdateFailed()
+        {
+            EditVersion(x => x.Replace("minimum_resource_version=\"1\"", "minimum_resource_version=\"2\""));
+            Application.internetReachability = NetworkReachability.ReachableViaCarrierDataNetwork;
+            FieldInfo answer = typeof(GameUpdateManager).GetField("m_wirelessDownloadingConfirmed", BindingFlags.NonPublic | BindingFlags.Instance);
+            try
+            {
+                EntryPoint entry = Boot();
+                Assert.True(RunUntil(() => MessageBoxText() != null));
+                Click(UnityEngine.Object.FindObjectOfType<UIPanelUpdateMessageBox>().gameObject, "Widget", "Btn_No");
+                Assert.True(RunUntil(() => MessageBoxText() == "Update failed."));
+                Assert.False(Inited(entry));
+            }
+            finally
+            {
+                Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+                answer.SetValue(GameUpdateManager.Instance, null);
+            }
+        }
+
         [Theory]
         [InlineData("patch 1 2 183 95b89b1ea0d33410ae681bf2f78a64c3", "patch 1 2 183 00000000000000000000000000000000")]
         [InlineData("patch 1 2", "patch 1 9")]
