@@ -9,6 +9,7 @@ namespace Player
     /// dotnet run --project player -- [frames=N] [Name=value ...]
     /// Builds the scene (Scene.Create) and runs frames until Application.Quit, or N frames when
     /// frames=N is given. Without frames=N the frames are paced to real time, as on a device.
+    /// Lines typed on standard input play the device's part (Device) before the next frame.
     /// </summary>
     public static class Program
     {
@@ -25,18 +26,14 @@ namespace Player
             }
 
             Scene.Create(settings.ToArray());
+            Device device = new Device();
 
-            int run;
-            if (frames >= 0)
+            EngineLoop.Paced = frames < 0;
+            int run = 0;
+            while ((frames < 0 || run < frames) && !EngineLoop.QuitRequested)
             {
-                run = EngineLoop.Run(frames);
-            }
-            else
-            {
-                EngineLoop.Paced = true;
-                run = 0;
-                while (!EngineLoop.QuitRequested)
-                    run += EngineLoop.Run(1);
+                device.Play();
+                run += EngineLoop.Run(1);
             }
             Console.WriteLine("player: {0} frames run{1}", run, EngineLoop.QuitRequested ? ", quit" : "");
             return 0;

@@ -10,7 +10,8 @@ namespace Player
 {
     /// <summary>
     /// The game's scene as Unity's player would load it: the SDK object "ZENROVAN" (the ZENROVAN
-    /// component that InitGameCoroutine waits for) and the object "EntryPoint" with EntryPoint and
+    /// component that InitGameCoroutine waits for), "UGCSDK" and "SensorManager" with their
+    /// components, and the object "EntryPoint" with EntryPoint and
     /// SplashScreen (EntryPoint runs the splash it finds next to it). EntryPoint's inspector fields
     /// come from "Name=value" settings and are set before its Awake, as a loaded scene does.
     ///
@@ -74,6 +75,9 @@ namespace Player
             GameObject sdkObj = new GameObject("ZENROVAN");
             sdkObj.SetActive(false);
             sdkObj.AddComponent<ZENROVAN>();
+            // the video SDK and the sensors, which Java's messages reach by name
+            new GameObject("UGCSDK").AddComponent<UGCSDK>();
+            new GameObject("SensorManager").AddComponent<SensorManager>();
 
             GameObject mainObj = new GameObject("EntryPoint");
             mainObj.SetActive(false);

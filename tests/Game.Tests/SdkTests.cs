@@ -152,7 +152,6 @@ namespace Game.Tests
         public void VideoSdkGlobalsAndItsThreeCallbacks()
         {
             GameHost.Start();
-            new GameObject("UGCSDK").AddComponent<UGCSDK>();
             object r = GameHost.Lua(Recorder + @"
                 UGCSDK_SetCallBack(1, rec('toast')) UGCSDK_SetCallBack(2, rec('path')) UGCSDK_SetCallBack(3, rec('failed'))
                 local n = select('#', UGCSDK_InitSDK(true, 720, 1280, 60, 15, 1))
@@ -201,7 +200,6 @@ namespace Game.Tests
         {
             GameHost.Start();
             GameHost.Lua("GameObject.GameObject('Battery'):AddComponent('Battery')");
-            new GameObject("SensorManager").AddComponent<SensorManager>();
 
             Java("Battery", "SetBatteryByAndroid", "57");
             Assert.Equal(57.0, GameHost.Lua("return GameUtil.GetBatteryRatio()"));
