@@ -54,9 +54,10 @@ namespace Player
             string line;
             while (m_lines.TryDequeue(out line))
             {
-                if (line.Trim().Length == 0)
+                line = line.Trim();
+                if (line.Length == 0)
                     continue;
-                try { Act(line.Trim()); }
+                try { Act(line); }
                 catch (Exception e) { Console.WriteLine("player: {0}: {1}", line, e.Message); }
             }
             if (ended)

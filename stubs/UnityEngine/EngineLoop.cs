@@ -97,8 +97,7 @@ namespace UnityEngine
             RunPosted();
 
             // FixedUpdate (once per frame)
-            foreach (MonoBehaviour mb in s_Behaviours.ToArray())
-                if (Ready(mb) && mb.m_Started) CallCallback(mb, "FixedUpdate");
+            CallStarted("FixedUpdate");
             ResumeCoroutines(Phase.Fixed);
 
             // Start, then Update
@@ -110,8 +109,7 @@ namespace UnityEngine
                     CallCallback(mb, "Start");
                 }
             }
-            foreach (MonoBehaviour mb in s_Behaviours.ToArray())
-                if (Ready(mb) && mb.m_Started) CallCallback(mb, "Update");
+            CallStarted("Update");
 
             RunInvokes();
             ResumeCoroutines(Phase.Update);
@@ -119,15 +117,13 @@ namespace UnityEngine
             // Animation: playing legacy animations write their curves (see Animation.SampleAll).
             Animation.SampleAll();
 
-            foreach (MonoBehaviour mb in s_Behaviours.ToArray())
-                if (Ready(mb) && mb.m_Started) CallCallback(mb, "LateUpdate");
+            CallStarted("LateUpdate");
 
             // Rendering: every enabled camera sends its render callbacks (see RenderStep).
             Camera.RenderAllCameras();
 
             // GUI: OnGUI once a frame (the Repaint event), after rendering.
-            foreach (MonoBehaviour mb in s_Behaviours.ToArray())
-                if (Ready(mb) && mb.m_Started) CallCallback(mb, "OnGUI");
+            CallStarted("OnGUI");
 
             ResumeCoroutines(Phase.EndOfFrame);
             // Key down/up flags and acceleration events last one frame, as on a device.
@@ -182,6 +178,13 @@ namespace UnityEngine
         }
 
         static bool Ready(MonoBehaviour mb) { return !mb.m_Destroyed && mb.m_Enabled && mb.m_Awoken && mb.IsLive; }
+
+        // Sends a per-frame callback to every started, enabled script.
+        static void CallStarted(string callback)
+        {
+            foreach (MonoBehaviour mb in s_Behaviours.ToArray())
+                if (Ready(mb) && mb.m_Started) CallCallback(mb, callback);
+        }
 
         static void Broadcast(string callback, bool value)
         {
