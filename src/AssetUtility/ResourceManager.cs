@@ -840,7 +840,7 @@ namespace AssetUtility
                             {
                                 onAssetOK(cache.Asset);
                             }
-                            else if (async || ResourceManager.EnablePauseFlag)
+                            else if (bAsync && (async || ResourceManager.EnablePauseFlag))
                             {
                                 ResourceLoader.GetPriorityTaskQueue().AddCoroutineInMainThread(ResourceManager.AsyncLoadAsset(assetBundle, onAssetOK, path), priority);
                             }

@@ -82,6 +82,18 @@ namespace Game.Tests
             WriteBundle("res/sync.txt", 0, "#standin-asset TextAsset\nsync text");
             Assert.Equal("sync text", GameHost.Lua("return GameUtil.SyncLoad('res/sync.txt').text"));
 
+            // With the debug pause of async loads on, a sync load still returns its asset at once.
+            WriteBundle("res/sync2.txt", 0, "#standin-asset TextAsset\nsync again");
+            ResourceManager.EnablePauseFlag = true;
+            try
+            {
+                Assert.Equal("sync again", GameHost.Lua("return GameUtil.SyncLoad('res/sync2.txt').text"));
+            }
+            finally
+            {
+                ResourceManager.EnablePauseFlag = false;
+            }
+
             GameHost.Lua("resMissing = 'pending' GameUtil.AsyncLoad('res/none.txt', function(a) resMissing = a end)");
             Settle();
             Assert.Equal(true, GameHost.Lua("return resMissing == nil"));
