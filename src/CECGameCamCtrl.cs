@@ -1327,6 +1327,7 @@ public class CECGameCamCtrl
 		}
 		if (fSmoothSpeed <= 0f || (m_vRealPos - vDestPos).magnitude < 0.0001f)
 		{
+			mDestPosTransDuration = 0f;
 			m_vRealPos = vDestPos;
 			// The distance is recomputed as the projection of the look-at point, so the zoom state
 			// matches the new position.
@@ -1403,6 +1404,7 @@ public class CECGameCamCtrl
 		}
 		if (fTime <= 0f)
 		{
+			mDestRotTransDuration = 0f;
 			SetEulerAngle(vDestRot, ECUtility.INVALID_VECTOR3);
 			if (cb != null)
 			{
