@@ -179,6 +179,10 @@ public class DeathDissolve : MatChanging
 
             for (int j = 0; j < rds[i].materials.Length; j++)
             {
+                if (rds[i].materials[j] == null)
+                {
+                    continue;
+                }
                 CopyMainTexParams(oriMats[i][j], rds[i].materials[j]);
                 // Dissolve starts at 0 so the body is fully visible on the first frame.
                 if (rds[i].materials[j].HasProperty(MatParams.dissolveAmount))
@@ -204,7 +208,7 @@ public class DeathDissolve : MatChanging
 
             for (int j = 0; j < rds[i].materials.Length; j++)
             {
-                if (!rds[i].materials[j].HasProperty(MatParams.dissolveAmount))
+                if (rds[i].materials[j] == null || !rds[i].materials[j].HasProperty(MatParams.dissolveAmount))
                 {
                     continue;
                 }
@@ -234,7 +238,7 @@ public class DeathDissolve : MatChanging
 
             for (int j = 0; j < rds[i].materials.Length; j++)
             {
-                if (rds[i].materials[j].HasProperty(MatParams.dissolveAmount))
+                if (rds[i].materials[j] != null && rds[i].materials[j].HasProperty(MatParams.dissolveAmount))
                 {
                     rds[i].materials[j].SetFloat(MatParams.dissolveAmount, 1f);
                 }
