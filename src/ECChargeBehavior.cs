@@ -141,13 +141,13 @@ public class ECChargeBehavior : ECBehavior
         float fDestHeight = vPos.y;
         if (IsHostPlayer)
         {
-            fDestHeight = ECUtility.GetDestPosHeightFromCurPos(vDest, vPos, 1.0f, ECUtility.s_fPlayerMoveExt, 1.8f, 3.8f, 50f);
+            fDestHeight = ECUtility.GetDestPosHeightFromCurPos(vDest, vPos, 1.0f, _fExt, _fAboveH1, _fAboveH2, _fAboveHFinal);
         }
         else
         {
             Vector3 v = vDest;
-            v.y += 50f;
-            fDestHeight = ECUtility.GetSupportPlaneHeight(v);
+            v.y += _fAboveHFinal;
+            fDestHeight = ECUtility.GetSupportPlaneHeight(v, _fExt);
         }
 
         // make sure the height..
