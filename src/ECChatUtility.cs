@@ -515,8 +515,8 @@ public static class ECChatUtility
         if (ret != 0)
         {
             string error = LuaDLL.lua_tostring(L, -1);
-            // On failure the error is popped, but the message table stays on the stack.
-            LuaDLL.lua_pop(L, 1);
+            // On failure the error and the message table under it are both popped.
+            LuaDLL.lua_pop(L, 2);
             UnityEngine.Debug.LogError(error);
             return false;
         }

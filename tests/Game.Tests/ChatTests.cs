@@ -78,6 +78,12 @@ namespace Game.Tests
         {
             object r = GameHost.Lua(@"return ECChatUtility.GenerateRichText('a<b [ff0000]red {it:12:Sword}[-] \\[00ff00]')");
             Assert.Equal("a&lt;b <font color=#ff0000>red <a href=\"it,12\" component=\"ECTextItemComponent\">Sword</a></font> [00ff00]", r);
+
+            // A failing handler is logged; the text stays as it is and so does the Lua stack.
+            GameHost.Lua("function Msg:HtmlEscape(ch) error('no escape') end");
+            int top = LuaDLL.lua_gettop(GameHost.L);
+            Assert.Equal("a<b", ECChatUtility.GenerateRichText("a<b"));
+            Assert.Equal(top, LuaDLL.lua_gettop(GameHost.L));
         }
 
         [Fact]
