@@ -491,6 +491,7 @@ public class FxCacheMan : MonoBehaviour
                             else if (one.priority > priority)
                             {
                                 m_fxs.Remove(one);
+                                cnt--;
                                 if (one != null)
                                     one.Stop();
                                 break;
