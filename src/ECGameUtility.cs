@@ -160,7 +160,10 @@ public static class ECGameUtility
 
             byte[] thumb_bytes = thumb_tex.EncodeToPNG();
             File.WriteAllBytes(thumb_path, thumb_bytes);
+            UnityEngine.Object.Destroy(thumb_tex);
         }
+
+        UnityEngine.Object.Destroy(tex);
 
         // Runs after the PNG is on disk, so the callback can copy or scan the file.
         if (cb != null)
