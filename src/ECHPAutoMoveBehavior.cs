@@ -544,6 +544,7 @@ public class ECHPAutoMoveBehavior : ECHPBehavior
 					return true;
 				}
 				SetPos(vector3, y);
+				m_vLastPos = vector3;
 				if (flag10 || ECHostComponentInfo.m_fSyncPushMoveTimer > 0.5f || m_bSync)
 				{
 					m_bSync = false;
