@@ -771,7 +771,7 @@ public class ECHPBehavior : ECBehavior
 			}
 			ECUtility.a_Clamp(ref m_FlyInfo.m_fCurPitch, -ECHPBehavior.lean_max_ang, ECHPBehavior.lean_max_ang);
 			float lean_inc = m_FlyInfo.m_fCurPitch - lastCurPitch;
-			if (lean_inc > -0.0001f && lean_inc < 0.0001f && m_ECObj.OrientationType == TurnType.TP_Normal)
+			if ((lean_inc <= -0.0001f || lean_inc >= 0.0001f) && m_ECObj.OrientationType == TurnType.TP_Normal)
 			{
 				m_Trans.Rotate(vCurForwardH, lean_inc, Space.World);
 			}
