@@ -112,10 +112,12 @@ public class ECHPInputFilter : ECInputFilter { /*  角色点击移动输入过�
                 }
               }
             }
-
-            // This runs for every completed tap, after any hit handling above.
-            LuaInterface.LuaDLL.lua_getglobal(wLua.L.L, "OnClickSky");
-            wLua.L.Call(0);
+            else
+            {
+              // This runs for a completed tap whose raycast hits no collider.
+              LuaInterface.LuaDLL.lua_getglobal(wLua.L.L, "OnClickSky");
+              wLua.L.Call(0);
+            }
           }
         }
       }

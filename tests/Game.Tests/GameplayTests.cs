@@ -326,7 +326,13 @@ namespace Game.Tests
             Tap(groundPt);
             GameHost.Frames(15);
             Tap(cam.WorldToScreenPoint(new Vector3(4f, 0.5f, 0f)));
-            Assert.Equal("ground -2 3,sky,dbl,sky,sky|click", Lua("return Calls() .. '|' .. table.concat(o.log, ',')"));
+            Assert.Equal("ground -2 3,dbl|click", Lua("return Calls() .. '|' .. table.concat(o.log, ',')"));
+
+            // A tap that hits no collider is a tap on the sky.
+            ground.SetActive(false);
+            Tap(groundPt);
+            ground.SetActive(true);
+            Assert.Equal("sky", Lua("return Calls()"));
 
             // A drag of 50 px to the right turns the camera 10 degrees.
             float yaw = ECGameInst.Instance.MainCamera.Ctrl.GetCurYawDeg();
