@@ -274,13 +274,14 @@ public class ECHPJoystickMoveBehavior : ECHPBehavior
                     fTrueDur = 0;
                 }
                 fGravity = ECUtility.s_Gravity * fTrueDur;
+                fMoveDistV = dt * (0 + 0.5f * ECUtility.s_Gravity * (fTrueDur + fTrueDur - dt));
                 // Downward velocities are negative, so "less than" means faster than the terminal
                 // speed, and the value is clamped to it.
                 if (fGravity < ECUtility.s_fFreeFallMaxSpeed)
                 {
                     fGravity = ECUtility.s_fFreeFallMaxSpeed;
+                    fMoveDistV = fGravity * dt;
                 }
-                fMoveDistV = dt * (0 + 0.5f * ECUtility.s_Gravity * (fTrueDur + fTrueDur - dt));
             }
             float fMoveSpeedH = m_fSpeed;
             // Horizontal travel follows the takeoff direction, not the current stick input.
@@ -469,6 +470,7 @@ public class ECHPJoystickMoveBehavior : ECHPBehavior
             { 
                 m_bSync = false;
                 SyncPushMoveToServer(false); 
+                m_vLastNotifyPos = m_Trans.position;
             }
             // A jump or glide into an obstacle snaps to a valid height and hands over to free
             // fall.
@@ -517,6 +519,7 @@ public class ECHPJoystickMoveBehavior : ECHPBehavior
             {
                 m_bSync = false;
                 SyncPushMoveToServer(false);
+                m_vLastNotifyPos = m_Trans.position;
             }
             // A blocked free fall drops straight down by the vertical distance alone. fMoveDistV
             // is negative, so the distance is positive.
@@ -578,6 +581,7 @@ public class ECHPJoystickMoveBehavior : ECHPBehavior
                     {
                         m_bSync = false;
                         SyncPushMoveToServer(true); 
+                        m_vLastNotifyPos = m_Trans.position;
                     }
                     return false;
                 }
@@ -604,6 +608,7 @@ public class ECHPJoystickMoveBehavior : ECHPBehavior
         {
             m_bSync = false;
             SyncPushMoveToServer(false); 
+            m_vLastNotifyPos = m_Trans.position;
         }
         return false;
     }
