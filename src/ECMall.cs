@@ -244,6 +244,7 @@ public class ECMall
 		
 		//清空
 		_ItemMap.Clear();
+		_CatalogList.Clear();
 		
 		// 解析XML文件
         Mono.Xml.SecurityParser xmlParser = new Mono.Xml.SecurityParser();

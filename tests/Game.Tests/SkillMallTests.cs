@@ -75,6 +75,7 @@ namespace Game.Tests
                 local cats = m:GetCatalogList_Repu()
                 local sub = cats[2].catalogList[1]
                 local gift = m:GetCatalogList_Present()
+                local catalogs = #m:GetCatalogList()
                 return table.concat({
                     tostring(ok), it.Name, it.TemplID, it.Count, tostring(it.IsNew), it.BuyType,
                     it.CurrentPrice, it.PaymentID, it.RestrictProf, it.RestrictGender,
@@ -88,14 +89,14 @@ namespace Game.Tests
                     sub.ItemList[2].ItemTID,
                     gift[1].Name, m:GetPresentCatalog_Gender('GiftsForHer'),
                     m:GetPresentCatalog_Gender('GiftsForAll'), tostring(m:LoadMallData(0)),
-                    m:GetItem(103).Name,
+                    #m:GetCatalogList() - catalogs, m:GetItem(103).Name,
                 }, '|')");
             Assert.Equal("true|Cash Potion|21001|5|true|1|100|0|4294967295|3|"
                 + "Gold Cape|0|77|true|1800000000|"
                 + "A warm cape.|60|103|202|303|402|"
                 + "2|Honor|true|2|21001|false|0|"
                 + "HonorFashion Capes|true|21002|0|"
-                + "GiftsForHer|1|2|true|Cash Potion Pack", r);
+                + "GiftsForHer|1|2|true|0|Cash Potion Pack", r);
         }
 
         [Fact]
