@@ -95,7 +95,7 @@ public class ECMoveBehavior : ECBehavior
 							}
 							else if (child != null)
 							{
-								if (null == m_ShadowTrans && goShadow == null)
+								if (goShadow == null)
 								{
 									goShadow = LuaInterface.LuaStatic.FindChildDirect_NotClone(child.gameObject, "characterShadow", false);
 								}
