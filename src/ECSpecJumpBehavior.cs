@@ -60,9 +60,12 @@ public class ECSpecJumpBehavior : ECBehavior
 		}
 		
 		if(_DownTime + _UpwardTime > 0.0f){
-			// Uses _StartPos rather than the current position, so the horizontal velocity still
-			// spans the whole jump time even though part of it has passed.
-			_HoriVelocity = (_Destination - _StartPos) / (_DownTime + _UpwardTime);
+			// Measured from the current position over the time left in the jump, so the horizontal
+			// movement still finishes together with both phases.
+			float fRemain = (_CurPhase == JUMP_PHASE.JP_UPWARD ? _UpwardTime + _DownTime : _DownTime) - _LastScecond;
+			if(fRemain > 0.0f){
+				_HoriVelocity = (_Destination - m_ECObj.transform.position) / fRemain;
+			}
 		}
 	}
 
