@@ -70,7 +70,7 @@ public class ECTargetCamera
 	}
 
 	/// <summary>
-	/// Rotates the camera about an axis through the origin; vecPos is not used. Direction and up
+	/// Rotates the camera about an axis through vecPos. Direction and up
 	/// are rotated as points, so the rotated origin is subtracted to leave only the rotation.
 	/// </summary>
 	protected bool TurnAroundAxis(Vector3 vecPos,Vector3 vecAxis,float vDeltaRad)
@@ -80,7 +80,7 @@ public class ECTargetCamera
 
 		Vector3 v = new Vector3(0,0,0);
 		v = pitchMat.MultiplyPoint(v);
-		m_CamParam.vPos = pitchMat.MultiplyPoint(m_CamParam.vPos);	
+		m_CamParam.vPos = pitchMat.MultiplyPoint(m_CamParam.vPos - vecPos) + vecPos;	
 		m_CamParam.vDir = Vector3.Normalize(pitchMat.MultiplyPoint(m_CamParam.vDir) -v);
 		m_CamParam.vUp = Vector3.Normalize(pitchMat.MultiplyPoint(m_CamParam.vUp)-v);
 
@@ -103,7 +103,7 @@ public class ECTargetCamera
 
 	/// <summary>
 	/// Rebuilds the pose from the stored offset rather than the current pose, so repeated calls do
-	/// not accumulate. The pitch axis comes from the current direction, before that direction is
+	/// not accumulate. The pitch axis comes from the starting offset direction, before that direction is
 	/// replaced.
 	/// </summary>
 	public void UpdateAbsolute(float pitch,float yaw)
@@ -112,6 +112,7 @@ public class ECTargetCamera
 		ECUtility.a_RotateAxisWithPos(ref sideMat,m_Params.vTarget,Vector3.up,yaw);
 
 		Matrix4x4 pitchMat = new Matrix4x4();
+		m_CamParam.vDir = Vector3.Normalize(-m_Params.vRelPos);
 		ECUtility.a_RotateAxisWithPos(ref pitchMat,m_Params.vTarget,GetRightH(),pitch);
 
 		Matrix4x4 resultMat = sideMat * pitchMat;
