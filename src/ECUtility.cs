@@ -182,7 +182,7 @@ public class ECUtility
     {
         // 65536 steps make one full turn, so one step is about 0.0055 degrees.
         float vscale = Mathf.PI / 180.0f * dir0 * (360.0f / 65536.0f);
-        float hscale = Mathf.PI / 180.0f * dir0 * dir1 * (360.0f / 65536.0f);
+        float hscale = Mathf.PI / 180.0f * dir1 * (360.0f / 65536.0f);
         Vector3 foward;
         float s = Mathf.Sin(hscale);		// sin phi
         foward.x = s * Mathf.Cos(vscale);	// sin phi cos theta
@@ -208,7 +208,7 @@ public class ECUtility
                 return 192;  // (3/4)*256
         }
 
-        return (byte)(Mathf.Atan2(z, x) * (180.0f / Mathf.PI) * (256.0f / 360.0f));
+        return (byte)(int)(Mathf.Atan2(z, x) * (180.0f / Mathf.PI) * (256.0f / 360.0f));
     }
 
     public static Vector3 DecompressDirH(byte byDir)
@@ -599,7 +599,7 @@ public class ECUtility
         float destHeight = vCurPos.y;
         for (int i = 1; i < nloopnum; ++i)
         {
-            Vector3 movevec = vCurPos + vDestDir * ((float)i);
+            Vector3 movevec = vCurPos + vDestDir * (fSplitDistH * i);
             // Each probe starts from the previous height found, so the walk follows steps and
             // slopes instead of probing from the start height.
             movevec.y = destHeight;
@@ -846,7 +846,7 @@ public class ECUtility
         float fRadius = (vStart - vAxis).magnitude;
         // One step per unit of arc length: an angle step of 1/radius radians.
         float fStep = 1.0f / fRadius;
-        float fArcAngle = Vector3.Angle(vStart, vEnd) * Mathf.PI / 180.0f;
+        float fArcAngle = Vector3.Angle(vStart - vAxis, vEnd - vAxis) * Mathf.PI / 180.0f;
         float fSplitNum = Mathf.Ceil(fArcAngle / fStep);
 
         Vector3 vLastPos = vStart;
@@ -1006,8 +1006,8 @@ public class ECUtility
 
         if (bCheckTerrainResult && bCheckColliderResult)
         {
-            float terrainDist = (vTerrainStop - vStart).magnitude;
-            float colliderDist = (vStopCollider - vStart).magnitude;
+            float terrainDist = DistH(vStart, vTerrainStop).magnitude;
+            float colliderDist = DistH(vStart, vStopCollider).magnitude;
             if (terrainDist < colliderDist)
             {
                 ret = 1;
