@@ -272,7 +272,8 @@ public class EntryPoint : MonoBehaviour
 					string.Format("return require [[{0}]]",
 								  (!IsRobot ? "preload" : "Robot.r_preload"));
 	  if (LuaInterface.LuaDLL.luaL_dostring(wLua.L.L, preload) != 0) {
-		  LuaDLL.lua_error(wLua.L.L);
+		  Debug.LogError(LuaInterface.LuaDLL.lua_tostring(wLua.L.L, -1));
+		  LuaInterface.LuaDLL.lua_pop(wLua.L.L, 1);
 		  yield break;
 	  }
 
