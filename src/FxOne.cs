@@ -44,6 +44,8 @@ public class FxOne : MonoBehaviour
             if (IsInvoking())
                 CancelInvoke();
 
+            TurnEnable(false);
+
             if (m_OnLifeEnd != null)
                 m_OnLifeEnd(this, true);
         }
