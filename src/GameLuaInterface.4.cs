@@ -491,7 +491,7 @@ public partial class GameLuaInterface
         double abstime = LuaDLL.lua_tonumber(L, 1);
         // The sum of the epoch milliseconds and the Lua offset is truncated to UInt16, so only its
         // low 16 bits are sent. For example, 70000 becomes 70000 - 65536 = 4464.
-        UInt16 t = (UInt16)(ECTimeManager.GetMillisecondsFromEpoch() + abstime);
+        UInt16 t = (UInt16)((long)(ECTimeManager.GetMillisecondsFromEpoch() + abstime) & 0xFFFF);
         // Only the low 16 bits of the milliseconds since start are kept, so this value wraps to 0
         // every 65536 ms.
         UInt16 msec = (UInt16)((long)ECTimeManager.GetMillisecondsFromStart() & 0xFFFF);
