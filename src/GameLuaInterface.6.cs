@@ -556,13 +556,10 @@ public partial class GameLuaInterface
             {
                 string bonename2 = LuaDLL.lua_tostring(L, -1);
                 Transform tran2;
-                // Names not found under parent_node are dropped rather than filled with null. The
-                // bones array can then be shorter than the table, and later entries shift to lower
-                // indices.
-                if (s_child_transmap.TryGetValue(bonename2, out tran2))
-                {
-                    s_bone_list.Add(tran2);
-                }
+                // Names not found under parent_node are filled with null, so the bones array keeps
+                // the same length and order as the table.
+                s_child_transmap.TryGetValue(bonename2, out tran2);
+                s_bone_list.Add(tran2);
             }
 
             // Pops the looked-up value so the table stays at -2 for the next iteration.
@@ -619,9 +616,10 @@ public partial class GameLuaInterface
 
         cdMaxTime = LuaDLL.lua_tointeger(L, 2);
 
-        // The total length is passed as the current time as well. The cooldown's current time is
-        // set equal to its length.
-        ECGameInst.Instance.TimeMgr.SetCoolDownData(cdId, cdMaxTime / 1000.0f, cdMaxTime / 1000.0f);
+        // Only an existing cooldown is changed, and its current time is kept.
+        CoolDownItem data = ECGameInst.Instance.TimeMgr.GetCoolDownData(cdId);
+        if (data != null)
+            ECGameInst.Instance.TimeMgr.SetCoolDownData(cdId, data.CurTime, cdMaxTime / 1000.0f);
 
         return 0;
     }

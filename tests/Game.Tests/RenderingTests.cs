@@ -594,6 +594,10 @@ namespace Game.Tests
             Assert.Same(probes, LightmapSettings.lightProbes);
             Assert.True(rockRenderer.isPartOfStaticBatch);
             Assert.Equal(new[] { "Head", "Spine" }, smr.bones.Select(b => b.name));
+
+            // A bone that is not under the parent (here the root itself) keeps its slot as null.
+            GameHost.Lua("GameUtil.SetSkinRenderBones(smr, skeleton, 'Bip01', { 'Bip01', 'Head', 'Spine' })");
+            Assert.Equal(new[] { null, "Head", "Spine" }, smr.bones.Select(b => b == null ? null : b.name));
         }
 
         [Fact]
