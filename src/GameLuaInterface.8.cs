@@ -59,6 +59,8 @@ public partial class GameLuaInterface
         System.DateTime dt;
         try
         {
+            if (!System.IO.File.Exists(path))
+                throw new System.IO.FileNotFoundException("file not found: " + path);
             dt = System.IO.File.GetLastAccessTime(path);
         }
         catch (Exception ex)
@@ -373,11 +375,6 @@ public partial class GameLuaInterface
         {
             bool noerror = string.IsNullOrEmpty(www.error);
             bool success = (www.isDone) && noerror;
-            // The push order fixes the callback signature: success, url, filename, then the data.
-            // Call(4) relies on exactly four values sitting above the function.
-            LuaInterface.LuaDLL.lua_pushboolean(L, success);
-            LuaInterface.LuaDLL.lua_pushstring(L, url);
-            LuaInterface.LuaDLL.lua_pushstring(L, filename);
             if (success)
             {
                 try
@@ -399,6 +396,14 @@ public partial class GameLuaInterface
                     Debug.Log("download exception:" + e.ToString());
                     success = false;
                 }
+            }
+            // The push order fixes the callback signature: success, url, filename, then the data.
+            // Call(4) relies on exactly four values sitting above the function.
+            LuaInterface.LuaDLL.lua_pushboolean(L, success);
+            LuaInterface.LuaDLL.lua_pushstring(L, url);
+            LuaInterface.LuaDLL.lua_pushstring(L, filename);
+            if (success)
+            {
                 ByteArray ba = new ByteArray(www.bytes);
                 LuaInterface.LuaStatic.addGameObject2Lua(L, ba, "ByteArray");
             }
