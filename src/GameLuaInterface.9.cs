@@ -102,7 +102,7 @@ public partial class GameLuaInterface
 		if (!Handheld.PlayFullScreenMovie(
 				path,
 				Color.black,
-				skipable ? FullScreenMovieControlMode.Hidden : FullScreenMovieControlMode.CancelOnInput,
+				skipable ? FullScreenMovieControlMode.CancelOnInput : FullScreenMovieControlMode.Hidden,
 				FullScreenMovieScalingMode.AspectFill))
 		{
 			Debug.LogError("Play movie error! " + path);
@@ -218,14 +218,14 @@ public partial class GameLuaInterface
 			bool success = wLua.L.PCallWithFunctionInfo(2, 0);
 			if (success)
 			{
-				LuaDLL.lua_pop(L, 2);
+				LuaDLL.lua_pop(L, code == -1 ? 1 : 2);
 			}
 			else
 			{
 				LuaDLL.lua_pushvalue(L, -2);
 				string info = wLua.L.GetFunctionInfo();
 				string error_txt = "@LoadCallBack:" + info + "@@@" + LuaDLL.lua_tostring(L, -1);
-				LuaDLL.lua_pop(L, 3);
+				LuaDLL.lua_pop(L, code == -1 ? 2 : 3);
 				Debug.LogError(error_txt);
 			}
 		};

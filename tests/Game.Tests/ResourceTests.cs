@@ -98,8 +98,10 @@ namespace Game.Tests
             Settle();
             Assert.Equal(true, GameHost.Lua("return resMissing == nil"));
 
-            // A missing Lua buffer answers -1, and the loads after it still call back.
+            // A missing Lua buffer answers -1, leaves the Lua stack as it was, and the loads after
+            // it still call back.
             WriteBundle("res/after.txt", 0, "#standin-asset TextAsset\nafter");
+            int top = LuaInterface.LuaDLL.lua_gettop(GameHost.L);
             GameHost.Lua("GameUtil.AsyncLoadLuaBuffer('lua/none.lua', function(code) luaMissing = code end)");
             for (int i = 0; i < 200 && GameHost.Lua("return luaMissing") == null; i++)
             {
@@ -107,6 +109,7 @@ namespace Game.Tests
                 Thread.Sleep(2);
             }
             Assert.Equal(-1.0, GameHost.Lua("return luaMissing"));
+            Assert.Equal(top, LuaInterface.LuaDLL.lua_gettop(GameHost.L));
             GameHost.Lua("GameUtil.AsyncLoad('res/after.txt', function(a) resAfter = a end)");
             Settle();
             Assert.Equal("after", GameHost.Lua("return resAfter.text"));
