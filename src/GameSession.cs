@@ -159,6 +159,7 @@ public class GameSession
             //小心断线没处理完
             NetMan.Disconnect(false); 
         }
+        IsExitConnect = false;
         m_connectThread = new Thread(ConnectThread);
         m_connectThread.IsBackground = true;
         m_connectThread.Priority = System.Threading.ThreadPriority.BelowNormal;
@@ -303,7 +304,6 @@ public class GameSession
     {
         GameSession gs = this;
         gs.NetMan.Connect(IP, Port);
-        gs.IsExitConnect = false;
         // 判断上次是否检查了
         e_OT eOtType = e_OT.OT_Invalid;
         float fTTL = 0f;
