@@ -139,6 +139,7 @@ public class HUDText2 : MonoBehaviour
                 }
             }
             ent.fontSize = fontSize;
+            ent.label.fontSize = fontSize;
             ent.liftTime = lifeTime;
             ent.moveSpeed = velocity;
             ent.fGravity = fGravity;
@@ -221,6 +222,7 @@ public class HUDText2 : MonoBehaviour
             // Glyph data is reimported only when the atlas or sprite changes. Otherwise the data
             // bytes are not read.
             UIFont ft = ent.label.gameObject.GetComponent<UIFont>();
+            if (ft == null) ft = ent.label.gameObject.AddComponent<UIFont>();
 
             if (ft.atlas != atlas || ft.spriteName != spritrName)
             {
@@ -232,6 +234,7 @@ public class HUDText2 : MonoBehaviour
             ent.label.ambigiousFont = ft;
 
             ent.fontSize = fontSize;
+            ent.label.fontSize = fontSize;
             ent.liftTime = lifeTime;
             ent.moveSpeed = velocity;
             ent.fGravity = fGravity;
