@@ -23,7 +23,7 @@ namespace LuaInterface
         public static readonly Dictionary<long, object> objs=LuaStatic.objs;
         /// <summary>
         /// Reads one byte and pushes it as a boolean. A read past the end throws
-        /// EndOfStreamException, which nothing in this method catches.
+        /// EndOfStreamException, which is reported as a Lua error.
         /// </summary>
         [MonoPInvokeCallback(typeof(LuaCSFunction))]
         public static int ReadBoolean(System.IntPtr L)
@@ -38,9 +38,18 @@ namespace LuaInterface
                 return 1;
             }
             // BinaryReader treats any nonzero byte as true.
-            bool ret = obj.ReadBoolean();
-            LuaAPI.lua_pushboolean(L, ret);
-            return 1;
+            try
+            {
+                bool ret = obj.ReadBoolean();
+                LuaAPI.lua_pushboolean(L, ret);
+                return 1;
+            }
+            catch (Exception e)
+            {
+                LuaStatic.traceback(L, e.ToString());
+                LuaAPI.lua_error(L);
+                return 1;
+            }
         }
         /// <summary>
         /// Pushes an unsigned 0..255 value. ReadSByte below pushes the same byte as -128..127.
@@ -55,9 +64,18 @@ namespace LuaInterface
                 LuaAPI.lua_error(L);
                 return 1;
             }
-            byte ret = obj.ReadByte();
-            LuaAPI.lua_pushinteger(L, ret);
-            return 1;
+            try
+            {
+                byte ret = obj.ReadByte();
+                LuaAPI.lua_pushinteger(L, ret);
+                return 1;
+            }
+            catch (Exception e)
+            {
+                LuaStatic.traceback(L, e.ToString());
+                LuaAPI.lua_error(L);
+                return 1;
+            }
         }
         /// <summary>
         /// Reads 8 bytes in little-endian IEEE 754 form, which is the only byte order BinaryReader
@@ -73,9 +91,18 @@ namespace LuaInterface
                 LuaAPI.lua_error(L);
                 return 1;
             }
-            double ret = obj.ReadDouble();
-            LuaAPI.lua_pushnumber(L, ret);
-            return 1;
+            try
+            {
+                double ret = obj.ReadDouble();
+                LuaAPI.lua_pushnumber(L, ret);
+                return 1;
+            }
+            catch (Exception e)
+            {
+                LuaStatic.traceback(L, e.ToString());
+                LuaAPI.lua_error(L);
+                return 1;
+            }
         }
         [MonoPInvokeCallback(typeof(LuaCSFunction))]
         public static int ReadInt16(System.IntPtr L)
@@ -87,9 +114,18 @@ namespace LuaInterface
                 LuaAPI.lua_error(L);
                 return 1;
             }
-            short ret = obj.ReadInt16();
-            LuaAPI.lua_pushinteger(L, ret);
-            return 1;
+            try
+            {
+                short ret = obj.ReadInt16();
+                LuaAPI.lua_pushinteger(L, ret);
+                return 1;
+            }
+            catch (Exception e)
+            {
+                LuaStatic.traceback(L, e.ToString());
+                LuaAPI.lua_error(L);
+                return 1;
+            }
         }
         [MonoPInvokeCallback(typeof(LuaCSFunction))]
         public static int ReadInt32(System.IntPtr L)
@@ -101,9 +137,18 @@ namespace LuaInterface
                 LuaAPI.lua_error(L);
                 return 1;
             }
-            int ret = obj.ReadInt32();
-            LuaAPI.lua_pushinteger(L, ret);
-            return 1;
+            try
+            {
+                int ret = obj.ReadInt32();
+                LuaAPI.lua_pushinteger(L, ret);
+                return 1;
+            }
+            catch (Exception e)
+            {
+                LuaStatic.traceback(L, e.ToString());
+                LuaAPI.lua_error(L);
+                return 1;
+            }
         }
         [MonoPInvokeCallback(typeof(LuaCSFunction))]
         public static int ReadSByte(System.IntPtr L)
@@ -115,9 +160,18 @@ namespace LuaInterface
                 LuaAPI.lua_error(L);
                 return 1;
             }
-            sbyte ret = obj.ReadSByte();
-            LuaAPI.lua_pushinteger(L, ret);
-            return 1;
+            try
+            {
+                sbyte ret = obj.ReadSByte();
+                LuaAPI.lua_pushinteger(L, ret);
+                return 1;
+            }
+            catch (Exception e)
+            {
+                LuaStatic.traceback(L, e.ToString());
+                LuaAPI.lua_error(L);
+                return 1;
+            }
         }
         /// <summary>
         /// A float widened to a Lua number can show extra digits: 0.1f reads back as
@@ -133,9 +187,18 @@ namespace LuaInterface
                 LuaAPI.lua_error(L);
                 return 1;
             }
-            float ret = obj.ReadSingle();
-            LuaAPI.lua_pushnumber(L, ret);
-            return 1;
+            try
+            {
+                float ret = obj.ReadSingle();
+                LuaAPI.lua_pushnumber(L, ret);
+                return 1;
+            }
+            catch (Exception e)
+            {
+                LuaStatic.traceback(L, e.ToString());
+                LuaAPI.lua_error(L);
+                return 1;
+            }
         }
         /// <summary>
         /// Uses pushnumber rather than pushinteger, as ReadUInt32 does, so values over 2^31-1 keep
@@ -151,9 +214,18 @@ namespace LuaInterface
                 LuaAPI.lua_error(L);
                 return 1;
             }
-            ushort ret = obj.ReadUInt16();
-            LuaAPI.lua_pushnumber(L, ret);
-            return 1;
+            try
+            {
+                ushort ret = obj.ReadUInt16();
+                LuaAPI.lua_pushnumber(L, ret);
+                return 1;
+            }
+            catch (Exception e)
+            {
+                LuaStatic.traceback(L, e.ToString());
+                LuaAPI.lua_error(L);
+                return 1;
+            }
         }
         [MonoPInvokeCallback(typeof(LuaCSFunction))]
         public static int ReadUInt32(System.IntPtr L)
@@ -165,9 +237,18 @@ namespace LuaInterface
                 LuaAPI.lua_error(L);
                 return 1;
             }
-            uint ret = obj.ReadUInt32();
-            LuaAPI.lua_pushnumber(L, ret);
-            return 1;
+            try
+            {
+                uint ret = obj.ReadUInt32();
+                LuaAPI.lua_pushnumber(L, ret);
+                return 1;
+            }
+            catch (Exception e)
+            {
+                LuaStatic.traceback(L, e.ToString());
+                LuaAPI.lua_error(L);
+                return 1;
+            }
         }
 
         /// <summary>
