@@ -358,10 +358,10 @@ namespace LuaInterface
             Dictionary<string,string> _optParams = null;
 			_optParams = new Dictionary<string,string>();
 			// The options table is read from whatever is on top of the stack, so it must be the
-			// last argument passed from Lua. If it is omitted, the top slot is iterated instead.
+			// last argument passed from Lua. If it is omitted, no options are read.
 			int index5 = LuaDLL.lua_gettop(L);
 			LuaDLL.lua_pushnil(L);
-			while(LuaDLL.lua_next(L,index5) != 0) {
+			while(LuaDLL.lua_istable(L,index5) && LuaDLL.lua_next(L,index5) != 0) {
 				// Keys and values go through lua_tostring. Numbers are converted to text, and
 				// other types give null. A repeated key after conversion keeps the last value.
 				string key = LuaDLL.lua_tostring(L,-2);
@@ -434,7 +434,7 @@ namespace LuaInterface
 			_optDict = new Dictionary<string,string>();
 			int index6 = LuaDLL.lua_gettop(L);
 			LuaDLL.lua_pushnil(L);
-			while(LuaDLL.lua_next(L,index6) != 0) {
+			while(LuaDLL.lua_istable(L,index6) && LuaDLL.lua_next(L,index6) != 0) {
 				string key = LuaDLL.lua_tostring(L,-2);
 				string value = LuaDLL.lua_tostring(L,-1);
 				_optDict[key] = value;
@@ -694,7 +694,7 @@ namespace LuaInterface
 			// If the options table is empty, optDict stays null rather than an empty dictionary.
 			// The SDK then receives null. This differs from UploadFile and GetFolderList_WithSign,
 			// which always pass a dictionary.
-			while(LuaDLL.lua_next(L,index) != 0) {
+			while(LuaDLL.lua_istable(L,index) && LuaDLL.lua_next(L,index) != 0) {
 				string key = LuaDLL.lua_tostring(L,-2);
 				string value = LuaDLL.lua_tostring(L,-1);
 				if(optDict == null)

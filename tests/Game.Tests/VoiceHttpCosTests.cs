@@ -247,11 +247,13 @@ namespace Game.Tests
                 GameHost.Lua(@"
                     local c = Cos.new(" + Q(CosServer.DefaultSecretKey) + @")
                     Cos.up = c:UploadFile('voice/1.amr', 'bucket1', " + Q(local) + @", {})
+                    Cos.bare = c:UploadFile('voice/3.amr', 'bucket1', " + Q(local) + @")
                     local sign = CosCloud.GetSignature(" + AppId + ", 'bucket1', '', os.time() + 60, " + Q(baseUrl + "/sign") + @")
                     Cos.stat = c:GetFileStat_WithSign('voice/1.amr', 'bucket1', sign)
                     c:UploadFile_WithSign('voice/2.amr', 'bucket1', " + Q(local) + @", sign, function(ret) Cos.async = ret end, {})
                     Cos.c, Cos.sign = c, sign");
                 Assert.Contains("\"code\":0", (string)GameHost.Lua("return Cos.up"));
+                Assert.Contains("\"code\":0", (string)GameHost.Lua("return Cos.bare"));
                 Assert.Contains("\"filesize\":166", (string)GameHost.Lua("return Cos.stat"));
                 WaitFor("Cos.async ~= nil");
                 Assert.Contains("\"code\":0", (string)GameHost.Lua("return Cos.async"));
