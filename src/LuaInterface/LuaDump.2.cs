@@ -655,14 +655,14 @@ namespace LuaInterface
             DumpValue(L, v.lightmapTilingOffset, "lightmapTilingOffset", lv, dict);
             DumpValue(L, v.lightProbeAnchor, "lightProbeAnchor", lv, dict);
             DumpValue(L, v.localToWorldMatrix, "localToWorldMatrix", lv, dict);
-            DumpValue(L, v.material, "material", lv, dict);
+            DumpValue(L, v.sharedMaterial, "material", lv, dict);
             // The key keeps the "v." prefix. The entries are string-indexed from "0".
             LuaDLL.lua_pushstring(L, "v.materials");
             LuaDLL.lua_newtable(L);
             i = 0;
-            // The materials list is read through the renderer's materials property. Each element
+            // The materials list is read through the renderer's sharedMaterials property. Each element
             // goes through its own overload, so a material already copied becomes the marker.
-            foreach(Material e in v.materials) {
+            foreach(Material e in v.sharedMaterials) {
                 DumpValue(L, e, string.Empty + i, lv, dict);
                 i++;
             }
