@@ -260,11 +260,14 @@ namespace LuaInterface
         [MonoPInvokeCallback(typeof(LuaCSFunction))]
         public static int Init(IntPtr L)
         {
-            // Unlike the other methods, there is no null check: a missing id throws
-            // KeyNotFoundException and a wrong type throws InvalidCastException, both escaping
-            // into the Lua host.
-            IntPtr p = LuaDLL.lua_touserdata(L, 1);
-            ECSkillManager man = (ECSkillManager) objs[p.ToInt64()];
+            // A missing id or a value of another type raises a Lua error, like the other methods.
+            ECSkillManager man = Funcs.GetObj(L, 1) as ECSkillManager;
+            if (man == null)
+            {
+                LuaStatic.traceback(L, "nullobj call");
+                LuaDLL.lua_error(L);
+                return 1;
+            }
             // Returns to Lua whatever Init reports; a failed Init does not raise a Lua error.
             bool flag = man.Init();
             LuaDLL.lua_pushboolean(L, flag);
