@@ -422,8 +422,8 @@ namespace LuaInterface
                 }
                 else
                 {
-                    // The default Quaternion is all zeros, not identity.
-                    Quaternion def = new Quaternion();
+                    // A nil rotation means identity.
+                    Quaternion def = Quaternion.identity;
                     arg3 = def;
                 }
                 obj = UnityEngine.GameObject.Instantiate(arg1, arg2, arg3);
