@@ -792,8 +792,13 @@ namespace LuaInterface
         static public Component[] GetComponents(GameObject obj, string typename)
         {
             // Type.GetType on a bare name resolves only types it can locate itself. When it
-            // returns null, the result depends on Unity's handling of a null type.
+            // returns null, the component is looked up by name instead.
             System.Type type = System.Type.GetType(typename);
+            if (type == null)
+            {
+                Component com = obj.GetComponent(typename);
+                return com != null ? new Component[] { com } : new Component[0];
+            }
             return obj.GetComponents(type);
         }
 
