@@ -14,9 +14,15 @@ namespace LuaInterface
         [MonoPInvokeCallback(typeof(LuaCSFunction))]
         public static int get_clip(IntPtr L)
         {
-            // A direct unboxing cast: nil or a different type throws instead of raising "nullobj
-            // call" as the other wrappers do.
-            var dt = (UnityEngine.AnimationInfo)Funcs.GetObj(L, 1);
+            // Nil or a different type raises "nullobj call" as the other wrappers do.
+            var o = Funcs.GetObj(L, 1);
+            if (!(o is UnityEngine.AnimationInfo))
+            {
+                LuaStatic.traceback(L, "nullobj call");
+                LuaDLL.lua_error(L);
+                return 1;
+            }
+            var dt = (UnityEngine.AnimationInfo)o;
             // Unity's == treats a destroyed clip as null, so a destroyed clip is returned the same
             // way as a missing one.
             if (dt.clip == null)
@@ -32,7 +38,14 @@ namespace LuaInterface
         [MonoPInvokeCallback(typeof(LuaCSFunction))]
         public static int get_weight(IntPtr L)
         {
-            var dt = (UnityEngine.AnimationInfo)Funcs.GetObj(L, 1);
+            var o = Funcs.GetObj(L, 1);
+            if (!(o is UnityEngine.AnimationInfo))
+            {
+                LuaStatic.traceback(L, "nullobj call");
+                LuaDLL.lua_error(L);
+                return 1;
+            }
+            var dt = (UnityEngine.AnimationInfo)o;
             LuaDLL.lua_pushnumber(L, dt.weight);
             return 1;
         }
