@@ -66,6 +66,7 @@ namespace LuaInterface
 		internal LuaCSFunction loaderFunction;
 		internal LuaCSFunction dofileFunction;
 		internal LuaCSFunction createuserdataFunction;
+		internal LuaCSFunction userdataToNumberFunction;
 
 		internal int errorFuncRef;
 
@@ -131,7 +132,7 @@ require 'Types.Rect'
 			LuaDLL.lua_pushstdcallcfunction(L, createuserdataFunction);
 			LuaDLL.lua_setfield(L, LuaIndexes.LUA_GLOBALSINDEX, "createuserdata");
 
-			LuaCSFunction userdataToNumberFunction = new LuaCSFunction(LuaStatic.LuaUserdataToNumber);
+			userdataToNumberFunction = new LuaCSFunction(LuaStatic.LuaUserdataToNumber);
 			LuaDLL.lua_pushstdcallcfunction(L, userdataToNumberFunction);
 			LuaDLL.lua_setfield(L, LuaIndexes.LUA_GLOBALSINDEX, "userdataToNumber");
 
@@ -378,6 +379,7 @@ require 'Types.Rect'
 				return true;
 
 			string origStack = LuaDLL.lua_tostring(L, -1);
+			LuaDLL.lua_pop(L, 1);
 			origStack = string.Format("{0}\ncallback: {1}", origStack, funcInfo);
 			LuaDLL.lua_pushstring(L, origStack);
 			return false;
