@@ -46,7 +46,7 @@ public class MaterialFxPlayer : MonoBehaviour
         if (ani.isPlaying)
         {
             int clen = colorProperities.Count;
-            int len = mats.Count;
+            int len = mats != null ? mats.Count : 0;
             int flen = floatProperities.Count;
 
             //更新
@@ -155,7 +155,7 @@ public class MaterialFxPlayer : MonoBehaviour
 
     private void SetPropertyBack(string propertyName, bool isColor)
     {
-        for (int i = 0; i < oriMaterials.Length; i++)
+        for (int i = 0; oriMaterials != null && i < oriMaterials.Length; i++)
         {
             // mats and oriMaterials share indices. Both must have the property before it is
             // restored.
@@ -303,11 +303,11 @@ public class MaterialFxPlayer : MonoBehaviour
         {
             currentFxs.Add(matFx);
         }
-        else if (ani.IsPlaying(matFx.clip.name)) //不能有个宽泛的检查，因为一个层上ani会断掉其他层的播放
+        else if (ani.IsPlaying(matFx.name)) //不能有个宽泛的检查，因为一个层上ani会断掉其他层的播放
         {
-            ani.Rewind(matFx.clip.name); //需要重列播放时
+            ani.Rewind(matFx.name); //需要重列播放时
         }
-        ani.Play(matFx.clip.name);
+        ani.Play(matFx.name);
         IsPlaying = true;
     }
 
@@ -324,9 +324,9 @@ public class MaterialFxPlayer : MonoBehaviour
         }
         else
         {
-            if (currentFxs.Contains(fx) && ani.IsPlaying(fx.clip.name))
+            if (currentFxs.Contains(fx) && ani.IsPlaying(fx.name))
             {
-                ani.Stop(fx.clip.name);
+                ani.Stop(fx.name);
                 currentFxs.Remove(fx);
                 RemoveProperities(fx);
             }
