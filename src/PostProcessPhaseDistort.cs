@@ -24,7 +24,7 @@ public class PostProcessPhaseDistort : PostProcessBase
     {
         if (distortMat != null)
         {
-            DestroyImmediate(distortMat);
+            distortMat = null;
         }
         distortStartTime = 0;
     }
