@@ -163,7 +163,17 @@ public class PriorityTaskQueue
             for (int i = 0; i < currentActionList.Count; ++i)
             {
                 Action action = currentActionList[i];
-                if (self.TryRunAction(action, priority))
+                bool done;
+                try
+                {
+                    done = self.TryRunAction(action, priority);
+                }
+                catch (Exception e)
+                {
+                    Debug.LogException(e);
+                    done = true;
+                }
+                if (done)
                 {
                     currentActionList[i] = null;
                 }
@@ -216,7 +226,17 @@ public class PriorityTaskQueue
             for (int i = 0; i < end; ++i)
             {
                 IEnumerator coroutine = currentCoroutineList[i];
-                if (!coroutine.MoveNext())
+                bool alive;
+                try
+                {
+                    alive = coroutine.MoveNext();
+                }
+                catch (Exception e)
+                {
+                    Debug.LogException(e);
+                    alive = false;
+                }
+                if (!alive)
                 {
                     currentCoroutineList[i] = null;
                 }
@@ -390,12 +410,18 @@ public class PriorityTaskQueue
         }
         ++m_actionUsedCount;
         ++m_runActionDepth;
-        action();
-        --m_runActionDepth;
-        // Time is added only when the outermost action ends, so nested time isn't counted twice.
-        if (m_behaviour.ActionTimeLimit > 0 && m_runActionDepth == 0)
+        try
         {
-            m_actionUsedTime += CurrentTime() - runActionBeginTime;
+            action();
+        }
+        finally
+        {
+            --m_runActionDepth;
+            // Time is added only when the outermost action ends, so nested time isn't counted twice.
+            if (m_behaviour.ActionTimeLimit > 0 && m_runActionDepth == 0)
+            {
+                m_actionUsedTime += CurrentTime() - runActionBeginTime;
+            }
         }
 
         return true;

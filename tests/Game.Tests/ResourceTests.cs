@@ -321,6 +321,15 @@ namespace Game.Tests
             Assert.Equal("t0", string.Join(",", order));
             GameHost.Frames(2);
             Assert.Equal("t0,t1,t2", string.Join(",", order));
+
+            // An action or a coroutine that throws is logged and dropped; the work after it runs.
+            order = new List<string>();
+            queue.AddActionInSubThread(() => { throw new System.InvalidOperationException("action fails"); }, 0);
+            queue.AddActionInSubThread(() => order.Add("after"), 0);
+            queue.AddCoroutineInSubThread(Fails(), 0);
+            queue.AddCoroutineInSubThread(Steps("c3", order), 2);
+            GameHost.Frames(2);
+            Assert.Equal("after,c3:0,c3:1", string.Join(",", order));
         }
 
         static bool HasChild(Transform parent, string name)
@@ -340,6 +349,12 @@ namespace Game.Tests
             order.Add(name + ":0");
             yield return null;
             order.Add(name + ":1");
+        }
+
+        static IEnumerator Fails()
+        {
+            yield return null;
+            throw new System.InvalidOperationException("coroutine fails");
         }
     }
 }
