@@ -289,6 +289,9 @@ public static class ProgramUpdate
                 var worldUrls = new List<string>();
                 // 背景图，版本界面，主线界面等
                 var bgUrls = new List<string>();
+                var petTexts = new List<List<string>>();
+                var worldTexts = new List<List<string>>();
+                var bgTexts = new List<List<string>>();
                 for (int i = 0; i < pictures.Count; ++i)
                 {
                     var pic = pictures[i] as System.Security.SecurityElement;
@@ -311,14 +314,17 @@ public static class ProgramUpdate
                         if (picType == 1)
                         {
                             petUrls.Add(url);
+                            petTexts.Add(textStrings);
                         }
                         else if (picType == 2)
                         {
                             worldUrls.Add(url);
+                            worldTexts.Add(textStrings);
                         }
                         else if (picType == 3)
                         {
                             bgUrls.Add(url);
+                            bgTexts.Add(textStrings);
                         }
                     }
                     else
@@ -334,6 +340,9 @@ public static class ProgramUpdate
                 picUrls.AddRange(petUrls);
                 picUrls.AddRange(worldUrls);
                 picUrls.AddRange(bgUrls);
+                picTexts.AddRange(petTexts);
+                picTexts.AddRange(worldTexts);
+                picTexts.AddRange(bgTexts);
                 updateBackground.SetLoadingPictures(picUrls, picTexts, petUrls.Count, petUrls.Count + worldUrls.Count);
             }
             else
