@@ -304,6 +304,10 @@ namespace QCloud.CosApi.Common
             catch (Exception e)
             {
                 UnityEngine.Debug.Log("SendPostRequestAsync_WithCB catch 3" + e.Message);
+                if (callback != null)
+                {
+                    callback(e.Message);
+                }
                 return ;
             }
         }
