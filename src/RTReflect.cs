@@ -219,6 +219,10 @@ public class RTReflect : MonoBehaviour
 	private void Clear ()
 	{
 		isValid = false;
+		if (null != reflCam)
+		{
+			Destroy (reflCam.gameObject);
+		}
 		reflCam = null;
 		curCam = null;
 		
