@@ -483,9 +483,9 @@ public class ResLoadMonitorUtil
         {
             var record = p.Value;
             AssetCacheRecord newRecord;
-            if (record.assetValid && after.allRecords.TryGetValue(record.path, out newRecord))
+            if (record.assetValid)
             {
-                if (record.assetValid != newRecord.assetValid)
+                if (!after.allRecords.TryGetValue(record.path, out newRecord) || record.assetValid != newRecord.assetValid)
                 {
                     deletedRecords.Add(record);
                 }
