@@ -53,9 +53,9 @@ public class SensorManager : MonoBehaviour
         string[] values = data.Split(',');
         if (values.Length >= 3)
         {
-            CurMotion.x = float.Parse(values[0]);
-            CurMotion.y = float.Parse(values[1]);
-            CurMotion.z = float.Parse(values[2]);
+            CurMotion.x = float.Parse(values[0], System.Globalization.CultureInfo.InvariantCulture);
+            CurMotion.y = float.Parse(values[1], System.Globalization.CultureInfo.InvariantCulture);
+            CurMotion.z = float.Parse(values[2], System.Globalization.CultureInfo.InvariantCulture);
         }
     }
 
