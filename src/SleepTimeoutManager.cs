@@ -89,7 +89,7 @@ public class SleepTimeoutManager
         }
         if ((left == SleepTimeout.SystemSetting) != (right == SleepTimeout.SystemSetting))
         {
-            return (right != SleepTimeout.NeverSleep) ? -1 : 1;
+            return (left == SleepTimeout.SystemSetting) ? -1 : 1;
         }
         if (left != right)
         {
