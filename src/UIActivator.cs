@@ -55,7 +55,7 @@ public class UIActivator : MonoBehaviour
 
 	private void InitIfNeed()
 	{
-		if( mInited == false )
+		if( mInited == false || !Application.isPlaying )
 		{
 			mInited = true;
 			objectActivators = new UIActivator[objects.Length];
