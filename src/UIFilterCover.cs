@@ -20,6 +20,8 @@ public class UIFilterCover : MonoBehaviour {
 	[HideInInspector]
 	protected RECT					mHoleRect = new RECT(0, 0, 0, 0);
 	
+	[SerializeField]
+	[HideInInspector]
 	protected UITexture[]			mChildSprites;
 	
 	[System.Serializable]
@@ -174,6 +176,8 @@ public class UIFilterCover : MonoBehaviour {
 	
 	protected bool					mDirty = false;
 	
+	[SerializeField]
+	[HideInInspector]
 	protected bool					mInited = false;
 	
 	public Texture					BlackTex
