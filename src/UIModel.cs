@@ -181,6 +181,8 @@ public class UIModel : UIParticle
    {
       if (fDuration == 0)
       {
+         mDuration = 0f;
+         mCurDuration = 0f;
          mOffsetX = offsetX;
          mOffsetY = offsetY;
          mOffsetZ = offsetZ;
@@ -530,6 +532,7 @@ public class UIModel : UIParticle
       }
       if (modelGameObject != null)
       {
+         modelGameObject.SetActive(true);
          if (! string.IsNullOrEmpty(m_curAnimClip))
          {
             if (modelGameObject.animation.GetClip(m_curAnimClip) != null)
@@ -537,7 +540,6 @@ public class UIModel : UIParticle
                modelGameObject.animation.Play(m_curAnimClip, PlayMode.StopAll);
             }
          }
-         modelGameObject.SetActive(true);
       }
    }
 
