@@ -394,15 +394,18 @@ public class UIScrollList : MonoBehaviour
 		// cells are rebound to the cells entering before the old first, and delta becomes the
 		// equivalent forward rotation.
 		int delta	= cellIdx - mOldFirstCellIndex;
+		bool jump	= Mathf.Abs(delta) >= mListCells.Length;
 		delta %= mListCells.Length;
-		if (delta > 0)
+		if (jump)
+			delta = 0;
+		else if (delta > 0)
 			updateItem( mOldFirstCellIndex + mListCells.Length, 0, delta);
 		else if (delta < 0){
 			updateItem( mOldFirstCellIndex + delta, mListCells.Length + delta, -delta);
 			delta = mListCells.Length + delta;
 		}
 
-		if ( delta != 0)
+		if ( delta != 0 || jump)
 		{
 			// Rotates the pool into display order from the previous snapshot in mListCells2. With
 			// 5 cells and delta 2, the new order is old 2,3,4,0,1.
@@ -431,6 +434,8 @@ public class UIScrollList : MonoBehaviour
 				goCell.transform.localPosition = mV3;
 				mListCells2[i] = goCell;
 			}
+			if ( jump)
+				updateItem(mFirstCellIndex, 0, Mathf.Min(mCellCount, mListCells.Length));
 		}
 	}
 
