@@ -235,7 +235,12 @@ namespace WDE
             Vector3[] path_pos = mPath.GetComponent<WPath>().GetPointsPos();
             // Looks a little ahead along the route (5 percent of the path fraction) to face the
             // direction of travel.
-            driver.LookAt(iTween.PointOnPath(path_pos, percent + 0.05f));
+            Vector3 ahead = iTween.PointOnPath(path_pos, percent + 0.05f);
+            if (mDrama != null)
+            {
+                ahead = mDrama.transform.rotation * ahead + mDrama.transform.localPosition;
+            }
+            driver.LookAt(ahead);
         }
 
         void UpdateDriverOrientationByTarget(Transform driver, Transform target)
