@@ -234,10 +234,11 @@ namespace WDE
             mChange2NextSpeedTimes.Insert(0, -1);
             mPointFovData.Insert(0, fov);
             CalcData();
-            // The new first point's time is set from the speed at index 2, so the inserted segment
-            // is travelled at that speed, then the data is recalculated with that time.
+            // The time at index 1 (the inserted segment's time) is set from the speed at index 2, so
+            // the inserted segment is travelled at that speed, then the data is recalculated with that
+            // time.
             float time = GetPointPercents()[1] / GetSpeedAtPoints()[2].y;
-            mTimes[0] = time;
+            mTimes[1] = time;
             CalcData();
         }
     }
