@@ -345,7 +345,9 @@ public class ZENROVANInterface
     [MonoPInvokeCallback(typeof(LuaCSFunction))]
     public static int ZENROVAN_GetBattery(IntPtr L)
     {
-        // Unlike the other entry points, this one reads Instance without a null check.
+        if (ZENROVAN.Instance == null)
+            return 0;
+
         int pct = ZENROVAN.Instance.GetBattery();
 
         // The integer percentage is pushed as a Lua number.
