@@ -112,7 +112,7 @@ public class r_mover : MonoBehaviour {
 
 		send_server_move_to(cache_transform.position, false);
 
-		return false;
+		return delta_dist >= dist;
 	}
 
 	private void send_server_move_to(Vector3 pos,bool stop)
