@@ -240,13 +240,14 @@ public class ECHPAutoMoveBehavior : ECHPBehavior
 					num13 = 0f;
 				}
 				num10 = ECUtility.s_Gravity * num13;
+				num3 = dt * (0f + 0.5f * ECUtility.s_Gravity * (num13 + num13 - dt));
 				// s_fFreeFallMaxSpeed is compared as a lower bound, so it is expected to be
 				// negative, a terminal fall speed.
 				if (num10 < ECUtility.s_fFreeFallMaxSpeed)
 				{
 					num10 = ECUtility.s_fFreeFallMaxSpeed;
+					num3 = num10 * dt;
 				}
-				num3 = dt * (0f + 0.5f * ECUtility.s_Gravity * (num13 + num13 - dt));
 			}
 			float num14 = m_fSpeed;
 			UnityEngine.Vector3 jumpDir = m_ECObj.JumpDir;

@@ -467,15 +467,15 @@ public class ECHPMoveBehavior : ECHPBehavior
 				}
 
 				fVertDist = ECUtility.s_Gravity * fFreeFallDur;
+				fVertMove = dt * (0.5f * ECUtility.s_Gravity * (fFreeFallDur + fFreeFallDur - dt));
 
 				// Speeds are negative while falling, so this check caps the downward speed at
 				// s_fFreeFallMaxSpeed.
 				if (fVertDist < ECUtility.s_fFreeFallMaxSpeed)
 				{
 					fVertDist = ECUtility.s_fFreeFallMaxSpeed;
+					fVertMove = fVertDist * dt;
 				}
-
-				fVertMove = dt * (0.5f * ECUtility.s_Gravity * (fFreeFallDur + fFreeFallDur - dt));
 			}
 
 			float fHorSpeed = m_fSpeed;
