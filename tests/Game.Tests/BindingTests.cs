@@ -8,7 +8,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The Lua binding tables (issue [C]): a Lua state built the way EntryPoint builds it, then scripts that
+/// The Lua binding tables: a Lua state built the way EntryPoint builds it, then scripts that
 /// use the class tables.
 /// </summary>
 [Collection("Game")]
@@ -69,7 +69,7 @@ public class BindingTests : IDisposable
             n++;
         }
         Assert.True(n > 200);
-        // the parents that only the [C] bindings create
+        // the parents that only the bindings of Lua_Register create
         Assert.Equal("true", Lua("return getmetatable(mtCollider) == mtpComponent and getmetatable(mtLineRenderer) == mtpRenderer " +
             "and getmetatable(mtUIBasicSprite) == mtpUIWidget and getmetatable(mtUIModel) == mtpUIParticle " +
             "and getmetatable(mtUISlider) == mtpUIProgressBar"));

@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    // [L] Chat text (Lua's ECChatUtility over the PegNet matcher) and the NGUIHTML widget, driven
+    // Chat text (Lua's ECChatUtility over the PegNet matcher) and the NGUIHTML widget, driven
     // from Lua with a message table that plays the game scripts' part.
     [Collection("Game")]
     public class ChatTests

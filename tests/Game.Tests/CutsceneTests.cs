@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    // [K] Dramas: a CGLuaDrama root, WEvent steps below it and WPath paths, built here as a prefab
+    // Dramas: a CGLuaDrama root, WEvent steps below it and WPath paths, built here as a prefab
     // would be, played by the engine's frame loop; the CGLuaEvent steps talk to the test's Lua.
     [Collection("Game")]
     public class CutsceneTests

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    // [P] The GameUtil names that had no body (GameLuaInterface.11.cs) and the three bodies nothing
+    // The GameUtil names that had no body (GameLuaInterface.11.cs) and the three bodies nothing
     // registered, called from Lua as the game scripts call them.
     [Collection("Game")]
     public class GameUtilTests : IDisposable

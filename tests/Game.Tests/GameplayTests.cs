@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    // [I] Game objects driven from Lua through GameUtil: behaviors, per-object timers and regions,
+    // Game objects driven from Lua through GameUtil: behaviors, per-object timers and regions,
     // ground queries, the main camera, touch and keyboard input, the joystick, HUD text,
     // cooldowns and the clock. The stand-in terrain is flat walkable ground at height 0.
     [Collection("Game")]

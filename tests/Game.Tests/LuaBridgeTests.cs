@@ -9,7 +9,7 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
-    /// [B] The Lua bridge over Lua 5.1 in the game's own state (built by EntryPoint, bindings
+    /// The Lua bridge over Lua 5.1 in the game's own state (built by EntryPoint, bindings
     /// registered by Lua_Register) and the native file and zlib stand-ins.
     /// </summary>
     [Collection("Game")]

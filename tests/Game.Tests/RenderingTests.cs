@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    // [O] Rendering effects, materials and character visuals under the engine stand-in: each job's
+    // Rendering effects, materials and character visuals under the engine stand-in: each job's
     // result is the passes, material properties, keywords, camera settings and textures the code
     // sets. Lua drives the components it has bindings for; the scene objects and assets a prefab
     // would bring are made here.

@@ -9,7 +9,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    // [H] Resource loading, caches and pools, reached from Lua through GameUtil the way the game's
+    // Resource loading, caches and pools, reached from Lua through GameUtil the way the game's
     // scripts reach them. Bundle files are written by the tests into the game's AssetsPath: the
     // client's header (ECAssetBundleHeader) followed by the engine stand-in's bundle content.
     [Collection("Game")]

@@ -13,7 +13,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    // [M] SDK and device bridges, reached the way the game reaches them: the Lua globals and GameUtil
+    // SDK and device bridges, reached the way the game reaches them: the Lua globals and GameUtil
     // names the scripts call, and the Java side's callbacks as UnitySendMessage delivers them
     // (SendMessage on the named GameObject). Device input comes through the engine stand-in's Input.
     [Collection("Game")]

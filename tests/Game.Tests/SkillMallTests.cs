@@ -3,7 +3,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    // [J] Skill tables and mall data, read from Assets/StreamingAssets/Configs through the native
+    // Skill tables and mall data, read from Assets/StreamingAssets/Configs through the native
     // file layer and reached from Lua the way the game's scripts reach them.
     [Collection("Game")]
     public class SkillMallTests

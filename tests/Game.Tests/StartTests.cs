@@ -6,7 +6,7 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
-    /// [D] The start: EntryPoint from Awake to InitGame with the repository's lua/ scripts, the
+    /// The start: EntryPoint from Awake to InitGame with the repository's lua/ scripts, the
     /// per-frame ticks, the global timers from Lua, a failing preload, the robot preload.
     /// </summary>
     [Collection("Game")]

@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    // [E] UI: NGUI widget events reaching a window's Lua message table through GUIMsgHandler, and the
+    // UI: NGUI widget events reaching a window's Lua message table through GUIMsgHandler, and the
     // project's own UI components. The widgets a prefab would bring are made here; events come the
     // way NGUI sends them (UICamera.Notify, control values, tweens, springs, scroll-view drags).
     [Collection("Game")]

@@ -13,7 +13,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    // [N] Voice chat (SpeechChat over the AMR codec of the native stand-in), GameUtil's HTTP download
+    // Voice chat (SpeechChat over the AMR codec of the native stand-in), GameUtil's HTTP download
     // and upload, and the COS client (CosCloud) against the COS stand-in, driven from Lua.
     [Collection("Game")]
     public class VoiceHttpCosTests : IDisposable
