@@ -1,39 +1,104 @@
 using UnityEngine;
 
 /// <summary>
-/// isMoushTouch picks the source. ForceEndState changes only the phase, to Ended, and leaves other
-/// fields as they are.
+/// The game's input front: keys, mouse and touches from UnityEngine.Input, or the touches of
+/// Win8TouchInput when isWin8 is set (Touch2 reads the matching source), and the motion sensor.
+/// Touch2 and Touch3 are in Input2.cs.
 /// </summary>
-public struct Touch3
+public static class Input2
 {
-  public MouseTouch mouseTouch;
-  public Touch2 touch2;
-  public bool isMoushTouch;
-  public bool ForceEndState;
-  public int fingerId { get { return isMoushTouch ? mouseTouch.fingerId : touch2.fingerId; } }
-  public Vector2 position { get { return isMoushTouch ? mouseTouch.position : touch2.position; } }
-  public Vector2 deltaPosition { get { return isMoushTouch ? mouseTouch.deltaPosition : touch2.deltaPosition; } }
-  public float deltaTime { get { return isMoushTouch ? mouseTouch.deltaTime : touch2.deltaTime; } }
-  public int tapCount { get { return isMoushTouch ? mouseTouch.tapCount : touch2.tapCount; } }
-  public TouchPhase phase { get { return ForceEndState ? TouchPhase.Ended : (isMoushTouch ? mouseTouch.phase : touch2.phase); } }
-}
+    public static bool isWin8 = false;
 
+    public static bool GetKey(KeyCode key)
+    {
+        return Input.GetKey(key);
+    }
 
+    public static bool GetKeyDown(KeyCode key)
+    {
+        return Input.GetKeyDown(key);
+    }
 
-/// <summary>
-/// Input2.isWin8 is checked on every property read, not fixed when the struct is built.
-/// </summary>
-public struct Touch2
-{
-  public Win8Touch win8Touch;
-  public Touch touch;
-  public int fingerId { get { return Input2.isWin8 ? win8Touch.fingerId : touch.fingerId; } }
-  public Vector2 position { get { return Input2.isWin8 ? new Vector2(win8Touch.position_x, win8Touch.position_y) : touch.position; } }
-  public Vector2 deltaPosition { get { return Input2.isWin8 ? new Vector2(win8Touch.deltaPosition_x, win8Touch.deltaPosition_y) : touch.deltaPosition; } }
-  public float deltaTime { get { return Input2.isWin8 ? win8Touch.deltaTime : touch.deltaTime; } }
-  public int tapCount { get { return Input2.isWin8 ? win8Touch.tapCount : touch.tapCount; } }
-  /// <summary>
-  /// The Win8 phase int must use TouchPhase's numbering.
-  /// </summary>
-  public TouchPhase phase { get { return (TouchPhase)(Input2.isWin8 ? win8Touch.phase : (int)touch.phase); } }
+    public static bool GetMouseButton(int button)
+    {
+        return Input.GetMouseButton(button);
+    }
+
+    public static bool GetMouseButtonDown(int button)
+    {
+        return Input.GetMouseButtonDown(button);
+    }
+
+    public static bool GetMouseButtonUp(int button)
+    {
+        return Input.GetMouseButtonUp(button);
+    }
+
+    public static Vector3 mousePosition
+    {
+        get { return Input.mousePosition; }
+    }
+
+    public static int touchCount
+    {
+        get { return isWin8 ? Win8TouchInput.touchCount : Input.touchCount; }
+    }
+
+    public static Touch2 GetTouch(int index)
+    {
+        Touch2 touch2 = default(Touch2);
+        if (isWin8)
+            touch2.win8Touch = Win8TouchInput.GetTouch(index);
+        else
+            touch2.touch = Input.GetTouch(index);
+        return touch2;
+    }
+
+    /// <summary>
+    /// The device motion as yaw (x), pitch (y) and roll (z), as the Android side last sent it to
+    /// SensorManager.
+    /// </summary>
+    public static Vector3 motion
+    {
+        get { return SensorManager.GetCurMotion(); }
+    }
+
+    // The scene's SensorManager (the Android motion sensor); without one there is no motion.
+    private static SensorManager Sensor
+    {
+        get { return Object.FindObjectOfType<SensorManager>(); }
+    }
+
+    public static bool IsMotionAvailable()
+    {
+        SensorManager sensor = Sensor;
+        return sensor != null && sensor.IsMotionAvailable();
+    }
+
+    public static bool IsMotionActive()
+    {
+        SensorManager sensor = Sensor;
+        return sensor != null && sensor.IsMotionActive();
+    }
+
+    public static void StartMotion()
+    {
+        SensorManager sensor = Sensor;
+        if (sensor != null)
+            sensor.StartMotion();
+    }
+
+    public static void StopMotion()
+    {
+        SensorManager sensor = Sensor;
+        if (sensor != null)
+            sensor.StopMotion();
+    }
+
+    public static void SetMotionUpdateInterval(float fInterval)
+    {
+        SensorManager sensor = Sensor;
+        if (sensor != null)
+            sensor.SetMotionUpdateInterval(fInterval);
+    }
 }

@@ -6,8 +6,8 @@ using Xunit;
 
 namespace Game.Tests
 {
-    // The GameUtil names that had no body (GameLuaInterface.11.cs) and the three bodies nothing
-    // registered, called from Lua as the game scripts call them.
+    // The GameUtil names that had no body (GameLuaInterface.RecordAndTools.cs) and the three
+    // bodies nothing registered, called from Lua as the game scripts call them.
     [Collection("Game")]
     public class GameUtilTests : IDisposable
     {
@@ -38,7 +38,7 @@ namespace Game.Tests
                 GameUtil.PrintTotalTimerTraceback()
                 return table.concat({ n, #bad, GameUtil.Lerpf(0, 10, 0.25), GameUtil.LerpAngle(350, 10, 0.5) % 360,
                     select('#', GameUtil.PrintTotalTimerTraceback()) }, '|')");
-            Assert.Equal("228|0|2.5|0|0", r);   // the 228 names GameLuaInterface.10.cs registers
+            Assert.Equal("228|0|2.5|0|0", r);   // the 228 names GameLuaInterface.Register.cs registers
         }
 
         [Fact]

@@ -6,7 +6,7 @@ using UnityEngine;
 using LuaInterface;
 
 /// <summary>
-/// GameUtil functions that GameLuaInterface.10.cs registers and no file held.
+/// GameUtil functions that GameLuaInterface.Register.cs registers and no file held.
 /// </summary>
 public partial class GameLuaInterface
 {
