@@ -65,8 +65,8 @@ public class ECHPAutoMoveBehavior : ECHPBehavior
 		}
 		if (eSubType != BehaviorSubType.Glide)
 		{
-			bool flag = m_ECObj.JumpCount != JumpCount;
-			m_fJumpOrFreefallDur = ((!flag) ? fJumpOrFreefallDur : 0f);
+			bool bNewJump = m_ECObj.JumpCount != JumpCount;
+			m_fJumpOrFreefallDur = ((!bNewJump) ? fJumpOrFreefallDur : 0f);
 		}
 		else
 		{
@@ -81,34 +81,34 @@ public class ECHPAutoMoveBehavior : ECHPBehavior
 		m_vDest = vDest;
 		m_fSpeed = s;
 		CheckSubType();
-		UnityEngine.Vector3 vector = m_Trans.forward;
+		UnityEngine.Vector3 vOffset = m_Trans.forward;
 		if (vDest != m_Trans.position)
 		{
-			vector = vDest - m_Trans.position;
+			vOffset = vDest - m_Trans.position;
 		}
-		UnityEngine.Vector3 vector2 = vector;
+		UnityEngine.Vector3 vOffsetH = vOffset;
 		// Only the horizontal part of the offset counts toward the horizontal time estimate.
-		if (vector2.y != 0f)
+		if (vOffsetH.y != 0f)
 		{
-			vector2.y = 0f;
-			m_fTotalTimeH = vector2.magnitude;
-			vector2.Normalize();
+			vOffsetH.y = 0f;
+			m_fTotalTimeH = vOffsetH.magnitude;
+			vOffsetH.Normalize();
 		}
 		else
 		{
-			m_fTotalTimeH = vector2.magnitude;
+			m_fTotalTimeH = vOffsetH.magnitude;
 		}
 		// Time = horizontal distance / speed, for example 6 units at speed 3 gives 2. Speeds of
 		// 0.1 or less fall back to 1 so the division can't blow up.
 		m_fTotalTimeH = ((!((double)m_fSpeed > 0.1)) ? 1f : (m_fTotalTimeH / m_fSpeed));
-		CheckSetTurnDir(vector2);
+		CheckSetTurnDir(vOffsetH);
 		// Only flying keeps a vertical component in the move direction. Ground and jump modes
 		// travel flat.
 		if (m_eSubType != BehaviorSubType.StartFly && m_eSubType != BehaviorSubType.Flying)
 		{
-			vector.y = 0f;
+			vOffset.y = 0f;
 		}
-		m_vDir = UnityEngine.Vector3.Normalize(vector);
+		m_vDir = UnityEngine.Vector3.Normalize(vOffset);
 		// Inside 0.2 units of horizontal distance, m_fDist is -1, so any step length of zero or
 		// more passes the arrival test on the next tick.
 		if ((double)ECUnityHelper.GetMagnitudeH(vDest - m_Trans.position) < 0.2)
@@ -117,7 +117,7 @@ public class ECHPAutoMoveBehavior : ECHPBehavior
 		}
 		else
 		{
-			m_fDist = ECUnityHelper.GetMagnitudeH(vector);
+			m_fDist = ECUnityHelper.GetMagnitudeH(vOffset);
 		}
 		m_fJumpVertSpeed = JumpVertSpeed;
 		m_iJumpCount = JumpCount;
@@ -146,75 +146,75 @@ public class ECHPAutoMoveBehavior : ECHPBehavior
 		// gives a 45 degree climb.
 		if (m_eFlyUpDown != FlyUpDown.None && (m_eSubType == BehaviorSubType.StartFly || m_eSubType == BehaviorSubType.Flying))
 		{
-			UnityEngine.Vector3 vector = (m_eFlyUpDown != FlyUpDown.Up) ? UnityEngine.Vector3.down : UnityEngine.Vector3.up;
-			UnityEngine.Vector3 zero = UnityEngine.Vector3.zero;
+			UnityEngine.Vector3 vUpDown = (m_eFlyUpDown != FlyUpDown.Up) ? UnityEngine.Vector3.down : UnityEngine.Vector3.up;
+			UnityEngine.Vector3 vToDest = UnityEngine.Vector3.zero;
 			if (m_vDest != position)
 			{
-				zero = m_vDest - position;
-				zero.Normalize();
+				vToDest = m_vDest - position;
+				vToDest.Normalize();
 			}
-			zero += vector;
-			zero.Normalize();
-			m_vDir = zero;
+			vToDest += vUpDown;
+			vToDest.Normalize();
+			m_vDir = vToDest;
 			m_ECObj.SetObjAnimFlyUpDown(m_vDir.y, true);
 		}
-		float num = dt * m_fSpeed;
-		float num2 = num;
+		float fMoveDist = dt * m_fSpeed;
+		float fMoveDistH = fMoveDist;
 		UnityEngine.Vector3 vDir = m_vDir;
-		float num3 = 0f;
-		bool flag = false;
-		bool flag2 = false;
-		bool flag3 = m_eSubType == BehaviorSubType.SpecJump;
-		bool flag4 = m_eSubType == BehaviorSubType.NormalJump;
-		bool flag5 = m_eSubType == BehaviorSubType.Glide;
-		bool bDescent = false;
-		if (flag3)
+		float fMoveDistV = 0f;
+		bool bHorDistArrived = false;
+		bool bGlideDone = false;
+		bool bSpecJumpApplyGravity = m_eSubType == BehaviorSubType.SpecJump;
+		bool bNormalJumpApplyGravity = m_eSubType == BehaviorSubType.NormalJump;
+		bool bGlideApplyGravity = m_eSubType == BehaviorSubType.Glide;
+		bool bUpward = false;
+		if (bSpecJumpApplyGravity)
 		{
-			// Vertical speed is v0 + g*t. Despite its name, bDescent is true while this speed is
-			// still positive, which is the rising phase.
-			float num4 = m_fSpecJumpSpeedV + m_fSpecJumpUpG * m_fJumpOrFreefallDur;
-			bDescent = (num4 > 0f);
-			if (bDescent)
+			// Vertical speed is v0 + g*t. bUpward is true while this speed is still positive, which
+			// is the rising phase.
+			float fCurVelV = m_fSpecJumpSpeedV + m_fSpecJumpUpG * m_fJumpOrFreefallDur;
+			bUpward = (fCurVelV > 0f);
+			if (bUpward)
 			{
-				float num5 = m_fJumpOrFreefallDur;
+				float fTrueDur = m_fJumpOrFreefallDur;
 				// Exact displacement over [t-dt, t]: dt*(v0 + g*(2t-dt)/2), the mean velocity
 				// across the step.
-				num3 = dt * (m_fSpecJumpSpeedV + 0.5f * m_fSpecJumpUpG * (num5 + num5 - dt));
+				fMoveDistV = dt * (m_fSpecJumpSpeedV + 0.5f * m_fSpecJumpUpG * (fTrueDur + fTrueDur - dt));
 			}
 			else
 			{
 				// Apex time is v0/-g. After the apex, the fall uses the separate down gravity from
 				// zero speed, so the two phases can have different strengths.
-				float num6 = (m_fSpecJumpUpG >= -0.001) ? 0f : (m_fSpecJumpSpeedV / (0f - m_fSpecJumpUpG));
-				float num7 = m_fJumpOrFreefallDur - num6;
-				if (num7 < 0f)
+				float fApexTime = (m_fSpecJumpUpG >= -0.001) ? 0f : (m_fSpecJumpSpeedV / (0f - m_fSpecJumpUpG));
+				float fTrueDur = m_fJumpOrFreefallDur - fApexTime;
+				if (fTrueDur < 0f)
 				{
-					num7 = 0f;
+					fTrueDur = 0f;
 				}
-				num4 = m_fSpecJumpDownG * num7;
-				num3 = dt * (0f + 0.5f * m_fSpecJumpDownG * (num7 + num7 - dt));
+				fCurVelV = m_fSpecJumpDownG * fTrueDur;
+				fMoveDistV = dt * (0f + 0.5f * m_fSpecJumpDownG * (fTrueDur + fTrueDur - dt));
 			}
 			float fSpecJumpSpeedH = m_fSpeed;
 			UnityEngine.Vector3 forward = m_vDir;
-			vDir = fSpecJumpSpeedH * forward + num4 * UnityEngine.Vector3.up;
+			vDir = fSpecJumpSpeedH * forward + fCurVelV * UnityEngine.Vector3.up;
 			vDir.Normalize();
-			// num is the path length along vDir that gives vertical drop num3. The Sqrt term is
-			// the horizontal part of that length.
-			num = ((vDir.y == 0f) ? num3 : (num3 / vDir.y));
-			float num8 = UnityEngine.Mathf.Sqrt(num * num - num3 * num3);
+			// fMoveDist is the path length along vDir that gives vertical drop fMoveDistV. The Sqrt
+			// term is the horizontal part of that length.
+			fMoveDist = ((vDir.y == 0f) ? fMoveDistV : (fMoveDistV / vDir.y));
+			float fMoveDist2 = UnityEngine.Mathf.Sqrt(fMoveDist * fMoveDist - fMoveDistV * fMoveDistV);
 			if (dt > 0f)
 			{
-				float num9 = num8 / dt;
+				float fMoveSpeedHNow = fMoveDist2 / dt;
 				// Horizontal speed is capped at the run speed. Near the apex vDir.y is tiny, and
 				// dividing by it would otherwise produce a huge stride.
-				if (num9 > fSpecJumpSpeedH)
+				if (fMoveSpeedHNow > fSpecJumpSpeedH)
 				{
-					num8 = fSpecJumpSpeedH * dt;
-					num = UnityEngine.Mathf.Sqrt(num8 * num8 + num3 * num3);
+					fMoveDist2 = fSpecJumpSpeedH * dt;
+					fMoveDist = UnityEngine.Mathf.Sqrt(fMoveDist2 * fMoveDist2 + fMoveDistV * fMoveDistV);
 				}
 			}
-			num2 = num8;
-			flag = (num2 >= m_fDist);
+			fMoveDistH = fMoveDist2;
+			bHorDistArrived = (fMoveDistH >= m_fDist);
 			// Past its maximum duration, a special jump ends regardless of distance.
 			if (m_fSpecJumpMaxTime > 0f && m_fJumpOrFreefallDur > m_fSpecJumpMaxTime)
 			{
@@ -224,61 +224,61 @@ public class ECHPAutoMoveBehavior : ECHPBehavior
 		}
 		else if (m_eSubType == BehaviorSubType.NormalJump)
 		{
-			float num10 = m_fJumpVertSpeed + ECUtility.s_Gravity * m_fJumpOrFreefallDur;
-			bDescent = (num10 > 0f);
-			if (bDescent)
+			float fCurVelV = m_fJumpVertSpeed + ECUtility.s_Gravity * m_fJumpOrFreefallDur;
+			bUpward = (fCurVelV > 0f);
+			if (bUpward)
 			{
-				float num11 = m_fJumpOrFreefallDur;
-				num3 = dt * (m_fJumpVertSpeed + 0.5f * ECUtility.s_Gravity * (num11 + num11 - dt));
+				float fTrueDur = m_fJumpOrFreefallDur;
+				fMoveDistV = dt * (m_fJumpVertSpeed + 0.5f * ECUtility.s_Gravity * (fTrueDur + fTrueDur - dt));
 			}
 			else
 			{
-				float num12 = m_fJumpVertSpeed / (0f - ECUtility.s_Gravity);
-				float num13 = m_fJumpOrFreefallDur - num12;
-				if (num13 < 0f)
+				float fApexTime = m_fJumpVertSpeed / (0f - ECUtility.s_Gravity);
+				float fTrueDur = m_fJumpOrFreefallDur - fApexTime;
+				if (fTrueDur < 0f)
 				{
-					num13 = 0f;
+					fTrueDur = 0f;
 				}
-				num10 = ECUtility.s_Gravity * num13;
-				num3 = dt * (0f + 0.5f * ECUtility.s_Gravity * (num13 + num13 - dt));
+				fCurVelV = ECUtility.s_Gravity * fTrueDur;
+				fMoveDistV = dt * (0f + 0.5f * ECUtility.s_Gravity * (fTrueDur + fTrueDur - dt));
 				// s_fFreeFallMaxSpeed is compared as a lower bound, so it is expected to be
 				// negative, a terminal fall speed.
-				if (num10 < ECUtility.s_fFreeFallMaxSpeed)
+				if (fCurVelV < ECUtility.s_fFreeFallMaxSpeed)
 				{
-					num10 = ECUtility.s_fFreeFallMaxSpeed;
-					num3 = num10 * dt;
+					fCurVelV = ECUtility.s_fFreeFallMaxSpeed;
+					fMoveDistV = fCurVelV * dt;
 				}
 			}
-			float num14 = m_fSpeed;
+			float fMoveSpeedH = m_fSpeed;
 			UnityEngine.Vector3 jumpDir = m_ECObj.JumpDir;
-			vDir = num14 * jumpDir + num10 * UnityEngine.Vector3.up;
+			vDir = fMoveSpeedH * jumpDir + fCurVelV * UnityEngine.Vector3.up;
 			vDir.Normalize();
-			num = ((vDir.y == 0f) ? num3 : (num3 / vDir.y));
-			float num15 = UnityEngine.Mathf.Sqrt(num * num - num3 * num3);
+			fMoveDist = ((vDir.y == 0f) ? fMoveDistV : (fMoveDistV / vDir.y));
+			float fMoveDist2 = UnityEngine.Mathf.Sqrt(fMoveDist * fMoveDist - fMoveDistV * fMoveDistV);
 			if (dt > 0f)
 			{
-				float num16 = num15 / dt;
-				if (num16 > num14)
+				float fMoveSpeedHNow = fMoveDist2 / dt;
+				if (fMoveSpeedHNow > fMoveSpeedH)
 				{
-					num15 = num14 * dt;
-					num = UnityEngine.Mathf.Sqrt(num15 * num15 + num3 * num3);
+					fMoveDist2 = fMoveSpeedH * dt;
+					fMoveDist = UnityEngine.Mathf.Sqrt(fMoveDist2 * fMoveDist2 + fMoveDistV * fMoveDistV);
 				}
 			}
 			// An auto-glide jump counts as reached once it starts descending, so the glide can
 			// take over.
-			if (m_bAutoGliding && !bDescent)
+			if (m_bAutoGliding && !bUpward)
 			{
-				flag = true;
+				bHorDistArrived = true;
 			}
 		}
 		else if (m_eSubType == BehaviorSubType.Glide)
 		{
-			bool flag6 = false;
-			float num17 = ECUtility.GetSupportPlaneHeight(position);
+			bool bLanding = false;
+			float fSupportHeight = ECUtility.GetSupportPlaneHeight(position);
 			// Above s_GlideLandHeight over the support plane, the glide rushes at constant speeds.
 			// Below it, a timed landing curve runs.
-			flag6 = (position.y - num17 <= ECUtility.s_GlideLandHeight);
-			if (!flag6)
+			bLanding = (position.y - fSupportHeight <= ECUtility.s_GlideLandHeight);
+			if (!bLanding)
 			{
 				if (!m_bGlideLastFrameRush)
 				{
@@ -287,27 +287,27 @@ public class ECHPAutoMoveBehavior : ECHPBehavior
 					m_fGlideRushLandSwitchTime = m_fJumpOrFreefallDur;
 					EnableRadialBlur(true);
 				}
-				float num18 = m_fJumpOrFreefallDur - m_fGlideRushLandSwitchTime;
-				num3 = dt * ECUtility.s_GlideVerticalSpeed;
-				float num19 = ECUtility.s_GlideHorizontalSpeed;
-				float num20 = ECUtility.s_GlideVerticalSpeed;
-				UnityEngine.Vector3 vector = m_vDir;
-				vector.y = 0f;
-				vector.Normalize();
-				vDir = num19 * vector + num20 * UnityEngine.Vector3.up;
+				float fRushDur = m_fJumpOrFreefallDur - m_fGlideRushLandSwitchTime;
+				fMoveDistV = dt * ECUtility.s_GlideVerticalSpeed;
+				float fMoveSpeedH = ECUtility.s_GlideHorizontalSpeed;
+				float fMoveSpeedV = ECUtility.s_GlideVerticalSpeed;
+				UnityEngine.Vector3 vDirH = m_vDir;
+				vDirH.y = 0f;
+				vDirH.Normalize();
+				vDir = fMoveSpeedH * vDirH + fMoveSpeedV * UnityEngine.Vector3.up;
 				vDir.Normalize();
-				num = ((vDir.y == 0f) ? num3 : (num3 / vDir.y));
-				float num21 = UnityEngine.Mathf.Sqrt(num * num - num3 * num3);
+				fMoveDist = ((vDir.y == 0f) ? fMoveDistV : (fMoveDistV / vDir.y));
+				float fMoveDist2 = UnityEngine.Mathf.Sqrt(fMoveDist * fMoveDist - fMoveDistV * fMoveDistV);
 				if (dt > 0f)
 				{
-					float num22 = num21 / dt;
-					if (num22 > num19)
+					float fMoveSpeedHNow = fMoveDist2 / dt;
+					if (fMoveSpeedHNow > fMoveSpeedH)
 					{
-						num21 = num19 * dt;
-						num = UnityEngine.Mathf.Sqrt(num21 * num21 + num3 * num3);
+						fMoveDist2 = fMoveSpeedH * dt;
+						fMoveDist = UnityEngine.Mathf.Sqrt(fMoveDist2 * fMoveDist2 + fMoveDistV * fMoveDistV);
 					}
 				}
-				num2 = num21;
+				fMoveDistH = fMoveDist2;
 				m_bGlideLastFrameRush = true;
 			}
 			else
@@ -317,44 +317,44 @@ public class ECHPAutoMoveBehavior : ECHPBehavior
 					m_fGlideRushLandSwitchTime = m_fJumpOrFreefallDur;
 					EnableRadialBlur(false);
 				}
-				float num23 = m_fJumpOrFreefallDur - m_fGlideRushLandSwitchTime;
-				float num24 = position.y - num17;
-				float num25 = ECUtility.s_GlideLandLastTime - num23;
-				if (num25 > 0f)
+				float fLandDur = m_fJumpOrFreefallDur - m_fGlideRushLandSwitchTime;
+				float fHeightAbove = position.y - fSupportHeight;
+				float fLandTimeLeft = ECUtility.s_GlideLandLastTime - fLandDur;
+				if (fLandTimeLeft > 0f)
 				{
 					// Constant acceleration a = h/T² with start speed -a*T brings the height to
 					// zero exactly at the remaining time T. For h=2 and T=1, a=2 and the start
 					// speed is -2.
-					float num26 = num24 / (num25 * num25);
-					float num27 = (0f - num26) * num25;
-					float num28 = (ECUtility.s_GlideLandHorizontalSpeed - ECUtility.s_GlideHorizontalSpeed) / ECUtility.s_GlideLandLastTime;
-					num3 = num27 * dt + 0.5f * num26 * dt * dt;
-					num2 = dt * (ECUtility.s_GlideHorizontalSpeed + 0.5f * num28 * (num23 + num23 - dt));
-					float num29 = ECUtility.s_GlideHorizontalSpeed + num28 * num23;
-					float num30 = num27 + num26 * dt;
+					float fLandAccV = fHeightAbove / (fLandTimeLeft * fLandTimeLeft);
+					float fLandStartVelV = (0f - fLandAccV) * fLandTimeLeft;
+					float fLandAccH = (ECUtility.s_GlideLandHorizontalSpeed - ECUtility.s_GlideHorizontalSpeed) / ECUtility.s_GlideLandLastTime;
+					fMoveDistV = fLandStartVelV * dt + 0.5f * fLandAccV * dt * dt;
+					fMoveDistH = dt * (ECUtility.s_GlideHorizontalSpeed + 0.5f * fLandAccH * (fLandDur + fLandDur - dt));
+					float fVelH = ECUtility.s_GlideHorizontalSpeed + fLandAccH * fLandDur;
+					float fVelV = fLandStartVelV + fLandAccV * dt;
 					// Upward velocity is clamped so the landing never lifts.
-					if (num30 > 0f)
+					if (fVelV > 0f)
 					{
-						num30 = 0f;
+						fVelV = 0f;
 					}
-					UnityEngine.Vector3 forward2 = vDir;
-					vDir = num29 * forward2 + num30 * UnityEngine.Vector3.up;
+					UnityEngine.Vector3 vForward = vDir;
+					vDir = fVelH * vForward + fVelV * UnityEngine.Vector3.up;
 					vDir.Normalize();
-					num = UnityEngine.Mathf.Sqrt(num2 * num2 + num3 * num3);
+					fMoveDist = UnityEngine.Mathf.Sqrt(fMoveDistH * fMoveDistH + fMoveDistV * fMoveDistV);
 				}
 				else
 				{
-					flag2 = true;
-					num2 = 0f;
+					bGlideDone = true;
+					fMoveDistH = 0f;
 				}
 				m_bGlideLastFrameRush = false;
 			}
-			if (!flag2)
+			if (!bGlideDone)
 			{
 				// Within 0.1 of the support plane, the glide counts as landed.
-				flag2 = (UnityEngine.Mathf.Abs(position.y - num17) < 0.1f);
+				bGlideDone = (UnityEngine.Mathf.Abs(position.y - fSupportHeight) < 0.1f);
 			}
-			flag = (num2 >= m_fDist);
+			bHorDistArrived = (fMoveDistH >= m_fDist);
 		}
 		else if (m_eSubType == BehaviorSubType.StartFly)
 		{
@@ -362,57 +362,57 @@ public class ECHPAutoMoveBehavior : ECHPBehavior
 			// shrinks by the cosine between the climb and the target direction.
 			if (vDir.y <= 0.70710677f)
 			{
-				float num31 = m_fSpeed;
+				float fSpeedV = m_fSpeed;
 				float fSpeed = m_fSpeed;
-				UnityEngine.Vector3 vector2 = m_vDir;
-				vector2.y = 0f;
-				vector2.Normalize();
-				vDir = fSpeed * vector2 + num31 * UnityEngine.Vector3.up;
+				UnityEngine.Vector3 vDirH = m_vDir;
+				vDirH.y = 0f;
+				vDirH.Normalize();
+				vDir = fSpeed * vDirH + fSpeedV * UnityEngine.Vector3.up;
 				vDir.Normalize();
 				float value = UnityEngine.Vector3.Dot(vDir, m_vDir);
 				value = UnityEngine.Mathf.Clamp(value, -1f, 1f);
-				num2 = num * value;
+				fMoveDistH = fMoveDist * value;
 			}
-			flag = (num2 >= m_fDist);
+			bHorDistArrived = (fMoveDistH >= m_fDist);
 		}
 		else if (m_eSubType == BehaviorSubType.FreeFall)
 		{
-			num3 = 0.5f * ECUtility.s_Gravity * dt * (m_fJumpOrFreefallDur + m_fJumpOrFreefallDur - dt);
-			float num32 = ECUtility.s_Gravity * m_fJumpOrFreefallDur;
-			if (num32 < ECUtility.s_fFreeFallMaxSpeed)
+			fMoveDistV = 0.5f * ECUtility.s_Gravity * dt * (m_fJumpOrFreefallDur + m_fJumpOrFreefallDur - dt);
+			float fCurVelV = ECUtility.s_Gravity * m_fJumpOrFreefallDur;
+			if (fCurVelV < ECUtility.s_fFreeFallMaxSpeed)
 			{
-				num32 = ECUtility.s_fFreeFallMaxSpeed;
-				num3 = num32 * dt;
+				fCurVelV = ECUtility.s_fFreeFallMaxSpeed;
+				fMoveDistV = fCurVelV * dt;
 			}
-			float num33 = m_fSpeed;
-			UnityEngine.Vector3 forward3 = m_vDir;
-			vDir = num33 * forward3 + num32 * UnityEngine.Vector3.up;
+			float fMoveSpeedH = m_fSpeed;
+			UnityEngine.Vector3 vForward = m_vDir;
+			vDir = fMoveSpeedH * vForward + fCurVelV * UnityEngine.Vector3.up;
 			vDir.Normalize();
-			num = ((vDir.y == 0f) ? num3 : (num3 / vDir.y));
-			float num34 = UnityEngine.Mathf.Sqrt(num * num - num3 * num3);
+			fMoveDist = ((vDir.y == 0f) ? fMoveDistV : (fMoveDistV / vDir.y));
+			float fMoveDist2 = UnityEngine.Mathf.Sqrt(fMoveDist * fMoveDist - fMoveDistV * fMoveDistV);
 			if (dt > 0f)
 			{
-				float num35 = num34 / dt;
-				if (num35 > num33)
+				float fMoveSpeedHNow = fMoveDist2 / dt;
+				if (fMoveSpeedHNow > fMoveSpeedH)
 				{
-					num34 = num33 * dt;
-					num = UnityEngine.Mathf.Sqrt(num34 * num34 + num3 * num3);
+					fMoveDist2 = fMoveSpeedH * dt;
+					fMoveDist = UnityEngine.Mathf.Sqrt(fMoveDist2 * fMoveDist2 + fMoveDistV * fMoveDistV);
 				}
 			}
 		}
 		else
 		{
-			flag = (num2 >= m_fDist);
+			bHorDistArrived = (fMoveDistH >= m_fDist);
 		}
 		if (m_eSubType == BehaviorSubType.StartFly || m_eSubType == BehaviorSubType.Flying)
 		{
 			SetHostDirAndUp_FlyGlide(m_fTotalTimeH, vDir, dt);
 		}
-		if (flag || flag2)
+		if (bHorDistArrived || bGlideDone)
 		{
-			if (flag2)
+			if (bGlideDone)
 			{
-				OnStopGlide(flag);
+				OnStopGlide(bHorDistArrived);
 			}
 			bool bMoved = false;
 			if (ECHostComponentInfo.m_fSyncPushMoveTimer > 0.5f || m_bSync)
@@ -420,7 +420,7 @@ public class ECHPAutoMoveBehavior : ECHPBehavior
 				m_bSync = false;
 				bMoved = true;
 			}
-			if (flag2 && !flag)
+			if (bGlideDone && !bHorDistArrived)
 			{
 				m_FinishState = BehaviorFinishState.TooCloseToDest;
 			}
@@ -439,46 +439,46 @@ public class ECHPAutoMoveBehavior : ECHPBehavior
 			SetData(m_eSubType, m_fJumpOrFreefallDur, m_eFlyUpDown, m_vDest, m_fSpeed, m_onFinish, m_fSpecJumpSpeedV, m_fSpecJumpUpG, m_fSpecJumpDownG, m_fSpecJumpMaxTime, m_fJumpVertSpeed, m_iJumpCount, m_bAutoGliding);
 			return false;
 		}
-		UnityEngine.Vector3 vector3 = m_Trans.position;
-		bool flag7 = false;
-		bool flag8 = false;
+		UnityEngine.Vector3 vNewPos = m_Trans.position;
+		bool bSpecJumpStopped = false;
+		bool bReachable = false;
 		bool bFreefallStart = false;
-		bool flag10 = false;
-		bool flag11 = false;
+		bool bNeedSyncServer = false;
+		bool bReachableOrOnTerrain = false;
 		if (CheckLocalCollider)
 		{
-			float num36 = ECUtility.s_fTraceForwardDist;
+			float fTraceDist = ECUtility.s_fTraceForwardDist;
 			// Airborne modes sweep exactly this step's length. Ground modes look a fixed distance
 			// ahead.
 			if (m_eSubType == BehaviorSubType.SpecJump || m_eSubType == BehaviorSubType.FreeFall || m_eSubType == BehaviorSubType.NormalJump || m_eSubType == BehaviorSubType.Glide)
 			{
-				num36 = num;
+				fTraceDist = fMoveDist;
 			}
-			vector3.y += ECUtility.s_fTraceUpOffset;
+			vNewPos.y += ECUtility.s_fTraceUpOffset;
 			UnityEngine.RaycastHit hitInfo;
-			bool flag12 = UnityEngine.Physics.SphereCast(vector3, ECUtility.s_fPlayerMoveExt, vDir, out hitInfo, num36, ECUtility.COLLIDER_LAYER_MASK);
-			if (flag12)
+			bool bHit = UnityEngine.Physics.SphereCast(vNewPos, ECUtility.s_fPlayerMoveExt, vDir, out hitInfo, fTraceDist, ECUtility.COLLIDER_LAYER_MASK);
+			if (bHit)
 			{
-				bool flag13 = false;
-				if (flag3)
+				bool bStop = false;
+				if (bSpecJumpApplyGravity)
 				{
 					m_ECObj.SetObjStopSpecJump(false);
-					flag13 = true;
+					bStop = true;
 				}
 				if (m_eSubType == BehaviorSubType.NormalJump || m_eSubType == BehaviorSubType.Glide)
 				{
-					vector3 = m_Trans.position;
-					vector3.y = CheckSetPosHeight(true, m_Trans.position, out bFreefallStart, !bDescent, out flag7, out y, out flag10, out flag, out flag11, m_Trans.position.y, num2, 1f, -1f);
-					SetPos(vector3, y);
+					vNewPos = m_Trans.position;
+					vNewPos.y = CheckSetPosHeight(true, m_Trans.position, out bFreefallStart, !bUpward, out bSpecJumpStopped, out y, out bNeedSyncServer, out bHorDistArrived, out bReachableOrOnTerrain, m_Trans.position.y, fMoveDistH, 1f, -1f);
+					SetPos(vNewPos, y);
 					m_ECObj.SetObjStartFreefall(y, true, false);
 					EnableRadialBlur(false);
-					flag13 = true;
+					bStop = true;
 				}
 				else if (m_eSubType == BehaviorSubType.FreeFall)
 				{
 					vDir = UnityEngine.Vector3.down;
-					num36 = (num = 0f - num3);
-					flag13 = true;
+					fTraceDist = (fMoveDist = 0f - fMoveDistV);
+					bStop = true;
 				}
 				else
 				{
@@ -494,59 +494,59 @@ public class ECHPAutoMoveBehavior : ECHPBehavior
 					}
 					// If the slide direction points more than 90° away from the facing, sliding
 					// would turn the host back, so the move stops instead.
-					float num37 = UnityEngine.Vector3.Angle(m_Trans.forward, m_vAdjustDir);
-					if ((double)num37 > 90.0 || (double)num37 < -90.0)
+					float fSlideAngle = UnityEngine.Vector3.Angle(m_Trans.forward, m_vAdjustDir);
+					if ((double)fSlideAngle > 90.0 || (double)fSlideAngle < -90.0)
 					{
-						flag13 = true;
+						bStop = true;
 					}
 					else
 					{
-						vector3 = m_Trans.position;
-						vector3.y += 0.6f;
-						flag12 = UnityEngine.Physics.SphereCast(vector3, ECUtility.s_fPlayerMoveExt, m_vAdjustDir, out hitInfo, num36, ECUtility.COLLIDER_LAYER_MASK);
-						if (flag12)
+						vNewPos = m_Trans.position;
+						vNewPos.y += 0.6f;
+						bHit = UnityEngine.Physics.SphereCast(vNewPos, ECUtility.s_fPlayerMoveExt, m_vAdjustDir, out hitInfo, fTraceDist, ECUtility.COLLIDER_LAYER_MASK);
+						if (bHit)
 						{
-							flag13 = true;
+							bStop = true;
 						}
 					}
 				}
-				if (flag13)
+				if (bStop)
 				{
 					SyncPushMoveToServer(true);
 					m_FinishState = BehaviorFinishState.Other;
 					return true;
 				}
-				vector3 = m_Trans.position + num * m_vAdjustDir;
-				flag8 = false;
-				UnityEngine.Vector3 pos = vector3;
-				flag11 = ECUtility.CheckLinePointAvailable(true, m_Trans.position, vector3, ref pos);
+				vNewPos = m_Trans.position + fMoveDist * m_vAdjustDir;
+				bReachable = false;
+				UnityEngine.Vector3 vSlideStop = vNewPos;
+				bReachableOrOnTerrain = ECUtility.CheckLinePointAvailable(true, m_Trans.position, vNewPos, ref vSlideStop);
 				// Sub type None also needs the second line check. Every other sub type accepts the
 				// first check alone.
 				if (m_eSubType != BehaviorSubType.None)
 				{
-					flag8 = flag11;
+					bReachable = bReachableOrOnTerrain;
 				}
-				else if (flag11)
+				else if (bReachableOrOnTerrain)
 				{
-					flag8 = ECUtility.CheckLinePointAvailable(false, m_Trans.position, vector3, ref pos);
+					bReachable = ECUtility.CheckLinePointAvailable(false, m_Trans.position, vNewPos, ref vSlideStop);
 				}
-				if (!flag8)
+				if (!bReachable)
 				{
 					SyncPushMoveToServer(true);
 					m_FinishState = BehaviorFinishState.Other;
 					return true;
 				}
 				// While sliding, passing m_fDist lets the height check report arrival.
-				vector3.y = CheckSetPosHeight(true, vector3, out bFreefallStart, !bDescent, out flag7, out y, out flag10, out flag, out flag11, m_Trans.position.y, num2, m_fDist, -1f);
-				if (flag11 && IsMeetSteepSlope(m_Trans.position, vector3))
+				vNewPos.y = CheckSetPosHeight(true, vNewPos, out bFreefallStart, !bUpward, out bSpecJumpStopped, out y, out bNeedSyncServer, out bHorDistArrived, out bReachableOrOnTerrain, m_Trans.position.y, fMoveDistH, m_fDist, -1f);
+				if (bReachableOrOnTerrain && IsMeetSteepSlope(m_Trans.position, vNewPos))
 				{
 					SyncPushMoveToServer(true);
 					m_FinishState = BehaviorFinishState.Other;
 					return true;
 				}
-				SetPos(vector3, y);
-				m_vLastPos = vector3;
-				if (flag10 || ECHostComponentInfo.m_fSyncPushMoveTimer > 0.5f || m_bSync)
+				SetPos(vNewPos, y);
+				m_vLastPos = vNewPos;
+				if (bNeedSyncServer || ECHostComponentInfo.m_fSyncPushMoveTimer > 0.5f || m_bSync)
 				{
 					m_bSync = false;
 					SyncPushMoveToServer(false);
@@ -558,28 +558,28 @@ public class ECHPAutoMoveBehavior : ECHPBehavior
 				return false;
 			}
 		}
-		vector3 = m_Trans.position + num * vDir;
-		UnityEngine.Vector3 pos2 = vector3;
-		flag11 = ECUtility.CheckLinePointAvailable(true, m_Trans.position, vector3, ref pos2);
+		vNewPos = m_Trans.position + fMoveDist * vDir;
+		UnityEngine.Vector3 vStopPos = vNewPos;
+		bReachableOrOnTerrain = ECUtility.CheckLinePointAvailable(true, m_Trans.position, vNewPos, ref vStopPos);
 		if (m_eSubType != BehaviorSubType.None)
 		{
-			flag8 = flag11;
+			bReachable = bReachableOrOnTerrain;
 		}
-		else if (flag11)
+		else if (bReachableOrOnTerrain)
 		{
-			flag8 = ECUtility.CheckLinePointAvailable(false, m_Trans.position, vector3, ref pos2);
+			bReachable = ECUtility.CheckLinePointAvailable(false, m_Trans.position, vNewPos, ref vStopPos);
 		}
-		if (!flag8)
+		if (!bReachable)
 		{
 			if (m_eSubType == BehaviorSubType.NormalJump || m_eSubType == BehaviorSubType.Glide)
 			{
-				vector3 = m_Trans.position;
-				vector3.y = CheckSetPosHeight(true, m_Trans.position, out bFreefallStart, !bDescent, out flag7, out y, out flag10, out flag, out flag11, m_Trans.position.y, num2, 1f, -1f);
-				SetPos(vector3, y);
+				vNewPos = m_Trans.position;
+				vNewPos.y = CheckSetPosHeight(true, m_Trans.position, out bFreefallStart, !bUpward, out bSpecJumpStopped, out y, out bNeedSyncServer, out bHorDistArrived, out bReachableOrOnTerrain, m_Trans.position.y, fMoveDistH, 1f, -1f);
+				SetPos(vNewPos, y);
 				m_ECObj.SetObjStartFreefall(y, true, false);
 				EnableRadialBlur(false);
 			}
-			else if (flag3)
+			else if (bSpecJumpApplyGravity)
 			{
 				m_ECObj.SetObjStopSpecJump(true);
 			}
@@ -587,37 +587,37 @@ public class ECHPAutoMoveBehavior : ECHPBehavior
 			m_FinishState = BehaviorFinishState.Other;
 			return true;
 		}
-		if (flag5)
+		if (bGlideApplyGravity)
 		{
-			vector3.y = CheckSetPosHeight(false, vector3, out bFreefallStart, false, out flag7, out y, out flag10, out flag, out flag11, m_Trans.position.y, num2, m_fDist, 2.45f);
+			vNewPos.y = CheckSetPosHeight(false, vNewPos, out bFreefallStart, false, out bSpecJumpStopped, out y, out bNeedSyncServer, out bHorDistArrived, out bReachableOrOnTerrain, m_Trans.position.y, fMoveDistH, m_fDist, 2.45f);
 		}
 		else
 		{
-			vector3.y = CheckSetPosHeight(true, vector3, out bFreefallStart, !bDescent, out flag7, out y, out flag10, out flag, out flag11, m_Trans.position.y, num2, m_fDist, 2.45f);
+			vNewPos.y = CheckSetPosHeight(true, vNewPos, out bFreefallStart, !bUpward, out bSpecJumpStopped, out y, out bNeedSyncServer, out bHorDistArrived, out bReachableOrOnTerrain, m_Trans.position.y, fMoveDistH, m_fDist, 2.45f);
 		}
-		SetPos(vector3, y);
-		m_vLastPos = vector3;
+		SetPos(vNewPos, y);
+		m_vLastPos = vNewPos;
 		if (bFreefallStart)
 		{
 			m_ECObj.SetObjStartFreefall(y, false, false);
 			return false;
 		}
-		if (flag)
+		if (bHorDistArrived)
 		{
 			return true;
 		}
-		if (flag7)
+		if (bSpecJumpStopped)
 		{
 			return false;
 		}
-		if (flag10 || ECHostComponentInfo.m_fSyncPushMoveTimer > 0.5f || m_bSync)
+		if (bNeedSyncServer || ECHostComponentInfo.m_fSyncPushMoveTimer > 0.5f || m_bSync)
 		{
 			m_bSync = false;
 			SyncPushMoveToServer(false);
 		}
 		// Remaining distance shrinks only by horizontal progress, matching how m_fDist was
 		// measured.
-		m_fDist -= num2;
+		m_fDist -= fMoveDistH;
 		m_vAdjustDir = UnityEngine.Vector3.zero;
 		return false;
 	}
