@@ -258,8 +258,8 @@ public class ECHPJoystickMoveBehavior : ECHPBehavior
         }
         else if (bNormalJumpApplyGravity)
         {
-            float fGravity = m_fJumpVertSpeed + ECUtility.s_Gravity * m_fJumpOrFreefallDur;
-            bSpecJumpUpward = fGravity > 0;
+            float fCurVelV = m_fJumpVertSpeed + ECUtility.s_Gravity * m_fJumpOrFreefallDur;
+            bSpecJumpUpward = fCurVelV > 0;
             if (bSpecJumpUpward)
             {
                 float fTrueDur = m_fJumpOrFreefallDur;
@@ -273,20 +273,20 @@ public class ECHPJoystickMoveBehavior : ECHPBehavior
                 {
                     fTrueDur = 0;
                 }
-                fGravity = ECUtility.s_Gravity * fTrueDur;
+                fCurVelV = ECUtility.s_Gravity * fTrueDur;
                 fMoveDistV = dt * (0 + 0.5f * ECUtility.s_Gravity * (fTrueDur + fTrueDur - dt));
                 // Downward velocities are negative, so "less than" means faster than the terminal
                 // speed, and the value is clamped to it.
-                if (fGravity < ECUtility.s_fFreeFallMaxSpeed)
+                if (fCurVelV < ECUtility.s_fFreeFallMaxSpeed)
                 {
-                    fGravity = ECUtility.s_fFreeFallMaxSpeed;
-                    fMoveDistV = fGravity * dt;
+                    fCurVelV = ECUtility.s_fFreeFallMaxSpeed;
+                    fMoveDistV = fCurVelV * dt;
                 }
             }
             float fMoveSpeedH = m_fSpeed;
             // Horizontal travel follows the takeoff direction, not the current stick input.
             vDirH = m_ECObj.JumpDir;
-            vDir3 = fMoveSpeedH * vDirH + fGravity * Vector3.up;
+            vDir3 = fMoveSpeedH * vDirH + fCurVelV * Vector3.up;
             vDir3.Normalize();
             fMoveDist = (vDir3.y == 0) ? fMoveDistV : (fMoveDistV / vDir3.y);
             // 测试

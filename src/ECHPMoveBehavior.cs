@@ -373,13 +373,13 @@ public class ECHPMoveBehavior : ECHPBehavior
 		bool bGlide = m_eSubType == BehaviorSubType.Glide;
 
 		bool bVertMove = false;
-		float fVertDist = 0.0f;
+		float fVertSpeed = 0.0f;
 
 		if (m_eSubType == BehaviorSubType.SpecJump)
 		{
 			// 调整高度方向
-			fVertDist = m_fSpecJumpSpeedV + m_fSpecJumpUpG * m_fJumpOrFreefallDur;
-			bVertMove = fVertDist > 0;
+			fVertSpeed = m_fSpecJumpSpeedV + m_fSpecJumpUpG * m_fJumpOrFreefallDur;
+			bVertMove = fVertSpeed > 0;
 
 			if (bVertMove)
 			{
@@ -400,7 +400,7 @@ public class ECHPMoveBehavior : ECHPBehavior
 					fFreeFallDur = 0;
 				}
 
-				fVertDist = m_fSpecJumpDownG * fFreeFallDur;
+				fVertSpeed = m_fSpecJumpDownG * fFreeFallDur;
 				fVertMove = dt * (0.5f * m_fSpecJumpDownG * (fFreeFallDur + fFreeFallDur - dt));
 			}
 
@@ -409,7 +409,7 @@ public class ECHPMoveBehavior : ECHPBehavior
 			Vector3 vDir = m_vDir;
 
 			Vector3 vh = fHorSpeed * vDir;
-			Vector3 vv = fVertDist * Vector3.up;
+			Vector3 vv = fVertSpeed * Vector3.up;
 			
 			vvDir1 = vh + vv;
 			vvDir1.Normalize();
@@ -447,8 +447,8 @@ public class ECHPMoveBehavior : ECHPBehavior
 		}
 		else if (m_eSubType == BehaviorSubType.NormalJump)
 		{
-			fVertDist = m_fJumpVertSpeed + ECUtility.s_Gravity * m_fJumpOrFreefallDur;
-			bVertMove = fVertDist > 0;
+			fVertSpeed = m_fJumpVertSpeed + ECUtility.s_Gravity * m_fJumpOrFreefallDur;
+			bVertMove = fVertSpeed > 0;
 
 			if (bVertMove)
 			{
@@ -466,15 +466,15 @@ public class ECHPMoveBehavior : ECHPBehavior
 					fFreeFallDur = 0;
 				}
 
-				fVertDist = ECUtility.s_Gravity * fFreeFallDur;
+				fVertSpeed = ECUtility.s_Gravity * fFreeFallDur;
 				fVertMove = dt * (0.5f * ECUtility.s_Gravity * (fFreeFallDur + fFreeFallDur - dt));
 
 				// Speeds are negative while falling, so this check caps the downward speed at
 				// s_fFreeFallMaxSpeed.
-				if (fVertDist < ECUtility.s_fFreeFallMaxSpeed)
+				if (fVertSpeed < ECUtility.s_fFreeFallMaxSpeed)
 				{
-					fVertDist = ECUtility.s_fFreeFallMaxSpeed;
-					fVertMove = fVertDist * dt;
+					fVertSpeed = ECUtility.s_fFreeFallMaxSpeed;
+					fVertMove = fVertSpeed * dt;
 				}
 			}
 
@@ -482,7 +482,7 @@ public class ECHPMoveBehavior : ECHPBehavior
 			Vector3 vDir = m_ECObj.JumpDir;
 
 			Vector3 vh = fHorSpeed * vDir;
-			Vector3 vv = fVertDist * Vector3.up;
+			Vector3 vv = fVertSpeed * Vector3.up;
 			
 			vvDir1 = vh + vv;
 			vvDir1.Normalize();
@@ -522,10 +522,10 @@ public class ECHPMoveBehavior : ECHPBehavior
 
 				fVertMove = dt * ECUtility.s_GlideVerticalSpeed;
 				float fHorSpeed = ECUtility.s_GlideHorizontalSpeed;
-				fVertDist = ECUtility.s_GlideVerticalSpeed;
+				fVertSpeed = ECUtility.s_GlideVerticalSpeed;
 				Vector3 vDir = vvDir1;
 
-				vvDir1 = fHorSpeed * vDir + fVertDist * Vector3.up;
+				vvDir1 = fHorSpeed * vDir + fVertSpeed * Vector3.up;
 				vvDir1.Normalize();
 
 				fMoveDist = vvDir1.y == 0.0f ? fVertMove : (fVertMove / vvDir1.y);
@@ -572,14 +572,14 @@ public class ECHPMoveBehavior : ECHPBehavior
 
 					float vx = ECUtility.s_GlideHorizontalSpeed + fa * slideTime;
 
-					fVertDist = fv + fvv * dt;
-					if (fVertDist > 0)
+					fVertSpeed = fv + fvv * dt;
+					if (fVertSpeed > 0)
 					{
-						fVertDist = 0;
+						fVertSpeed = 0;
 					}
 
 					Vector3 vDir = vvDir1;
-					vvDir1 = vx * vDir + fVertDist * Vector3.up;
+					vvDir1 = vx * vDir + fVertSpeed * Vector3.up;
 					vvDir1.Normalize();
 
 					fMoveDist = Mathf.Sqrt(fHorMove * fHorMove + fVertMove * fVertMove);
@@ -608,13 +608,13 @@ public class ECHPMoveBehavior : ECHPBehavior
 			}
 			else
 			{
-				fVertDist = m_fSpeed;
+				fVertSpeed = m_fSpeed;
 				float fHorSpeed = m_fSpeed;
 				Vector3 vDirHor = m_vDir;
 				vDirHor.y = 0f;
 				vDirHor.Normalize();	
 
-				vvDir1 = fHorSpeed * vDirHor + fVertDist * Vector3.up;
+				vvDir1 = fHorSpeed * vDirHor + fVertSpeed * Vector3.up;
 				vvDir1.Normalize();
 
 				float f = Mathf.Clamp(Vector3.Dot(vvDir1, m_vDir), -1f, 1f);
@@ -628,12 +628,12 @@ public class ECHPMoveBehavior : ECHPBehavior
 			// 调整高度方向
 			fVertMove = 0.5f * ECUtility.s_Gravity * dt * (m_fJumpOrFreefallDur + m_fJumpOrFreefallDur - dt);
 
-			fVertDist = ECUtility.s_Gravity * m_fJumpOrFreefallDur;
-			if (fVertDist < ECUtility.s_fFreeFallMaxSpeed)
+			fVertSpeed = ECUtility.s_Gravity * m_fJumpOrFreefallDur;
+			if (fVertSpeed < ECUtility.s_fFreeFallMaxSpeed)
 			{
-				fVertDist = ECUtility.s_fFreeFallMaxSpeed;
+				fVertSpeed = ECUtility.s_fFreeFallMaxSpeed;
 
-				fVertMove = fVertDist * dt;
+				fVertMove = fVertSpeed * dt;
 			}
 
 			// 这样类平抛的公式：距离 = 初速度*时间 + 0.5*加速度*时间*时间，对时间求导
@@ -641,7 +641,7 @@ public class ECHPMoveBehavior : ECHPBehavior
 			Vector3 vDir = m_vDir;
 
 			Vector3 vh = fHorSpeed * vDir;
-			Vector3 vv = fVertDist * Vector3.up;
+			Vector3 vv = fVertSpeed * Vector3.up;
 			
 			vvDir1 = vh + vv;
 			vvDir1.Normalize();
@@ -755,7 +755,7 @@ public class ECHPMoveBehavior : ECHPBehavior
 						m_vAdjustDir = Vector3.up;
 						// If the slide is blocked too, the jump tries going straight up by one
 						// tick of vertical speed before it stops.
-						fMoveDist = fTraceForwardDist = fVertDist * dt;
+						fMoveDist = fTraceForwardDist = fVertSpeed * dt;
 
 						if (Physics.SphereCast(
 							vTracePos,
