@@ -502,7 +502,7 @@ public class ECHPAutoMoveBehavior : ECHPBehavior
 					else
 					{
 						vNewPos = m_Trans.position;
-						vNewPos.y += 0.6f;
+						vNewPos.y += ECUtility.s_fTraceUpOffset;
 						bHit = UnityEngine.Physics.SphereCast(vNewPos, ECUtility.s_fPlayerMoveExt, m_vAdjustDir, out hitInfo, fTraceDist, ECUtility.COLLIDER_LAYER_MASK);
 						if (bHit)
 						{
