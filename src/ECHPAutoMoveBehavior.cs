@@ -100,7 +100,7 @@ public class ECHPAutoMoveBehavior : ECHPBehavior
 		}
 		// Time = horizontal distance / speed, for example 6 units at speed 3 gives 2. Speeds of
 		// 0.1 or less fall back to 1 so the division can't blow up.
-		m_fTotalTimeH = ((!((double)m_fSpeed > 0.1)) ? 1f : (m_fTotalTimeH / m_fSpeed));
+		m_fTotalTimeH = ((!(m_fSpeed > 0.1)) ? 1f : (m_fTotalTimeH / m_fSpeed));
 		CheckSetTurnDir(vOffsetH);
 		// Only flying keeps a vertical component in the move direction. Ground and jump modes
 		// travel flat.
@@ -111,7 +111,7 @@ public class ECHPAutoMoveBehavior : ECHPBehavior
 		m_vDir = UnityEngine.Vector3.Normalize(vOffset);
 		// Inside 0.2 units of horizontal distance, m_fDist is -1, so any step length of zero or
 		// more passes the arrival test on the next tick.
-		if ((double)ECUnityHelper.GetMagnitudeH(vDest - m_Trans.position) < 0.2)
+		if (ECUnityHelper.GetMagnitudeH(vDest - m_Trans.position) < 0.2)
 		{
 			m_fDist = -1f;
 		}
@@ -495,7 +495,7 @@ public class ECHPAutoMoveBehavior : ECHPBehavior
 					// If the slide direction points more than 90° away from the facing, sliding
 					// would turn the host back, so the move stops instead.
 					float fSlideAngle = UnityEngine.Vector3.Angle(m_Trans.forward, m_vAdjustDir);
-					if ((double)fSlideAngle > 90.0 || (double)fSlideAngle < -90.0)
+					if (fSlideAngle > 90.0 || fSlideAngle < -90.0)
 					{
 						bStop = true;
 					}
