@@ -340,9 +340,9 @@ public class CECGameCamCtrl
 
 	protected float ClipPitchDegree(float fPitchDeg)
 	{
-		float num = fPitchDeg;
-		ECUtility.a_Clamp(ref num, m_fMinPitchDeg, m_fMaxPitchDeg);
-		return num;
+		float fClamped = fPitchDeg;
+		ECUtility.a_Clamp(ref fClamped, m_fMinPitchDeg, m_fMaxPitchDeg);
+		return fClamped;
 	}
 
 	/// <summary>
@@ -628,8 +628,8 @@ public class CECGameCamCtrl
 		m_vCameraDir = m_vRealDir;
 		// Up is rebuilt orthogonal to the current direction with world Y as reference. This saved
 		// frame is restored on leaving.
-		Vector3 vector = Vector3.Normalize(Vector3.Cross(g_vAxisY, m_vCameraDir));
-		m_vCameraUp = Vector3.Normalize(Vector3.Cross(m_vCameraDir, vector));
+		Vector3 vRight = Vector3.Normalize(Vector3.Cross(g_vAxisY, m_vCameraDir));
+		m_vCameraUp = Vector3.Normalize(Vector3.Cross(m_vCameraDir, vRight));
 		ECTargetCamera.SInitParams param = default(ECTargetCamera.SInitParams);
 		param.vTarget = vTargetPos;
 		param.vRelPos = vCamPos - param.vTarget;
@@ -695,12 +695,12 @@ public class CECGameCamCtrl
 		}
 		// Device pitch moves the camera along right and roll moves it along up. Changes at or
 		// below 0.05 count as idle.
-		float num = param.pitch - m_MotionParam.pitch;
-		float num2 = param.roll - m_MotionParam.roll;
-		if (Mathf.Abs(num) > MIN_CAMERA_MOTION_DELTA || Mathf.Abs(num2) > MIN_CAMERA_MOTION_DELTA)
+		float fDeltaPitch = param.pitch - m_MotionParam.pitch;
+		float fDeltaRoll = param.roll - m_MotionParam.roll;
+		if (Mathf.Abs(fDeltaPitch) > MIN_CAMERA_MOTION_DELTA || Mathf.Abs(fDeltaRoll) > MIN_CAMERA_MOTION_DELTA)
 		{
-			m_fCurDeltaX += num;
-			m_fCurDeltaY += num2;
+			m_fCurDeltaX += fDeltaPitch;
+			m_fCurDeltaY += fDeltaRoll;
 			// Each accumulated offset is clamped to half its maximum on either side. Example: a
 			// maximum of 2 allows -1..1.
 			if (m_fCurDeltaX < (0f - m_fMaxDeltaX) / 2f)
@@ -759,28 +759,28 @@ public class CECGameCamCtrl
 		// The pitch limit is tested against total roll from the baseline, and the yaw limit
 		// against absolute device pitch. The applied steps are per-frame deltas with the same
 		// scales.
-		float num = (m_InitMotionParam.roll - param.roll) * 0.75f;
-		bool flag = m_TargetCamera.CheckPitchLimit(num);
-		bool flag2 = m_TargetCamera.CheckYawLimit(param.pitch * 2f);
-		float num2 = param.roll - m_MotionParam.roll;
-		float num3 = param.pitch - m_MotionParam.pitch;
-		if (flag)
+		float fTotalPitch = (m_InitMotionParam.roll - param.roll) * 0.75f;
+		bool bValidPitch = m_TargetCamera.CheckPitchLimit(fTotalPitch);
+		bool bValidYaw = m_TargetCamera.CheckYawLimit(param.pitch * 2f);
+		float fDeltaRoll = param.roll - m_MotionParam.roll;
+		float fDeltaPitch = param.pitch - m_MotionParam.pitch;
+		if (bValidPitch)
 		{
-			m_TargetCamera.Pitch((0f - num2) * 0.75f);
+			m_TargetCamera.Pitch((0f - fDeltaRoll) * 0.75f);
 		}
-		if (flag2)
+		if (bValidYaw)
 		{
-			m_TargetCamera.Yaw(num3 * 2f);
+			m_TargetCamera.Yaw(fDeltaPitch * 2f);
 		}
-		m_bLastValidPitch = flag;
-		m_bLastValidYaw = flag2;
+		m_bLastValidPitch = bValidPitch;
+		m_bLastValidYaw = bValidYaw;
 		// The stored reading advances only on axes that moved, so motion refused at a limit is
 		// applied once the limit allows it.
-		if (flag)
+		if (bValidPitch)
 		{
 			m_MotionParam.roll = param.roll;
 		}
-		if (flag2)
+		if (bValidYaw)
 		{
 			m_MotionParam.pitch = param.pitch;
 		}
@@ -800,18 +800,18 @@ public class CECGameCamCtrl
 	/// </summary>
 	public bool Tick(float dt)
 	{
-		bool flag = ApplyLookAtBone(dt, bLookingOrRef: true);
-		bool flag2 = ApplyByDestPosTrans(dt);
-		bool flag3 = ApplyByDestRotTrans(dt);
-		GameObject gameObject = Host;
+		bool bBoneFraming = ApplyLookAtBone(dt, bLookingOrRef: true);
+		bool bPosGlide = ApplyByDestPosTrans(dt);
+		bool bRotGlide = ApplyByDestRotTrans(dt);
+		GameObject host = Host;
 		// With no host, only the login camera keeps updating. Sensor ticking runs only while no
 		// glide or bone framing is active.
-		if (gameObject == null)
+		if (host == null)
 		{
 			UpdateCameraOffset(dt);
 			if (IsLoginCam)
 			{
-				if (!flag && !flag2 && !flag3 && m_SensorCtrlMode != SensorCtrlMode.None)
+				if (!bBoneFraming && !bPosGlide && !bRotGlide && m_SensorCtrlMode != SensorCtrlMode.None)
 				{
 					if (m_SensorCtrlMode == SensorCtrlMode.TargetLock)
 					{
@@ -827,7 +827,7 @@ public class CECGameCamCtrl
 				// moved it this frame and zooming is allowed.
 				if (!m_bCurHasFarDest || !m_bLookingAtBone)
 				{
-					if (!flag && !flag2 && !flag3 && EnableChangeDist)
+					if (!bBoneFraming && !bPosGlide && !bRotGlide && EnableChangeDist)
 					{
 						m_vRealPos = m_vCamLookAt - m_fDistOffset * m_vRealDir;
 					}
@@ -839,16 +839,16 @@ public class CECGameCamCtrl
 		// The far-destination flag is cleared every frame a host exists, so SetDestPos(bFarDest)
 		// only affects zoom until the next hosted Tick.
 		m_bCurHasFarDest = false;
-		CTRL_MODE cTRL_MODE = DecideCameraCtrl();
-		if (cTRL_MODE != m_iCamCtrlMode)
+		CTRL_MODE ctrlMode = DecideCameraCtrl();
+		if (ctrlMode != m_iCamCtrlMode)
 		{
-			m_iCamCtrlMode = cTRL_MODE;
+			m_iCamCtrlMode = ctrlMode;
 		}
 		UpdateCameraCtrlInfo();
 		UpdateAutoOrientFlag();
 		// A position glide or bone framing sets the look-at point itself, so the host-follow step
 		// must not override it.
-		if (!flag && !flag2)
+		if (!bBoneFraming && !bPosGlide)
 		{
 			UpdateCameraLookAtPos(dt);
 		}
@@ -859,40 +859,40 @@ public class CECGameCamCtrl
 		// point and the desired position.
 		if (m_fDistOffset > 0f)
 		{
-			Vector3 vector = m_vCamLookAt;
-			vector.y += m_fTargetYOffset;
-			bool result = false;
-			bool result2 = false;
+			Vector3 vLookAt = m_vCamLookAt;
+			vLookAt.y += m_fTargetYOffset;
+			bool bSphereHit = false;
+			bool bRayHit = false;
 			// A sphere and a thin ray are cast along the same back-line with the same layer mask.
 			// The sphere keeps a radius of clearance, and the ray catches hits the sphere may
 			// resolve lower down.
-			result = Physics.SphereCast(vector, _TraceExtraDist, -m_vRealDir, out var hitInfo, m_fDistOffset, 2097408);
-			result2 = Physics.Raycast(vector, -m_vRealDir, out var hitInfo2, m_fDistOffset, 2097408);
+			bSphereHit = Physics.SphereCast(vLookAt, _TraceExtraDist, -m_vRealDir, out var sphereHitInfo, m_fDistOffset, 2097408);
+			bRayHit = Physics.Raycast(vLookAt, -m_vRealDir, out var rayHitInfo, m_fDistOffset, 2097408);
 			// The ray hit is used when the sphere missed, or when the ray hit lies more than 1.618
 			// units above the sphere hit. The camera is then lifted by the trace radius above that
 			// point.
-			if (result2 && (!result || hitInfo2.point.y > hitInfo.point.y + 1.618f))
+			if (bRayHit && (!bSphereHit || rayHitInfo.point.y > sphereHitInfo.point.y + 1.618f))
 			{
-				m_vRealPos = hitInfo2.point;
+				m_vRealPos = rayHitInfo.point;
 				m_vRealPos.y += _TraceExtraDist;
 			}
-			else if (result)
+			else if (bSphereHit)
 			{
 				// Clamped at zero so a sphere that starts inside geometry cannot put the camera in
 				// front of the look-at point.
-				float num2 = Math.Max(0f, hitInfo.distance);
-				m_vRealPos = vector - num2 * m_vRealDir;
+				float fHitDist = Math.Max(0f, sphereHitInfo.distance);
+				m_vRealPos = vLookAt - fHitDist * m_vRealDir;
 			}
 			else
 			{
-				m_vRealPos = vector - m_fDistOffset * m_vRealDir;
+				m_vRealPos = vLookAt - m_fDistOffset * m_vRealDir;
 			}
 		}
 		else
 		{
-			Vector3 vector2 = m_vCamLookAt;
-			vector2.y += m_fTargetYOffset;
-			m_vRealPos = vector2 - m_fDistOffset * m_vRealDir;
+			Vector3 vLookAt = m_vCamLookAt;
+			vLookAt.y += m_fTargetYOffset;
+			m_vRealPos = vLookAt - m_fDistOffset * m_vRealDir;
 		}
 		return true;
 	}
@@ -909,40 +909,40 @@ public class CECGameCamCtrl
 
 	public void QuickCloseUp(int useTime = 500)
 	{
-		GameObject gameObject = Host;
-		if (!(gameObject == null))
+		GameObject host = Host;
+		if (!(host == null))
 		{
 			// Times are in milliseconds, and zero or less means one second. The speeds are chosen
 			// so that distance, pitch and yaw all arrive together.
-			float num = ((useTime > 0) ? ((float)useTime * 0.001f) : 1f);
+			float fTime = ((useTime > 0) ? ((float)useTime * 0.001f) : 1f);
 			m_bQuickRecover = true;
 			m_bManualTurning = false;
-			Vector3 vector = -gameObject.transform.forward;
+			Vector3 vBack = -host.transform.forward;
 			m_fDistOffsetDest = MinOffsetDist;
 			m_fPitchDegDest = GetPitchDegDest(m_fDistOffsetDest);
 			// The yaw faces the host's back. Angle() gives 0–180, and a negative x mirrors it to
 			// 180–360.
-			m_fYawDegDest = Vector3.Angle(g_vAxisZ, vector);
-			if (vector.x < 0f)
+			m_fYawDegDest = Vector3.Angle(g_vAxisZ, vBack);
+			if (vBack.x < 0f)
 			{
 				m_fYawDegDest = 360f - m_fYawDegDest;
 			}
-			m_fQuickOffsetSpeed = Math.Abs(m_fDistOffsetDest - m_fDistOffset) / num;
-			m_fQuickPitchSpeed = Math.Abs(m_fPitchDegDest - m_fPitchDeg) / num;
-			m_fQuickYawSpeed = Math.Abs(m_fYawDegDest - m_fYawDeg) / num;
+			m_fQuickOffsetSpeed = Math.Abs(m_fDistOffsetDest - m_fDistOffset) / fTime;
+			m_fQuickPitchSpeed = Math.Abs(m_fPitchDegDest - m_fPitchDeg) / fTime;
+			m_fQuickYawSpeed = Math.Abs(m_fYawDegDest - m_fYawDeg) / fTime;
 			m_dwAutoOritMask |= AUTO_ORIENT_PINTH | AUTO_ORIENT_YAW;
 		}
 	}
 
 	public void QuickRecoverCam(float fDist, float fPitch, float fYaw, bool bAbsYaw, uint dwUseTime = 500u)
 	{
-		GameObject gameObject = Host;
-		if (!(gameObject == null))
+		GameObject host = Host;
+		if (!(host == null))
 		{
-			float num = ((dwUseTime > 0) ? ((float)dwUseTime * 0.001f) : 1f);
+			float fTime = ((dwUseTime > 0) ? ((float)dwUseTime * 0.001f) : 1f);
 			m_bQuickRecover = true;
 			m_bManualTurning = false;
-			Vector3 vector = gameObject.transform.forward;
+			Vector3 vForward = host.transform.forward;
 			// A distance of 0 means the default recover distance. A pitch of 0 means the
 			// distance-based pitch. The second clamp applies the bone-adjusted minimum.
 			m_fDistOffsetDest = ((fDist == 0f) ? GetQuickRecoverDist() : fDist);
@@ -951,15 +951,15 @@ public class CECGameCamCtrl
 			float maxOffsetDist = MaxOffsetDist;
 			ECUtility.a_Clamp(ref m_fDistOffsetDest, minOffsetDist, maxOffsetDist);
 			m_fPitchDegDest = ((fPitch == 0f) ? GetPitchDegDest(m_fDistOffsetDest) : ClipPitchDegree(fPitch));
-			float num2 = Vector3.Angle(g_vAxisZ, vector);
+			float fHostYaw = Vector3.Angle(g_vAxisZ, vForward);
 			if (bAbsYaw)
 			{
 				m_fYawDegDest = ClipYawDegree(fYaw);
 			}
 			else
 			{
-				m_fYawDegDest = num2;
-				if (vector.x < 0f)
+				m_fYawDegDest = fHostYaw;
+				if (vForward.x < 0f)
 				{
 					m_fYawDegDest = 360f - m_fYawDegDest;
 				}
@@ -967,9 +967,9 @@ public class CECGameCamCtrl
 				m_fYawDegDest += fYaw;
 				m_fYawDegDest = ClipYawDegree(m_fYawDegDest);
 			}
-			m_fQuickOffsetSpeed = Math.Abs(m_fDistOffsetDest - m_fDistOffset) / num;
-			m_fQuickPitchSpeed = Math.Abs(m_fPitchDegDest - m_fPitchDeg) / num;
-			m_fQuickYawSpeed = Math.Abs(m_fYawDegDest - m_fYawDeg) / num;
+			m_fQuickOffsetSpeed = Math.Abs(m_fDistOffsetDest - m_fDistOffset) / fTime;
+			m_fQuickPitchSpeed = Math.Abs(m_fPitchDegDest - m_fPitchDeg) / fTime;
+			m_fQuickYawSpeed = Math.Abs(m_fYawDegDest - m_fYawDeg) / fTime;
 			m_dwAutoOritMask |= AUTO_ORIENT_PINTH | AUTO_ORIENT_YAW;
 		}
 	}
@@ -1052,21 +1052,21 @@ public class CECGameCamCtrl
 
 	protected void UpdateAutoOrientFlag()
 	{
-		GameObject gameObject = Host;
-		bool flag = false;
+		GameObject host = Host;
+		bool bCanAutoYaw = false;
 		// Auto-yaw follows the host only in auto-move or glide mode, with a horizontally
 		// meaningful host forward, outside lock mode and while not turning by hand.
 		m_bAutoOrient = (MainCamera.automovemode || MainCamera.glidemode) && !m_bQuickRecover;
 		bool lockmode = MainCamera.lockmode;
-		if ((bool)gameObject && m_bAutoOrient)
+		if ((bool)host && m_bAutoOrient)
 		{
-			Vector3 forward = gameObject.transform.forward;
+			Vector3 forward = host.transform.forward;
 			if (ECUnityHelper.GetMagnitudeH(forward) > 0.1f)
 			{
-				flag = true;
+				bCanAutoYaw = true;
 			}
 		}
-		if (flag && !lockmode)
+		if (bCanAutoYaw && !lockmode)
 		{
 			if (!m_bManualTurning)
 			{
@@ -1082,13 +1082,13 @@ public class CECGameCamCtrl
 
 	protected void UpdateCameraLookAtPos(float dt)
 	{
-		GameObject gameObject = Host;
-		if (!gameObject)
+		GameObject host = Host;
+		if (!host)
 		{
 			return;
 		}
-		float num = dt;
-		Vector3 position = gameObject.transform.position;
+		float fDeltaTime = dt;
+		Vector3 position = host.transform.position;
 		if (LookAtGO != null)
 		{
 			position = LookAtGO.transform.position;
@@ -1097,8 +1097,8 @@ public class CECGameCamCtrl
 		position.y += targetHeightOffset;
 		// The offset is the full vector to the target, and it is scaled by speed*dt directly
 		// rather than by its direction.
-		Vector3 vector = position - m_vCamLookAt;
-		float magnitude = vector.magnitude;
+		Vector3 vOffset = position - m_vCamLookAt;
+		float magnitude = vOffset.magnitude;
 		// A pending quick-follow time becomes a one-shot speed, distance divided by time, and is
 		// consumed immediately. Example: 12 units over 0.5 s gives 24 units/s.
 		if (m_fQuickFollowTime > 0.001f)
@@ -1108,11 +1108,11 @@ public class CECGameCamCtrl
 		}
 		// The follow speed is never below 1.5 times the host run speed. Example: with run speed 5
 		// it is at least 7.5.
-		float num2 = Math.Max(m_fQuickFollowSpeed, HostRunSpeed * 1.5f);
-		float num3 = num * num2;
+		float fSpeed = Math.Max(m_fQuickFollowSpeed, HostRunSpeed * 1.5f);
+		float fStep = fDeltaTime * fSpeed;
 		// The look-at point snaps when the target is beyond the follow threshold or within one
 		// step. Snapping also resets the quick speed and threshold to their defaults.
-		if (magnitude > m_fFollowDistThreshold || magnitude <= num3)
+		if (magnitude > m_fFollowDistThreshold || magnitude <= fStep)
 		{
 			m_vCamLookAt = position;
 			m_fQuickFollowSpeed = CAM_FOLLOW_SPEED_MIN;
@@ -1120,7 +1120,7 @@ public class CECGameCamCtrl
 		}
 		else
 		{
-			m_vCamLookAt += vector * num3;
+			m_vCamLookAt += vOffset * fStep;
 		}
 	}
 
@@ -1136,21 +1136,21 @@ public class CECGameCamCtrl
 	/// </summary>
 	protected void UpdateCameraOrientation(float dt)
 	{
-		float num = dt;
+		float fDeltaTime = dt;
 		if ((m_dwAutoOritMask & AUTO_ORIENT_PINTH) != 0)
 		{
 			// The difference is wrapped into [-180,180] so the turn always takes the short way.
 			// Example: dest 350, current 10 gives -20, not +340.
-			float num2 = ClipDegreeDiff(m_fPitchDegDest - m_fPitchDeg);
-			float camPitchSpeed = GetCamPitchSpeed(num2);
-			float num3 = camPitchSpeed * num;
-			if (num2 > num3)
+			float fPitchDiff = ClipDegreeDiff(m_fPitchDegDest - m_fPitchDeg);
+			float camPitchSpeed = GetCamPitchSpeed(fPitchDiff);
+			float fPitchStep = camPitchSpeed * fDeltaTime;
+			if (fPitchDiff > fPitchStep)
 			{
-				m_fPitchDeg += num3;
+				m_fPitchDeg += fPitchStep;
 			}
-			else if (num2 < 0f - num3)
+			else if (fPitchDiff < 0f - fPitchStep)
 			{
-				m_fPitchDeg -= num3;
+				m_fPitchDeg -= fPitchStep;
 			}
 			else
 			{
@@ -1160,16 +1160,16 @@ public class CECGameCamCtrl
 		}
 		if ((m_dwAutoOritMask & AUTO_ORIENT_YAW) != 0)
 		{
-			float num4 = ClipDegreeDiff(m_fYawDegDest - m_fYawDeg);
-			float camYawSpeed = GetCamYawSpeed(num4);
-			float num5 = camYawSpeed * num;
-			if (num4 > num5)
+			float fYawDiff = ClipDegreeDiff(m_fYawDegDest - m_fYawDeg);
+			float camYawSpeed = GetCamYawSpeed(fYawDiff);
+			float fYawStep = camYawSpeed * fDeltaTime;
+			if (fYawDiff > fYawStep)
 			{
-				m_fYawDeg += num5;
+				m_fYawDeg += fYawStep;
 			}
-			else if (num4 < 0f - num5)
+			else if (fYawDiff < 0f - fYawStep)
 			{
-				m_fYawDeg -= num5;
+				m_fYawDeg -= fYawStep;
 			}
 			else
 			{
@@ -1213,8 +1213,8 @@ public class CECGameCamCtrl
 		// The height offset is interpolated from the near ratio (0.85) to the far ratio (1.3) of
 		// the target height across the allowed distance range. Example: height 1.8 at mid distance
 		// gives (1.53+2.34)/2, about 1.94.
-		float num = _TargetHeiOff_Near + (_TargetHeiOff_Far - _TargetHeiOff_Near) * (fCamDist - minOffsetDist) / (maxOffsetDist - minOffsetDist);
-		return num;
+		float fHeightOffset = _TargetHeiOff_Near + (_TargetHeiOff_Far - _TargetHeiOff_Near) * (fCamDist - minOffsetDist) / (maxOffsetDist - minOffsetDist);
+		return fHeightOffset;
 	}
 
 	protected float GetPitchDegDest(float fCamDist)
@@ -1237,10 +1237,10 @@ public class CECGameCamCtrl
 		fYawDiff = ClipDegreeDiff(fYawDiff);
 		// The weight peaks at 1 for a 90-degree difference and falls to 0 at 0 and 180 degrees.
 		// Example: 45 degrees gives 0.5, which is 30 deg/s at the normal maximum of 60.
-		float num = 1f - Math.Abs(Math.Abs(fYawDiff) - 90f) / 90f;
+		float fWeight = 1f - Math.Abs(Math.Abs(fYawDiff) - 90f) / 90f;
 		// Glide mode uses its own yaw speed range, 0 to 180 instead of 0 to 60.
-		float num2 = ((!MainCamera.glidemode) ? (l_fCamMinYawSpeed + (l_fCamMaxYawSpeed - l_fCamMinYawSpeed) * num) : (l_fCamMinGlideYawSpeed + (l_fCamMaxGlideYawSpeed - l_fCamMinGlideYawSpeed) * num));
-		return num2;
+		float fSpeed = ((!MainCamera.glidemode) ? (l_fCamMinYawSpeed + (l_fCamMaxYawSpeed - l_fCamMinYawSpeed) * fWeight) : (l_fCamMinGlideYawSpeed + (l_fCamMaxGlideYawSpeed - l_fCamMinGlideYawSpeed) * fWeight));
+		return fSpeed;
 	}
 
 	protected float GetCamPitchSpeed(float fPitchDiff)
@@ -1252,8 +1252,8 @@ public class CECGameCamCtrl
 		fPitchDiff = ClipDegreeDiff(fPitchDiff);
 		// The pitch speed scales linearly with the difference. Example: 90 degrees gives 20 +
 		// 70*0.5 = 55 deg/s.
-		float num = Math.Abs(fPitchDiff) / 180f;
-		return l_fCamMinPitchSpeed + (l_fCamMaxPitchSpeed - l_fCamMinPitchSpeed) * num;
+		float fWeight = Math.Abs(fPitchDiff) / 180f;
+		return l_fCamMinPitchSpeed + (l_fCamMaxPitchSpeed - l_fCamMinPitchSpeed) * fWeight;
 	}
 
 	protected float GetCamOffsetSpeed()
@@ -1449,8 +1449,8 @@ public class CECGameCamCtrl
 		}
 		else
 		{
-			Quaternion quaternion = Quaternion.Slerp(mDestStartQuat, mDestTransToQuat, mDestRotTransTime / mDestRotTransDuration);
-			SetEulerAngle(quaternion.eulerAngles, ECUtility.INVALID_VECTOR3);
+			Quaternion qCur = Quaternion.Slerp(mDestStartQuat, mDestTransToQuat, mDestRotTransTime / mDestRotTransDuration);
+			SetEulerAngle(qCur.eulerAngles, ECUtility.INVALID_VECTOR3);
 		}
 		return true;
 	}
@@ -1467,25 +1467,25 @@ public class CECGameCamCtrl
 		}
 		float minOffsetDist = MinOffsetDist;
 		float maxOffsetDist = MaxOffsetDist;
-		float num = fDistDeltaRatio * (maxOffsetDist - minOffsetDist);
+		float fDistDelta = fDistDeltaRatio * (maxOffsetDist - minOffsetDist);
 		if (fDistDeltaRatio > 0f)
 		{
 			// With a far destination, zoom-out glides toward that point by at most the remaining
 			// gap. It is refused if that point lies ahead of the camera.
 			if (m_bCurHasFarDest)
 			{
-				Vector3 vector = mFarDestPos - m_vRealPos;
-				float magnitude = vector.magnitude;
+				Vector3 vToFarDest = mFarDestPos - m_vRealPos;
+				float magnitude = vToFarDest.magnitude;
 				if (magnitude < 0.001f)
 				{
 					return false;
 				}
-				vector.Normalize();
-				if (Vector3.Dot(vector, m_vRealDir) > 0f)
+				vToFarDest.Normalize();
+				if (Vector3.Dot(vToFarDest, m_vRealDir) > 0f)
 				{
 					return false;
 				}
-				Vector3 vDestPos = m_vRealPos + vector * Mathf.Min(num, magnitude);
+				Vector3 vDestPos = m_vRealPos + vToFarDest * Mathf.Min(fDistDelta, magnitude);
 				InnerApplyDestPos(vDestPos, 6f, 0.05f, !m_bLookingAtBone);
 				return true;
 			}
@@ -1498,24 +1498,24 @@ public class CECGameCamCtrl
 			{
 				return ApplyLookAtBone(0f, bLookingOrRef: false);
 			}
-			Vector3 vector2 = m_vCamLookAt - m_vRealPos;
+			Vector3 vToLookAt = m_vCamLookAt - m_vRealPos;
 			// Zoom-in while framing a bone moves toward the look-at point but never closer than
 			// the minimum distance.
-			float num2 = vector2.magnitude - minOffsetDist;
-			if (num2 <= 0.001f)
+			float fMaxMove = vToLookAt.magnitude - minOffsetDist;
+			if (fMaxMove <= 0.001f)
 			{
 				return false;
 			}
-			vector2.Normalize();
-			if (Vector3.Dot(vector2, m_vRealDir) < 0f)
+			vToLookAt.Normalize();
+			if (Vector3.Dot(vToLookAt, m_vRealDir) < 0f)
 			{
 				return false;
 			}
-			Vector3 vDestPos2 = m_vRealPos + vector2 * Mathf.Min(0f - num, num2);
-			InnerApplyDestPos(vDestPos2, 6f, 0.05f, bChangeLookAt: false);
+			Vector3 vDestPos = m_vRealPos + vToLookAt * Mathf.Min(0f - fDistDelta, fMaxMove);
+			InnerApplyDestPos(vDestPos, 6f, 0.05f, bChangeLookAt: false);
 			return true;
 		}
-		m_fDistOffsetDest += num;
+		m_fDistOffsetDest += fDistDelta;
 		ECUtility.a_Clamp(ref m_fDistOffsetDest, minOffsetDist, maxOffsetDist);
 		return true;
 	}
@@ -1559,9 +1559,9 @@ public class CECGameCamCtrl
 		mBoneOffY_Dest = (mBoneOffY = s_invalidBoneOffY);
 		mLookAtBoneDist = -1f;
 		mLookAtBoneDist_Dest = -1f;
-		float num = Vector3.Dot(m_vCamLookAt - m_vRealPos, m_vRealDir);
-		ECUtility.a_Clamp(ref num, m_fCamMinOffsetDist, m_fCamMaxOffsetDist);
-		m_fDistOffsetDest = (m_fDistOffset = num);
+		float fDist = Vector3.Dot(m_vCamLookAt - m_vRealPos, m_vRealDir);
+		ECUtility.a_Clamp(ref fDist, m_fCamMinOffsetDist, m_fCamMaxOffsetDist);
+		m_fDistOffsetDest = (m_fDistOffset = fDist);
 		m_vCamLookAt = m_vRealPos + m_vRealDir * m_fDistOffset;
 	}
 
@@ -1575,20 +1575,20 @@ public class CECGameCamCtrl
 		{
 			return false;
 		}
-		GameObject gameObject = mLookBoneModel;
-		if (!gameObject)
+		GameObject boneModel = mLookBoneModel;
+		if (!boneModel)
 		{
 			return false;
 		}
-		if (!gameObject || mLookAtBone.Length <= 0)
+		if (!boneModel || mLookAtBone.Length <= 0)
 		{
 			return false;
 		}
 		bool result = false;
-		GameObject gameObject2 = LuaInterface.LuaStatic.FindChild(gameObject, mLookAtBone);
-		if (gameObject2 != null)
+		GameObject boneObj = LuaInterface.LuaStatic.FindChild(boneModel, mLookAtBone);
+		if (boneObj != null)
 		{
-			mBoneOffY_Dest = gameObject2.transform.position.y - gameObject.transform.position.y;
+			mBoneOffY_Dest = boneObj.transform.position.y - boneModel.transform.position.y;
 			// The sentinel -10000 means no bone height yet. The first reading is taken as is, and
 			// later ones are eased.
 			if (mBoneOffY == s_invalidBoneOffY)
@@ -1602,7 +1602,7 @@ public class CECGameCamCtrl
 		}
 		if (mBoneOffY != s_invalidBoneOffY)
 		{
-			Vector3 position = gameObject.transform.position;
+			Vector3 position = boneModel.transform.position;
 			position.y += mBoneOffY - mLookBoneOffsetY;
 			position += mLookBoneOffsetX * m_vRealRight;
 			if (bLookingOrRef)
@@ -1647,18 +1647,18 @@ public class CECGameCamCtrl
 		}
 		// The gap shrinks geometrically, so the destination is approached but only reached through
 		// the snap branch.
-		float num = fDestVal - fCurVal;
-		float num2 = Mathf.Abs(num);
-		float num3 = fMinSpeedThresh * fDeltaTime;
-		if (num2 > num3)
+		float fDiff = fDestVal - fCurVal;
+		float fAbsDiff = Mathf.Abs(fDiff);
+		float fMinStep = fMinSpeedThresh * fDeltaTime;
+		if (fAbsDiff > fMinStep)
 		{
-			float num4 = fRatio * fDeltaTime;
-			if (num4 >= 1f)
+			float fStepRatio = fRatio * fDeltaTime;
+			if (fStepRatio >= 1f)
 			{
 				fCurVal = fDestVal;
 				return true;
 			}
-			fCurVal += num * num4;
+			fCurVal += fDiff * fStepRatio;
 			return false;
 		}
 		return false;

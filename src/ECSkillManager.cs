@@ -50,11 +50,11 @@ public class ECSkillManager
 		{
 			return null;
 		}
-		ECSkill eCSkill;
+		ECSkill skill;
         
-		if (SkillMap.TryGetValue(iSkillID, out eCSkill))
+		if (SkillMap.TryGetValue(iSkillID, out skill))
 		{
-			return eCSkill;
+			return skill;
 		}
 		
 		return null;
@@ -66,15 +66,15 @@ public class ECSkillManager
 		{
 			return null;
 		}
-		ECPerform eCPerform;
-		if (!PerformMap.TryGetValue(iPerfromID, out eCPerform))
+		ECPerform perform;
+		if (!PerformMap.TryGetValue(iPerfromID, out perform))
 		{
 			// Unlike GetSkill, a miss here is logged with the current Lua call stack so the
 			// requesting script can be traced.
 			Debug.LogWarning(string.Format("Failed to get perform, ID: {0}\n{1}", iPerfromID, LuaStatic.GetTraceBack(wLua.L.L, "Lua traceback:")));
 			return null;
 		}
-		return eCPerform;
+		return perform;
 	}
 
 	public bool HasSkillGfx(int iGfxID)
@@ -89,12 +89,12 @@ public class ECSkillManager
 		{
 			return null;
 		}
-		ECSkillGfx eCSkillGfx;
-		if (!SkillGfxMap.TryGetValue(iGfxID, out eCSkillGfx))
+		ECSkillGfx skillGfx;
+		if (!SkillGfxMap.TryGetValue(iGfxID, out skillGfx))
 		{
 			return null;
 		}
-		return eCSkillGfx;
+		return skillGfx;
 	}
 
 	public ECSubObjSkill GetSubObjectSkill(int id)
@@ -103,13 +103,13 @@ public class ECSkillManager
 		{
 			return null;
 		}
-		ECSubObjSkill eCSubObjSkill;
-		if (!SubObjectSkillMap.TryGetValue(id, out eCSubObjSkill))
+		ECSubObjSkill subObjSkill;
+		if (!SubObjectSkillMap.TryGetValue(id, out subObjSkill))
 		{
 			Debug.LogWarning("Failed to get subobject skill, ID: " + id);
 			return null;
 		}
-		return eCSubObjSkill;
+		return subObjSkill;
 	}
 
 	public ECPerform GetSubObjectPerform(int iPerfromID)
@@ -118,13 +118,13 @@ public class ECSkillManager
 		{
 			return null;
 		}
-		ECPerform eCPerform;
-		if (!SubObjectPerformMap.TryGetValue(iPerfromID, out eCPerform))
+		ECPerform perform;
+		if (!SubObjectPerformMap.TryGetValue(iPerfromID, out perform))
 		{
 			Debug.LogWarning(string.Format("Failed to get subobject perform, ID: {0}\n{1}", iPerfromID, LuaStatic.GetTraceBack(wLua.L.L, "Lua traceback:")));
 			return null;
 		}
-		return eCPerform;
+		return perform;
 	}
 
     /// <summary>
@@ -144,54 +144,54 @@ public class ECSkillManager
         {
             SecurityParser securityParser = new SecurityParser();
             securityParser.LoadXml(AFileWrapper.af_ReadAllText(path));
-            SecurityElement securityElement = securityParser.ToXml();
-            foreach (SecurityElement securityElement2 in securityElement.Children)
+            SecurityElement rootElement = securityParser.ToXml();
+            foreach (SecurityElement skillElement in rootElement.Children)
             {
-                if (securityElement2 == null)
+                if (skillElement == null)
                 {
                     continue;
                 }
                 // A missing attribute reads as null, and Convert turns null into 0. A non-numeric
                 // value throws FormatException.
-                int skillId = Convert.ToInt32(securityElement2.Attribute("ID"));
+                int skillId = Convert.ToInt32(skillElement.Attribute("ID"));
                 if (SkillMap.ContainsKey(skillId))
                 {
                     Debug.LogWarning("Failed to add skill, ID: " + skillId);
                     return false;
                 }
                 ECSkill skill = new ECSkill();
-                skill.Type = (e_Skill_Type)Convert.ToInt32(securityElement2.Attribute("Type"));
+                skill.Type = (e_Skill_Type)Convert.ToInt32(skillElement.Attribute("Type"));
                 skill.ID = skillId;
-                skill.Name = securityElement2.Attribute("Name");
-                skill.Rank = Convert.ToInt32(securityElement2.Attribute("Rank"));
-                skill.CtrlRank = Convert.ToInt32(securityElement2.Attribute("CtrlRank"));
+                skill.Name = skillElement.Attribute("Name");
+                skill.Rank = Convert.ToInt32(skillElement.Attribute("Rank"));
+                skill.CtrlRank = Convert.ToInt32(skillElement.Attribute("CtrlRank"));
                 attrib = "Move";
 				// An empty value leaves the default, because Convert.ToInt32("") would throw. An
 				// absent attribute reads as 0, so false.
-				if (securityElement2.Attribute(attrib) != string.Empty)
+				if (skillElement.Attribute(attrib) != string.Empty)
 				{
-	                skill.CanPushMove = Convert.ToInt32(securityElement2.Attribute(attrib)) != 0;
+	                skill.CanPushMove = Convert.ToInt32(skillElement.Attribute(attrib)) != 0;
 				}
 				attrib = "CastInCtrl";
-				if (securityElement2.Attribute(attrib) != string.Empty)
+				if (skillElement.Attribute(attrib) != string.Empty)
 				{
-					skill.CastInCtrl = Convert.ToInt32(securityElement2.Attribute(attrib)) != 0;
+					skill.CastInCtrl = Convert.ToInt32(skillElement.Attribute(attrib)) != 0;
                 }
 
-                skill.MinDistance = Convert.ToSingle(securityElement2.Attribute("MinDistance"));
-                skill.MaxDistance = Convert.ToSingle(securityElement2.Attribute("MaxDistance"));
+                skill.MinDistance = Convert.ToSingle(skillElement.Attribute("MinDistance"));
+                skill.MaxDistance = Convert.ToSingle(skillElement.Attribute("MaxDistance"));
                 // The skill goes into the map before its children are parsed. The same object is
                 // then filled in place.
                 SkillMap[skill.ID] = skill;
-                foreach (SecurityElement securityElement3 in securityElement2.Children)
+                foreach (SecurityElement childElement in skillElement.Children)
                 {
-                    if (securityElement3 == null)
+                    if (childElement == null)
                     {
                         continue;
                     }
-                    if (securityElement3.Tag == "Perform")
+                    if (childElement.Tag == "Perform")
                     {
-                        int performId = Convert.ToInt32(securityElement3.Attribute("ID"));
+                        int performId = Convert.ToInt32(childElement.Attribute("ID"));
                         ECPerform performEntry;
                         // Perform IDs may be shared between skills. The first definition wins, and
                         // later Perform elements with that ID only reference it; their other
@@ -199,73 +199,73 @@ public class ECSkillManager
                         if (!PerformMap.TryGetValue(performId, out performEntry))
                         {
                             performEntry = new ECPerform();
-                            performEntry.Type = (e_Perform_Type)Convert.ToInt32(securityElement3.Attribute("Type"));
-                            performEntry.Type2 = (e_Perform_Type2)Convert.ToInt32(securityElement3.Attribute("PerformType"));
+                            performEntry.Type = (e_Perform_Type)Convert.ToInt32(childElement.Attribute("Type"));
+                            performEntry.Type2 = (e_Perform_Type2)Convert.ToInt32(childElement.Attribute("PerformType"));
                             performEntry.ID = performId;
-                            performEntry.TTL = Convert.ToSingle(securityElement3.Attribute("Time"));
-                            performEntry.AnmName = securityElement3.Attribute("AnmName");
-							performEntry.AnmDamage = securityElement3.Attribute("AnmDamage");
+                            performEntry.TTL = Convert.ToSingle(childElement.Attribute("Time"));
+                            performEntry.AnmName = childElement.Attribute("AnmName");
+							performEntry.AnmDamage = childElement.Attribute("AnmDamage");
 							// Absent animation names become empty strings, so readers need no null
 							// check.
 							if (null == performEntry.AnmDamage)
 							{
 								performEntry.AnmDamage = string.Empty;
 							}
-							performEntry.AnmVehicle = securityElement3.Attribute("VehiAnim");
+							performEntry.AnmVehicle = childElement.Attribute("VehiAnim");
 							if (null == performEntry.AnmVehicle)
 							{
 								performEntry.AnmVehicle = string.Empty;
 							}
-							performEntry.AnmPet = securityElement3.Attribute("AnmPet");
+							performEntry.AnmPet = childElement.Attribute("AnmPet");
 							if (null == performEntry.AnmPet)
 							{
 								performEntry.AnmPet = string.Empty;
 							}
 							// Optional values keep the field default when absent.
-							attrib = securityElement3.Attribute("FrozenDur");
+							attrib = childElement.Attribute("FrozenDur");
 							if (attrib != null)
 							{
 								performEntry.FrozenDur = Convert.ToSingle(attrib);
 							} 
-							attrib = securityElement3.Attribute("FrozenSpeed");
+							attrib = childElement.Attribute("FrozenSpeed");
 							if (attrib != null)
 							{
 								performEntry.FrozenSpeed = Convert.ToSingle(attrib);
 							}    
 
-							attrib = securityElement3.Attribute("RagdollMagMin");
+							attrib = childElement.Attribute("RagdollMagMin");
 							if (attrib != null)
 							{
 								performEntry.RagdollMagMin = Convert.ToSingle(attrib);
 							}
-							attrib = securityElement3.Attribute("RagdollMagMax");
+							attrib = childElement.Attribute("RagdollMagMax");
 							if (attrib != null)
 							{
 								performEntry.RagdollMagMax = Convert.ToSingle(attrib);
 							}
-							attrib = securityElement3.Attribute("HideWeapon");
+							attrib = childElement.Attribute("HideWeapon");
 							// Absent, empty and "0" all mean false.
 							performEntry.bHideWeapon = attrib != null && attrib.Length > 0 && Convert.ToInt32(attrib) != 0;
-							performEntry.CtrlType = (e_Ctrl_Type)Convert.ToInt32(securityElement3.Attribute("CtrlType1"));
-                            performEntry.CtrlArg = (e_Ctrl_Arg)Convert.ToInt32(securityElement3.Attribute("CtrlType2"));
-                            performEntry.Grab = Convert.ToInt32(securityElement3.Attribute("IsGrab")) != 0;
-                            performEntry.Weak = Convert.ToInt32(securityElement3.Attribute("IsWeak")) != 0;
-                            performEntry.AttackType = (EXP_ATTACK_TYPE)Convert.ToInt32(securityElement3.Attribute("AttackType"));
-                            performEntry.Att = Convert.ToInt32(securityElement3.Attribute("Att"));
-							performEntry.HitGfxID = Convert.ToInt32(securityElement3.Attribute("HitGfx"));
-							performEntry.HitSfxID = Convert.ToInt32(securityElement3.Attribute("HitSfx"));
-                            performEntry.ShoutOdds = Convert.ToSingle(securityElement3.Attribute("ShoutOdds"));
+							performEntry.CtrlType = (e_Ctrl_Type)Convert.ToInt32(childElement.Attribute("CtrlType1"));
+                            performEntry.CtrlArg = (e_Ctrl_Arg)Convert.ToInt32(childElement.Attribute("CtrlType2"));
+                            performEntry.Grab = Convert.ToInt32(childElement.Attribute("IsGrab")) != 0;
+                            performEntry.Weak = Convert.ToInt32(childElement.Attribute("IsWeak")) != 0;
+                            performEntry.AttackType = (EXP_ATTACK_TYPE)Convert.ToInt32(childElement.Attribute("AttackType"));
+                            performEntry.Att = Convert.ToInt32(childElement.Attribute("Att"));
+							performEntry.HitGfxID = Convert.ToInt32(childElement.Attribute("HitGfx"));
+							performEntry.HitSfxID = Convert.ToInt32(childElement.Attribute("HitSfx"));
+                            performEntry.ShoutOdds = Convert.ToSingle(childElement.Attribute("ShoutOdds"));
                             // Attributes SkillGfxID1..SkillGfxID4 fill slots 0..3, so SkillGfxIDs
                             // must hold at least four entries. Absent ones read as 0.
                             for (int i = 0; i < 4; i++)
                             {
-                                string text8 = string.Format("SkillGfxID{0}", i + 1);
-                                performEntry.SkillGfxIDs[i] = Convert.ToInt32(securityElement3.Attribute(text8));
+                                string gfxAttrName = string.Format("SkillGfxID{0}", i + 1);
+                                performEntry.SkillGfxIDs[i] = Convert.ToInt32(childElement.Attribute(gfxAttrName));
                             }
                             for (int i = 0; i < 4; i++)
                             {
-                                string text9 = string.Format("SkillSfxID{0}", i + 1);
-                                performEntry.SkillSfxIDs[i] = Convert.ToInt32(securityElement3.Attribute(text9));
+                                string sfxAttrName = string.Format("SkillSfxID{0}", i + 1);
+                                performEntry.SkillSfxIDs[i] = Convert.ToInt32(childElement.Attribute(sfxAttrName));
                             }
                             PerformMap[performId] = performEntry;
                         }
@@ -273,41 +273,41 @@ public class ECSkillManager
                         // several skills' lists. PerformCount always equals the list length.
                         skill.PerformList.Add(performEntry);
                         skill.PerformCount = skill.PerformList.Count;
-                        string text10 = securityElement3.Attribute("Force");
+                        string forceParam = childElement.Attribute("Force");
                         // Force must be present on every Perform element. Only values longer than
                         // one character are kept, so a lone "0" is dropped.
-                        if (text10.Length > 1)
+                        if (forceParam.Length > 1)
                         {
-                            skill.ForceParams.Add(text10);
+                            skill.ForceParams.Add(forceParam);
                         }
                         // Skill duration is the sum of its performs, e.g. performs of 0.5 and 1.2
                         // give 1.7.
                         skill.TTL += performEntry.TTL;
                     }
-                    else if (securityElement3.Tag == "ChangeSelfPosInfo")
+                    else if (childElement.Tag == "ChangeSelfPosInfo")
                     {
                         // If several ChangeSelfPosInfo elements appear, the last one's values
                         // stand.
                         skill.ChangeSelfPos = true;
-                        skill.ChangeSelfPosPerformIdx = Convert.ToInt32(securityElement3.Attribute("PerformIdx"));
-                        skill.ChangeSelfPosType = (e_ChangeSelfPos_Type)Convert.ToInt32(securityElement3.Attribute("Type"));
-                        skill.DistToDestRatio = Convert.ToSingle(securityElement3.Attribute("DistToDestRatio"));
-                        skill.MinDisplace = Convert.ToSingle(securityElement3.Attribute("MinDisplace"));
-                        skill.MaxDisplace = Convert.ToSingle(securityElement3.Attribute("MaxDisplace"));
+                        skill.ChangeSelfPosPerformIdx = Convert.ToInt32(childElement.Attribute("PerformIdx"));
+                        skill.ChangeSelfPosType = (e_ChangeSelfPos_Type)Convert.ToInt32(childElement.Attribute("Type"));
+                        skill.DistToDestRatio = Convert.ToSingle(childElement.Attribute("DistToDestRatio"));
+                        skill.MinDisplace = Convert.ToSingle(childElement.Attribute("MinDisplace"));
+                        skill.MaxDisplace = Convert.ToSingle(childElement.Attribute("MaxDisplace"));
                         // Only the exact value 1 counts as true.
-                        skill.Passable = (Convert.ToInt32(securityElement3.Attribute("Pass")) == 1);
-                        skill.ServerMove = (Convert.ToInt32(securityElement3.Attribute("ServerMove")) == 1);
-                        skill.MultiMove = (Convert.ToInt32(securityElement3.Attribute("MultiMove")) == 1);
+                        skill.Passable = (Convert.ToInt32(childElement.Attribute("Pass")) == 1);
+                        skill.ServerMove = (Convert.ToInt32(childElement.Attribute("ServerMove")) == 1);
+                        skill.MultiMove = (Convert.ToInt32(childElement.Attribute("MultiMove")) == 1);
                     }
-                    else if(securityElement3.Tag == "MoveJumpInfo")
+                    else if(childElement.Tag == "MoveJumpInfo")
                     {
                         ECSkillMoveJumpInfo info = new ECSkillMoveJumpInfo();
-                        info.Type = (e_SkillMoveJumpInfo_Type)Convert.ToInt32(securityElement3.Attribute("Type"));
-                        info.PerformIdx = Convert.ToInt32(securityElement3.Attribute("PerformIdx"));
-                        info.BeginTime = Convert.ToSingle(securityElement3.Attribute("BeginTime"));
-                        info.EndTime = Convert.ToSingle(securityElement3.Attribute("EndTime"));
-                        info.UpTimeRatio = Convert.ToSingle(securityElement3.Attribute("UpTimeRatio"));
-                        info.UpDisplace = Convert.ToSingle(securityElement3.Attribute("UpAcceleration"));
+                        info.Type = (e_SkillMoveJumpInfo_Type)Convert.ToInt32(childElement.Attribute("Type"));
+                        info.PerformIdx = Convert.ToInt32(childElement.Attribute("PerformIdx"));
+                        info.BeginTime = Convert.ToSingle(childElement.Attribute("BeginTime"));
+                        info.EndTime = Convert.ToSingle(childElement.Attribute("EndTime"));
+                        info.UpTimeRatio = Convert.ToSingle(childElement.Attribute("UpTimeRatio"));
+                        info.UpDisplace = Convert.ToSingle(childElement.Attribute("UpAcceleration"));
                         skill.SkillMoveJumpInfoList.Add(info);
                     }
                 }
@@ -326,38 +326,38 @@ public class ECSkillManager
         string path = "Configs/SkillGfxData.xml";
         SecurityParser securityParser = new SecurityParser();
         securityParser.LoadXml(AFileWrapper.af_ReadAllText(path));
-        SecurityElement securityElement = securityParser.ToXml();
-        foreach (SecurityElement securityElement2 in securityElement.Children)
+        SecurityElement rootElement = securityParser.ToXml();
+        foreach (SecurityElement gfxElement in rootElement.Children)
         {
-            if (securityElement2 == null)
+            if (gfxElement == null)
             {
                 continue;
             }
-            int skillGfxId = Convert.ToInt32(securityElement2.Attribute("ID"));
+            int skillGfxId = Convert.ToInt32(gfxElement.Attribute("ID"));
             if (SkillGfxMap.ContainsKey(skillGfxId))
             {
                 Debug.LogWarning(string.Format("Failed to add existed skill gfx", new object[0]));
                 return false;
             }
             ECSkillGfx skillGfx = new ECSkillGfx();
-            skillGfx.ID = Convert.ToInt32(securityElement2.Attribute("ID"));
-            skillGfx.FilePath = securityElement2.Attribute("FilePath");
-            skillGfx.BornTime = Convert.ToSingle(securityElement2.Attribute("Time"));
-            skillGfx.RefBone = securityElement2.Attribute("RefBone");
-            skillGfx.Pos.x = Convert.ToSingle(securityElement2.Attribute("Pos_x"));
-            skillGfx.Pos.y = Convert.ToSingle(securityElement2.Attribute("Pos_y"));
-            skillGfx.Pos.z = Convert.ToSingle(securityElement2.Attribute("Pos_z"));
-            skillGfx.Rot.x = Convert.ToSingle(securityElement2.Attribute("Rot_x"));
-            skillGfx.Rot.y = Convert.ToSingle(securityElement2.Attribute("Rot_y"));
-            skillGfx.Rot.z = Convert.ToSingle(securityElement2.Attribute("Rot_z"));
+            skillGfx.ID = Convert.ToInt32(gfxElement.Attribute("ID"));
+            skillGfx.FilePath = gfxElement.Attribute("FilePath");
+            skillGfx.BornTime = Convert.ToSingle(gfxElement.Attribute("Time"));
+            skillGfx.RefBone = gfxElement.Attribute("RefBone");
+            skillGfx.Pos.x = Convert.ToSingle(gfxElement.Attribute("Pos_x"));
+            skillGfx.Pos.y = Convert.ToSingle(gfxElement.Attribute("Pos_y"));
+            skillGfx.Pos.z = Convert.ToSingle(gfxElement.Attribute("Pos_z"));
+            skillGfx.Rot.x = Convert.ToSingle(gfxElement.Attribute("Rot_x"));
+            skillGfx.Rot.y = Convert.ToSingle(gfxElement.Attribute("Rot_y"));
+            skillGfx.Rot.z = Convert.ToSingle(gfxElement.Attribute("Rot_z"));
             // Convert.ToBoolean accepts only "True"/"False" (any case). An absent attribute gives
             // false, and "1" or "0" throws FormatException.
-            skillGfx.AsChild = Convert.ToBoolean(securityElement2.Attribute("AsChild"));
-            skillGfx.SkillTargetPos = Convert.ToBoolean(securityElement2.Attribute("SkillTargetPos"));
-            skillGfx.AnmScope = Convert.ToBoolean(securityElement2.Attribute("AnmScope"));
-            skillGfx.AutoPosRot = (e_SkillGfxAutoPosRot)Convert.ToInt32(securityElement2.Attribute("AutoPosRot"));
-            skillGfx.IsScale = Convert.ToBoolean(securityElement2.Attribute("IsScale"));
-            skillGfx.ToTargetRotation = Convert.ToBoolean(securityElement2.Attribute("ToTargetRotation"));
+            skillGfx.AsChild = Convert.ToBoolean(gfxElement.Attribute("AsChild"));
+            skillGfx.SkillTargetPos = Convert.ToBoolean(gfxElement.Attribute("SkillTargetPos"));
+            skillGfx.AnmScope = Convert.ToBoolean(gfxElement.Attribute("AnmScope"));
+            skillGfx.AutoPosRot = (e_SkillGfxAutoPosRot)Convert.ToInt32(gfxElement.Attribute("AutoPosRot"));
+            skillGfx.IsScale = Convert.ToBoolean(gfxElement.Attribute("IsScale"));
+            skillGfx.ToTargetRotation = Convert.ToBoolean(gfxElement.Attribute("ToTargetRotation"));
             SkillGfxMap[skillGfx.ID] = skillGfx;
         }
         return true;
@@ -375,14 +375,14 @@ public class ECSkillManager
         string path = "Configs/SubObjectSkillData_1.xml";
         SecurityParser securityParser = new SecurityParser();
         securityParser.LoadXml(AFileWrapper.af_ReadAllText(path));
-        SecurityElement securityElement = securityParser.ToXml();
-        foreach (SecurityElement securityElement2 in securityElement.Children)
+        SecurityElement rootElement = securityParser.ToXml();
+        foreach (SecurityElement skillElement in rootElement.Children)
         {
-            if (securityElement2 == null)
+            if (skillElement == null)
             {
                 continue;
             }
-            int subObjSkillId = Convert.ToInt32(securityElement2.Attribute("ID"));
+            int subObjSkillId = Convert.ToInt32(skillElement.Attribute("ID"));
             if (SubObjectSkillMap.ContainsKey(subObjSkillId))
             {
                 Debug.LogWarning("Failed to add subobject skill, ID: " + subObjSkillId);
@@ -390,21 +390,21 @@ public class ECSkillManager
             }
             ECSubObjSkill subObjSkill = new ECSubObjSkill();
             subObjSkill.ID = subObjSkillId;
-            foreach (SecurityElement securityElement3 in securityElement2.Children)
+            foreach (SecurityElement childElement in skillElement.Children)
             {
-                if (securityElement3 == null)
+                if (childElement == null)
                 {
                     continue;
                 }
-                if (securityElement3.Tag == "Perform")
+                if (childElement.Tag == "Perform")
                 {
                     ECPerform performEntry = new ECPerform();
-                    performEntry.Type = (e_Perform_Type)Convert.ToInt32(securityElement3.Attribute("Type"));
-                    performEntry.ID = Convert.ToInt32(securityElement3.Attribute("ID"));
+                    performEntry.Type = (e_Perform_Type)Convert.ToInt32(childElement.Attribute("Type"));
+                    performEntry.ID = Convert.ToInt32(childElement.Attribute("ID"));
 					// Sub-object performs carry a single gfx ID, stored in slot 0.
-					performEntry.SkillGfxIDs[0] = Convert.ToInt32(securityElement3.Attribute("GfxID"));
-					performEntry.HitGfxID = Convert.ToInt32(securityElement3.Attribute("HitGfx"));
-					performEntry.HitSfxID = Convert.ToInt32(securityElement3.Attribute("HitSfx"));
+					performEntry.SkillGfxIDs[0] = Convert.ToInt32(childElement.Attribute("GfxID"));
+					performEntry.HitGfxID = Convert.ToInt32(childElement.Attribute("HitGfx"));
+					performEntry.HitSfxID = Convert.ToInt32(childElement.Attribute("HitSfx"));
                     subObjSkill.PerformList.Add(performEntry);
                     SubObjectPerformMap[performEntry.ID] = performEntry;
                 }

@@ -23,8 +23,8 @@ namespace LuaInterface
 		[MonoPInvokeCallback(typeof(LuaCSFunction))]
 		public static int get_material(IntPtr L)
 		{
-			Font @object = Funcs.GetObj(L, 1) as Font;
-			if (@object == null)
+			Font obj = Funcs.GetObj(L, 1) as Font;
+			if (obj == null)
 			{
 				// lua_error does not return to this method under normal Lua error handling, so the
 				// following return is only reached if it does.
@@ -32,7 +32,7 @@ namespace LuaInterface
 				LuaDLL.lua_error(L);
 				return 1;
 			}
-			if (@object.material == null)
+			if (obj.material == null)
 			{
 				// A missing material reaches Lua as a nil-like value with an empty type name
 				// instead of a Material wrapper.
@@ -40,7 +40,7 @@ namespace LuaInterface
 			}
 			else
 			{
-				LuaStatic.addGameObject2Lua(L, @object.material, "Material");
+				LuaStatic.addGameObject2Lua(L, obj.material, "Material");
 			}
 			return 1;
 		}
@@ -48,8 +48,8 @@ namespace LuaInterface
 		[MonoPInvokeCallback(typeof(LuaCSFunction))]
 		public static int set_material(IntPtr L)
 		{
-			Font @object = Funcs.GetObj(L, 1) as Font;
-			if (@object == null)
+			Font obj = Funcs.GetObj(L, 1) as Font;
+			if (obj == null)
 			{
 				LuaStatic.traceback(L, "nullobj call");
 				LuaDLL.lua_error(L);
@@ -59,11 +59,11 @@ namespace LuaInterface
 			// Material and throws if it is something else.
 			if (!LuaDLL.lua_isnoneornil(L, 2))
 			{
-				@object.material = (Material)Funcs.GetObj(L, 2);
+				obj.material = (Material)Funcs.GetObj(L, 2);
 			}
 			else
 			{
-				@object.material = null;
+				obj.material = null;
 			}
 			return 0;
 		}
@@ -71,8 +71,8 @@ namespace LuaInterface
 		[MonoPInvokeCallback(typeof(LuaCSFunction))]
 		public static int get_fontNames(IntPtr L)
 		{
-			Font @object = Funcs.GetObj(L, 1) as Font;
-			if (@object == null)
+			Font obj = Funcs.GetObj(L, 1) as Font;
+			if (obj == null)
 			{
 				LuaStatic.traceback(L, "nullobj call");
 				LuaDLL.lua_error(L);
@@ -82,7 +82,7 @@ namespace LuaInterface
 			// Builds a 1-based array: each name is pushed, then its index, then lua_insert swaps
 			// them so settable sees table, key, value. For two names the result is {[1]=a, [2]=b}.
 			LuaDLL.lua_newtable(L);
-			foreach (string text in @object.fontNames)
+			foreach (string text in obj.fontNames)
 			{
 				LuaDLL.lua_pushstring(L, text);
 				num++;
@@ -96,8 +96,8 @@ namespace LuaInterface
 		[MonoPInvokeCallback(typeof(LuaCSFunction))]
 		public static int set_fontNames(IntPtr L)
 		{
-			Font @object = Funcs.GetObj(L, 1) as Font;
-			if (@object == null)
+			Font obj = Funcs.GetObj(L, 1) as Font;
+			if (obj == null)
 			{
 				LuaStatic.traceback(L, "nullobj call");
 				LuaDLL.lua_error(L);
@@ -118,15 +118,15 @@ namespace LuaInterface
 				LuaDLL.lua_pop(L, 1);
 				list.Add(item);
 			}
-			@object.fontNames = list.ToArray();
+			obj.fontNames = list.ToArray();
 			return 0;
 		}
 
 		[MonoPInvokeCallback(typeof(LuaCSFunction))]
 		public static int get_characterInfo(IntPtr L)
 		{
-			Font @object = Funcs.GetObj(L, 1) as Font;
-			if (@object == null)
+			Font obj = Funcs.GetObj(L, 1) as Font;
+			if (obj == null)
 			{
 				LuaStatic.traceback(L, "nullobj call");
 				LuaDLL.lua_error(L);
@@ -134,7 +134,7 @@ namespace LuaInterface
 			}
 			int num = 0;
 			LuaDLL.lua_newtable(L);
-			foreach (CharacterInfo characterInfo in @object.characterInfo)
+			foreach (CharacterInfo characterInfo in obj.characterInfo)
 			{
 				// Each CharacterInfo is a struct, so each boxed copy is wrapped; changes made from
 				// Lua do not reach the font until set_characterInfo writes the array back.
@@ -150,8 +150,8 @@ namespace LuaInterface
 		[MonoPInvokeCallback(typeof(LuaCSFunction))]
 		public static int set_characterInfo(IntPtr L)
 		{
-			Font @object = Funcs.GetObj(L, 1) as Font;
-			if (@object == null)
+			Font obj = Funcs.GetObj(L, 1) as Font;
+			if (obj == null)
 			{
 				LuaStatic.traceback(L, "nullobj call");
 				LuaDLL.lua_error(L);
@@ -177,43 +177,43 @@ namespace LuaInterface
 				LuaDLL.lua_pop(L, 1);
 				list.Add(characterInfo);
 			}
-			@object.characterInfo = list.ToArray();
+			obj.characterInfo = list.ToArray();
 			return 0;
 		}
 
 		[MonoPInvokeCallback(typeof(LuaCSFunction))]
 		public static int get_dynamic(IntPtr L)
 		{
-			Font @object = Funcs.GetObj(L, 1) as Font;
-			if (@object == null)
+			Font obj = Funcs.GetObj(L, 1) as Font;
+			if (obj == null)
 			{
 				LuaStatic.traceback(L, "nullobj call");
 				LuaDLL.lua_error(L);
 				return 1;
 			}
-			LuaDLL.lua_pushboolean(L, @object.dynamic);
+			LuaDLL.lua_pushboolean(L, obj.dynamic);
 			return 1;
 		}
 
 		[MonoPInvokeCallback(typeof(LuaCSFunction))]
 		public static int get_fontSize(IntPtr L)
 		{
-			Font @object = Funcs.GetObj(L, 1) as Font;
-			if (@object == null)
+			Font obj = Funcs.GetObj(L, 1) as Font;
+			if (obj == null)
 			{
 				LuaStatic.traceback(L, "nullobj call");
 				LuaDLL.lua_error(L);
 				return 1;
 			}
-			LuaDLL.lua_pushinteger(L, @object.fontSize);
+			LuaDLL.lua_pushinteger(L, obj.fontSize);
 			return 1;
 		}
 
 		[MonoPInvokeCallback(typeof(LuaCSFunction))]
 		public static int __towatch(IntPtr L)
 		{
-			Font @object = Funcs.GetObj(L, 1) as Font;
-			if (@object == null)
+			Font obj = Funcs.GetObj(L, 1) as Font;
+			if (obj == null)
 			{
 				LuaStatic.traceback(L, "nullobj call");
 				LuaDLL.lua_error(L);
@@ -222,7 +222,7 @@ namespace LuaInterface
 			// Fresh per call, so cycle tracking in DumpValue starts empty for each watch request.
 			Dictionary<object, bool> collect_objs = new Dictionary<object, bool>();
 			LuaDLL.lua_newtable(L);
-			LuaDump.DumpValue(L, @object, "Font", 0, collect_objs);
+			LuaDump.DumpValue(L, obj, "Font", 0, collect_objs);
 			return 1;
 		}
 

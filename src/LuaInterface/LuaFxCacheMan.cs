@@ -33,22 +33,22 @@ namespace LuaInterface
 		[MonoPInvokeCallback(typeof(LuaCSFunction))]
 		public static int get_RenderHide(IntPtr L)
 		{
-			FxCacheMan @object = Funcs.GetObj(L, 1) as FxCacheMan;
-			if (@object == null)
+			FxCacheMan obj = Funcs.GetObj(L, 1) as FxCacheMan;
+			if (obj == null)
 			{
 				LuaStatic.traceback(L, "nullobj call");
 				LuaDLL.lua_error(L);
 				return 1;
 			}
-			LuaDLL.lua_pushboolean(L, @object.RenderHide);
+			LuaDLL.lua_pushboolean(L, obj.RenderHide);
 			return 1;
 		}
 
 		[MonoPInvokeCallback(typeof(LuaCSFunction))]
 		public static int set_RenderHide(IntPtr L)
 		{
-			FxCacheMan @object = Funcs.GetObj(L, 1) as FxCacheMan;
-			if (@object == null)
+			FxCacheMan obj = Funcs.GetObj(L, 1) as FxCacheMan;
+			if (obj == null)
 			{
 				LuaStatic.traceback(L, "nullobj call");
 				LuaDLL.lua_error(L);
@@ -56,29 +56,29 @@ namespace LuaInterface
 			}
 			// lua_toboolean treats only nil and false as false, so any other value, zero included,
 			// turns RenderHide on.
-			@object.RenderHide = LuaDLL.lua_toboolean(L, 2);
+			obj.RenderHide = LuaDLL.lua_toboolean(L, 2);
 			return 0;
 		}
 
 		[MonoPInvokeCallback(typeof(LuaCSFunction))]
 		public static int get_maxFxCount(IntPtr L)
 		{
-			FxCacheMan @object = Funcs.GetObj(L, 1) as FxCacheMan;
-			if (@object == null)
+			FxCacheMan obj = Funcs.GetObj(L, 1) as FxCacheMan;
+			if (obj == null)
 			{
 				LuaStatic.traceback(L, "nullobj call");
 				LuaDLL.lua_error(L);
 				return 1;
 			}
-			LuaDLL.lua_pushinteger(L, @object.maxFxCount);
+			LuaDLL.lua_pushinteger(L, obj.maxFxCount);
 			return 1;
 		}
 
 		[MonoPInvokeCallback(typeof(LuaCSFunction))]
 		public static int set_maxFxCount(IntPtr L)
 		{
-			FxCacheMan @object = Funcs.GetObj(L, 1) as FxCacheMan;
-			if (@object == null)
+			FxCacheMan obj = Funcs.GetObj(L, 1) as FxCacheMan;
+			if (obj == null)
 			{
 				LuaStatic.traceback(L, "nullobj call");
 				LuaDLL.lua_error(L);
@@ -86,35 +86,35 @@ namespace LuaInterface
 			}
 			// lua_tointeger gives 0 for a non-number argument, so a wrong type silently sets the
 			// limit to zero.
-			@object.maxFxCount = LuaDLL.lua_tointeger(L, 2);
+			obj.maxFxCount = LuaDLL.lua_tointeger(L, 2);
 			return 0;
 		}
 
 		[MonoPInvokeCallback(typeof(LuaCSFunction))]
 		public static int get_maxUnusedFxCount(IntPtr L)
 		{
-			FxCacheMan @object = Funcs.GetObj(L, 1) as FxCacheMan;
-			if (@object == null)
+			FxCacheMan obj = Funcs.GetObj(L, 1) as FxCacheMan;
+			if (obj == null)
 			{
 				LuaStatic.traceback(L, "nullobj call");
 				LuaDLL.lua_error(L);
 				return 1;
 			}
-			LuaDLL.lua_pushinteger(L, @object.maxUnusedFxCount);
+			LuaDLL.lua_pushinteger(L, obj.maxUnusedFxCount);
 			return 1;
 		}
 
 		[MonoPInvokeCallback(typeof(LuaCSFunction))]
 		public static int set_maxUnusedFxCount(IntPtr L)
 		{
-			FxCacheMan @object = Funcs.GetObj(L, 1) as FxCacheMan;
-			if (@object == null)
+			FxCacheMan obj = Funcs.GetObj(L, 1) as FxCacheMan;
+			if (obj == null)
 			{
 				LuaStatic.traceback(L, "nullobj call");
 				LuaDLL.lua_error(L);
 				return 1;
 			}
-			@object.maxUnusedFxCount = LuaDLL.lua_tointeger(L, 2);
+			obj.maxUnusedFxCount = LuaDLL.lua_tointeger(L, 2);
 			return 0;
 		}
 
@@ -172,11 +172,11 @@ namespace LuaInterface
 		[MonoPInvokeCallback(typeof(LuaCSFunction))]
 		public static int GetMaxLodCostLevelCount(IntPtr L)
 		{
-			int num = 0;
-			num = LuaDLL.lua_tointeger(L, 1);
-			int num2 = 0;
-			num2 = LuaDLL.lua_tointeger(L, 2);
-			int count = FxCacheMan.GetMaxLodCostLevelCount(num, num2);
+			int lodIndex = 0;
+			lodIndex = LuaDLL.lua_tointeger(L, 1);
+			int costIndex = 0;
+			costIndex = LuaDLL.lua_tointeger(L, 2);
+			int count = FxCacheMan.GetMaxLodCostLevelCount(lodIndex, costIndex);
 			LuaDLL.lua_pushinteger(L, count);
 			return 1;
 		}
@@ -184,24 +184,24 @@ namespace LuaInterface
 		[MonoPInvokeCallback(typeof(LuaCSFunction))]
 		public static int SetMaxLodCostLevelCount(IntPtr L)
 		{
-			int num = 0;
-			num = LuaDLL.lua_tointeger(L, 1);
-			int num2 = 0;
-			num2 = LuaDLL.lua_tointeger(L, 2);
-			int num3 = 0;
-			num3 = LuaDLL.lua_tointeger(L, 3);
-			FxCacheMan.SetMaxLodCostLevelCount(num, num2, num3);
+			int lodIndex = 0;
+			lodIndex = LuaDLL.lua_tointeger(L, 1);
+			int costIndex = 0;
+			costIndex = LuaDLL.lua_tointeger(L, 2);
+			int count = 0;
+			count = LuaDLL.lua_tointeger(L, 3);
+			FxCacheMan.SetMaxLodCostLevelCount(lodIndex, costIndex, count);
 			return 0;
 		}
 
 		[MonoPInvokeCallback(typeof(LuaCSFunction))]
 		public static int GetCurLodCostLevelCount(IntPtr L)
 		{
-			int num = 0;
-			num = LuaDLL.lua_tointeger(L, 1);
-			int num2 = 0;
-			num2 = LuaDLL.lua_tointeger(L, 2);
-			int count = FxCacheMan.GetCurLodCostLevelCount(num, num2);
+			int lodIndex = 0;
+			lodIndex = LuaDLL.lua_tointeger(L, 1);
+			int costIndex = 0;
+			costIndex = LuaDLL.lua_tointeger(L, 2);
+			int count = FxCacheMan.GetCurLodCostLevelCount(lodIndex, costIndex);
 			LuaDLL.lua_pushinteger(L, count);
 			return 1;
 		}
@@ -209,21 +209,21 @@ namespace LuaInterface
 		[MonoPInvokeCallback(typeof(LuaCSFunction))]
 		public static int SetCurLodCostLevelCount(IntPtr L)
 		{
-			int num = 0;
-			num = LuaDLL.lua_tointeger(L, 1);
-			int num2 = 0;
-			num2 = LuaDLL.lua_tointeger(L, 2);
-			int num3 = 0;
-			num3 = LuaDLL.lua_tointeger(L, 3);
-			FxCacheMan.SetCurLodCostLevelCount(num, num2, num3);
+			int lodIndex = 0;
+			lodIndex = LuaDLL.lua_tointeger(L, 1);
+			int costIndex = 0;
+			costIndex = LuaDLL.lua_tointeger(L, 2);
+			int count = 0;
+			count = LuaDLL.lua_tointeger(L, 3);
+			FxCacheMan.SetCurLodCostLevelCount(lodIndex, costIndex, count);
 			return 0;
 		}
 
 		[MonoPInvokeCallback(typeof(LuaCSFunction))]
 		public static int RequestFx(IntPtr L)
 		{
-			FxCacheMan @object = Funcs.GetObj(L, 1) as FxCacheMan;
-			if (@object == null)
+			FxCacheMan obj = Funcs.GetObj(L, 1) as FxCacheMan;
+			if (obj == null)
 			{
 				LuaStatic.traceback(L, "nullobj call");
 				LuaDLL.lua_error(L);
@@ -233,13 +233,13 @@ namespace LuaInterface
 			fxPath = LuaDLL.lua_tostring(L, 2);
 			int layer = 0;
 			layer = LuaDLL.lua_tointeger(L, 3);
-			FxOne fxOne = @object.RequestFx(fxPath, layer);
+			FxOne fxOne = obj.RequestFx(fxPath, layer);
 			// The wrapper's type name defaults to the runtime class of the returned FxOne; a
 			// string in slot 4 replaces it so Lua can use a more specific metatable.
-			string text = ((!(fxOne != null)) ? string.Empty : fxOne.GetType().Name);
+			string typeName = ((!(fxOne != null)) ? string.Empty : fxOne.GetType().Name);
 			if (LuaDLL.lua_isstring(L, 4))
 			{
-				text = LuaDLL.lua_tostring(L, 4);
+				typeName = LuaDLL.lua_tostring(L, 4);
 			}
 			// A failed request reaches Lua as a nil-like value, never as an error.
 			if (fxOne == null)
@@ -248,7 +248,7 @@ namespace LuaInterface
 			}
 			else
 			{
-				LuaStatic.addGameObject2Lua(L, fxOne, text);
+				LuaStatic.addGameObject2Lua(L, fxOne, typeName);
 			}
 			return 1;
 		}
@@ -256,8 +256,8 @@ namespace LuaInterface
 		[MonoPInvokeCallback(typeof(LuaCSFunction))]
 		public static int GiveBack(IntPtr L)
 		{
-			FxCacheMan @object = Funcs.GetObj(L, 1) as FxCacheMan;
-			if (@object == null)
+			FxCacheMan obj = Funcs.GetObj(L, 1) as FxCacheMan;
+			if (obj == null)
 			{
 				LuaStatic.traceback(L, "nullobj call");
 				LuaDLL.lua_error(L);
@@ -274,15 +274,15 @@ namespace LuaInterface
 			{
 				onefx = null;
 			}
-			@object.GiveBack(onefx);
+			obj.GiveBack(onefx);
 			return 0;
 		}
 
 		[MonoPInvokeCallback(typeof(LuaCSFunction))]
 		public static int RemoveFx(IntPtr L)
 		{
-			FxCacheMan @object = Funcs.GetObj(L, 1) as FxCacheMan;
-			if (@object == null)
+			FxCacheMan obj = Funcs.GetObj(L, 1) as FxCacheMan;
+			if (obj == null)
 			{
 				LuaStatic.traceback(L, "nullobj call");
 				LuaDLL.lua_error(L);
@@ -298,15 +298,15 @@ namespace LuaInterface
 			{
 				fx = null;
 			}
-			@object.RemoveFx(fx);
+			obj.RemoveFx(fx);
 			return 0;
 		}
 
 		[MonoPInvokeCallback(typeof(LuaCSFunction))]
 		public static int __towatch(IntPtr L)
 		{
-			FxCacheMan @object = Funcs.GetObj(L, 1) as FxCacheMan;
-			if (@object == null)
+			FxCacheMan obj = Funcs.GetObj(L, 1) as FxCacheMan;
+			if (obj == null)
 			{
 				LuaStatic.traceback(L, "nullobj call");
 				LuaDLL.lua_error(L);
@@ -314,7 +314,7 @@ namespace LuaInterface
 			}
 			Dictionary<object, bool> collect_objs = new Dictionary<object, bool>();
 			LuaDLL.lua_newtable(L);
-			LuaDump.DumpValue(L, @object, "FxCacheMan", 0, collect_objs);
+			LuaDump.DumpValue(L, obj, "FxCacheMan", 0, collect_objs);
 			return 1;
 		}
 
