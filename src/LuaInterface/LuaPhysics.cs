@@ -25,64 +25,40 @@ namespace LuaInterface
         [MonoPInvokeCallback(typeof(LuaCSFunction))]
         public static int Raycast(IntPtr L)
         {
-            Vector3 origin = default(Vector3);
-            Vector3 vector = default(Vector3);
-            Vector3 origin2 = vector;
-            origin = LuaStatic.ReadVector3FromLua(L, 1);
-            origin2 = origin;
-            Vector3 direction = default(Vector3);
-            Vector3 vector2 = default(Vector3);
-            Vector3 direction2 = vector2;
-            direction = LuaStatic.ReadVector3FromLua(L, 2);
-            direction2 = direction;
+            Vector3 origin = LuaStatic.ReadVector3FromLua(L, 1);
+            Vector3 direction = LuaStatic.ReadVector3FromLua(L, 2);
             float maxDistance = 0f;
             // The value from lua_tonumber is narrowed to float, so large Lua numbers lose
             // precision.
             maxDistance = (float)LuaDLL.lua_tonumber(L, 3);
-            bool b = Physics.Raycast(origin2, direction2, maxDistance);
-            LuaDLL.lua_pushboolean(L, b);
+            bool hit = Physics.Raycast(origin, direction, maxDistance);
+            LuaDLL.lua_pushboolean(L, hit);
             return 1;
         }
 
         [MonoPInvokeCallback(typeof(LuaCSFunction))]
         public static int Raycast_2(IntPtr L)
         {
-            Vector3 origin = default(Vector3);
-            Vector3 vector = default(Vector3);
-            Vector3 origin2 = vector;
-            origin = LuaStatic.ReadVector3FromLua(L, 1);
-            origin2 = origin;
-            Vector3 direction = default(Vector3);
-            Vector3 vector2 = default(Vector3);
-            Vector3 direction2 = vector2;
-            direction = LuaStatic.ReadVector3FromLua(L, 2);
-            direction2 = direction;
-            bool b = Physics.Raycast(origin2, direction2);
-            LuaDLL.lua_pushboolean(L, b);
+            Vector3 origin = LuaStatic.ReadVector3FromLua(L, 1);
+            Vector3 direction = LuaStatic.ReadVector3FromLua(L, 2);
+            bool hit = Physics.Raycast(origin, direction);
+            LuaDLL.lua_pushboolean(L, hit);
             return 1;
         }
 
         [MonoPInvokeCallback(typeof(LuaCSFunction))]
         public static int Raycast_3(IntPtr L)
         {
-            Vector3 origin = default(Vector3);
-            Vector3 vector = default(Vector3);
-            Vector3 origin2 = vector;
-            origin = LuaStatic.ReadVector3FromLua(L, 1);
-            origin2 = origin;
-            Vector3 direction = default(Vector3);
-            Vector3 vector2 = default(Vector3);
-            Vector3 direction2 = vector2;
-            direction = LuaStatic.ReadVector3FromLua(L, 2);
-            direction2 = direction;
+            Vector3 origin = LuaStatic.ReadVector3FromLua(L, 1);
+            Vector3 direction = LuaStatic.ReadVector3FromLua(L, 2);
             float maxDistance = 0f;
             maxDistance = (float)LuaDLL.lua_tonumber(L, 3);
             int layerMask = 0;
             // A missing layerMask reads as 0, which selects no layers, so the cast finds nothing.
             // Leave the argument out only if the overload without a mask is intended.
             layerMask = LuaDLL.lua_tointeger(L, 4);
-            bool b = Physics.Raycast(origin2, direction2, maxDistance, layerMask);
-            LuaDLL.lua_pushboolean(L, b);
+            bool hit = Physics.Raycast(origin, direction, maxDistance, layerMask);
+            LuaDLL.lua_pushboolean(L, hit);
             return 1;
         }
 
@@ -101,13 +77,12 @@ namespace LuaInterface
                 ray = (Ray)Funcs.GetObj(L, 1);
             } else
             {
-                Ray zero = default(Ray);
-                ray = zero;
+                ray = default(Ray);
             }
             float maxDistance = 0f;
             maxDistance = (float)LuaDLL.lua_tonumber(L, 2);
-            bool b = Physics.Raycast(ray, maxDistance);
-            LuaDLL.lua_pushboolean(L, b);
+            bool hit = Physics.Raycast(ray, maxDistance);
+            LuaDLL.lua_pushboolean(L, hit);
             return 1;
         }
 
@@ -120,11 +95,10 @@ namespace LuaInterface
                 ray = (Ray)Funcs.GetObj(L, 1);
             } else
             {
-                Ray zero = default(Ray);
-                ray = zero;
+                ray = default(Ray);
             }
-            bool b = Physics.Raycast(ray);
-            LuaDLL.lua_pushboolean(L, b);
+            bool hit = Physics.Raycast(ray);
+            LuaDLL.lua_pushboolean(L, hit);
             return 1;
         }
 
@@ -137,15 +111,14 @@ namespace LuaInterface
                 ray = (Ray)Funcs.GetObj(L, 1);
             } else
             {
-                Ray zero = default(Ray);
-                ray = zero;
+                ray = default(Ray);
             }
             float maxDistance = 0f;
             maxDistance = (float)LuaDLL.lua_tonumber(L, 2);
             int layerMask = 0;
             layerMask = LuaDLL.lua_tointeger(L, 3);
-            bool b = Physics.Raycast(ray, maxDistance, layerMask);
-            LuaDLL.lua_pushboolean(L, b);
+            bool hit = Physics.Raycast(ray, maxDistance, layerMask);
+            LuaDLL.lua_pushboolean(L, hit);
             return 1;
         }
 
@@ -158,16 +131,14 @@ namespace LuaInterface
                 ray = (Ray)Funcs.GetObj(L, 1);
             } else
             {
-                Ray zero = default(Ray);
-                ray = zero;
+                ray = default(Ray);
             }
             // Every *All binding returns a Lua array with 1-based keys in the order of the
             // returned array. An empty result gives an empty table, not nil.
-            RaycastHit[] array = Physics.RaycastAll(ray, maxDistance: (float)LuaDLL.lua_tonumber(L, 2));
-            int num = 0;
+            RaycastHit[] hits = Physics.RaycastAll(ray, maxDistance: (float)LuaDLL.lua_tonumber(L, 2));
+            int index = 0;
             LuaDLL.lua_newtable(L);
-            RaycastHit[] array2 = array;
-            foreach (RaycastHit raycastHit in array2)
+            foreach (RaycastHit raycastHit in hits)
             {
                 // Each step pushes the hit, then the index, and swaps them with insert(-2) so the
                 // stack reads table, index, hit. settable(-3) then stores table[index] = hit and
@@ -175,8 +146,8 @@ namespace LuaInterface
                 LuaStatic.addGameObject2Lua(L, raycastHit, "RaycastHit");
                 // The index is incremented before it is pushed, so the first entry is 1, as Lua
                 // arrays expect. For three hits the keys are 1, 2 and 3.
-                num++;
-                LuaDLL.lua_pushnumber(L, num);
+                index++;
+                LuaDLL.lua_pushnumber(L, index);
                 LuaDLL.lua_insert(L, -2);
                 LuaDLL.lua_settable(L, -3);
             }
@@ -192,18 +163,16 @@ namespace LuaInterface
                 ray = (Ray)Funcs.GetObj(L, 1);
             } else
             {
-                Ray zero = default(Ray);
-                ray = zero;
+                ray = default(Ray);
             }
-            RaycastHit[] array = Physics.RaycastAll(ray);
-            int num = 0;
+            RaycastHit[] hits = Physics.RaycastAll(ray);
+            int index = 0;
             LuaDLL.lua_newtable(L);
-            RaycastHit[] array2 = array;
-            foreach (RaycastHit raycastHit in array2)
+            foreach (RaycastHit raycastHit in hits)
             {
                 LuaStatic.addGameObject2Lua(L, raycastHit, "RaycastHit");
-                num++;
-                LuaDLL.lua_pushnumber(L, num);
+                index++;
+                LuaDLL.lua_pushnumber(L, index);
                 LuaDLL.lua_insert(L, -2);
                 LuaDLL.lua_settable(L, -3);
             }
@@ -219,18 +188,16 @@ namespace LuaInterface
                 ray = (Ray)Funcs.GetObj(L, 1);
             } else
             {
-                Ray zero = default(Ray);
-                ray = zero;
+                ray = default(Ray);
             }
-            RaycastHit[] array = Physics.RaycastAll(ray, maxDistance: (float)LuaDLL.lua_tonumber(L, 2), layerMask: LuaDLL.lua_tointeger(L, 3));
-            int num = 0;
+            RaycastHit[] hits = Physics.RaycastAll(ray, maxDistance: (float)LuaDLL.lua_tonumber(L, 2), layerMask: LuaDLL.lua_tointeger(L, 3));
+            int index = 0;
             LuaDLL.lua_newtable(L);
-            RaycastHit[] array2 = array;
-            foreach (RaycastHit raycastHit in array2)
+            foreach (RaycastHit raycastHit in hits)
             {
                 LuaStatic.addGameObject2Lua(L, raycastHit, "RaycastHit");
-                num++;
-                LuaDLL.lua_pushnumber(L, num);
+                index++;
+                LuaDLL.lua_pushnumber(L, index);
                 LuaDLL.lua_insert(L, -2);
                 LuaDLL.lua_settable(L, -3);
             }
@@ -240,29 +207,20 @@ namespace LuaInterface
         [MonoPInvokeCallback(typeof(LuaCSFunction))]
         public static int RaycastAll_4(IntPtr L)
         {
-            Vector3 origin = default(Vector3);
-            Vector3 vector = default(Vector3);
-            Vector3 origin2 = vector;
-            origin = LuaStatic.ReadVector3FromLua(L, 1);
-            origin2 = origin;
-            Vector3 direction = default(Vector3);
-            Vector3 vector2 = default(Vector3);
-            Vector3 direction2 = vector2;
-            direction = LuaStatic.ReadVector3FromLua(L, 2);
-            direction2 = direction;
+            Vector3 origin = LuaStatic.ReadVector3FromLua(L, 1);
+            Vector3 direction = LuaStatic.ReadVector3FromLua(L, 2);
             float maxDistance = 0f;
             maxDistance = (float)LuaDLL.lua_tonumber(L, 3);
             int layerMask = 0;
             layerMask = LuaDLL.lua_tointeger(L, 4);
-            RaycastHit[] array = Physics.RaycastAll(origin2, direction2, maxDistance, layerMask);
-            int num = 0;
+            RaycastHit[] hits = Physics.RaycastAll(origin, direction, maxDistance, layerMask);
+            int index = 0;
             LuaDLL.lua_newtable(L);
-            RaycastHit[] array2 = array;
-            foreach (RaycastHit raycastHit in array2)
+            foreach (RaycastHit raycastHit in hits)
             {
                 LuaStatic.addGameObject2Lua(L, raycastHit, "RaycastHit");
-                num++;
-                LuaDLL.lua_pushnumber(L, num);
+                index++;
+                LuaDLL.lua_pushnumber(L, index);
                 LuaDLL.lua_insert(L, -2);
                 LuaDLL.lua_settable(L, -3);
             }
@@ -272,27 +230,18 @@ namespace LuaInterface
         [MonoPInvokeCallback(typeof(LuaCSFunction))]
         public static int RaycastAll_5(IntPtr L)
         {
-            Vector3 origin = default(Vector3);
-            Vector3 vector = default(Vector3);
-            Vector3 origin2 = vector;
-            origin = LuaStatic.ReadVector3FromLua(L, 1);
-            origin2 = origin;
-            Vector3 direction = default(Vector3);
-            Vector3 vector2 = default(Vector3);
-            Vector3 direction2 = vector2;
-            direction = LuaStatic.ReadVector3FromLua(L, 2);
-            direction2 = direction;
+            Vector3 origin = LuaStatic.ReadVector3FromLua(L, 1);
+            Vector3 direction = LuaStatic.ReadVector3FromLua(L, 2);
             float maxDistance = 0f;
             maxDistance = (float)LuaDLL.lua_tonumber(L, 3);
-            RaycastHit[] array = Physics.RaycastAll(origin2, direction2, maxDistance);
-            int num = 0;
+            RaycastHit[] hits = Physics.RaycastAll(origin, direction, maxDistance);
+            int index = 0;
             LuaDLL.lua_newtable(L);
-            RaycastHit[] array2 = array;
-            foreach (RaycastHit raycastHit in array2)
+            foreach (RaycastHit raycastHit in hits)
             {
                 LuaStatic.addGameObject2Lua(L, raycastHit, "RaycastHit");
-                num++;
-                LuaDLL.lua_pushnumber(L, num);
+                index++;
+                LuaDLL.lua_pushnumber(L, index);
                 LuaDLL.lua_insert(L, -2);
                 LuaDLL.lua_settable(L, -3);
             }
@@ -302,25 +251,16 @@ namespace LuaInterface
         [MonoPInvokeCallback(typeof(LuaCSFunction))]
         public static int RaycastAll_6(IntPtr L)
         {
-            Vector3 origin = default(Vector3);
-            Vector3 vector = default(Vector3);
-            Vector3 origin2 = vector;
-            origin = LuaStatic.ReadVector3FromLua(L, 1);
-            origin2 = origin;
-            Vector3 direction = default(Vector3);
-            Vector3 vector2 = default(Vector3);
-            Vector3 direction2 = vector2;
-            direction = LuaStatic.ReadVector3FromLua(L, 2);
-            direction2 = direction;
-            RaycastHit[] array = Physics.RaycastAll(origin2, direction2);
-            int num = 0;
+            Vector3 origin = LuaStatic.ReadVector3FromLua(L, 1);
+            Vector3 direction = LuaStatic.ReadVector3FromLua(L, 2);
+            RaycastHit[] hits = Physics.RaycastAll(origin, direction);
+            int index = 0;
             LuaDLL.lua_newtable(L);
-            RaycastHit[] array2 = array;
-            foreach (RaycastHit raycastHit in array2)
+            foreach (RaycastHit raycastHit in hits)
             {
                 LuaStatic.addGameObject2Lua(L, raycastHit, "RaycastHit");
-                num++;
-                LuaDLL.lua_pushnumber(L, num);
+                index++;
+                LuaDLL.lua_pushnumber(L, index);
                 LuaDLL.lua_insert(L, -2);
                 LuaDLL.lua_settable(L, -3);
             }
@@ -330,58 +270,37 @@ namespace LuaInterface
         [MonoPInvokeCallback(typeof(LuaCSFunction))]
         public static int Linecast(IntPtr L)
         {
-            Vector3 start = default(Vector3);
-            Vector3 vector = default(Vector3);
-            Vector3 start2 = vector;
-            start = LuaStatic.ReadVector3FromLua(L, 1);
-            start2 = start;
-            Vector3 end = default(Vector3);
-            Vector3 vector2 = default(Vector3);
-            Vector3 end2 = vector2;
-            end = LuaStatic.ReadVector3FromLua(L, 2);
-            end2 = end;
-            bool b = Physics.Linecast(start2, end2);
-            LuaDLL.lua_pushboolean(L, b);
+            Vector3 start = LuaStatic.ReadVector3FromLua(L, 1);
+            Vector3 end = LuaStatic.ReadVector3FromLua(L, 2);
+            bool hit = Physics.Linecast(start, end);
+            LuaDLL.lua_pushboolean(L, hit);
             return 1;
         }
 
         [MonoPInvokeCallback(typeof(LuaCSFunction))]
         public static int Linecast_2(IntPtr L)
         {
-            Vector3 start = default(Vector3);
-            Vector3 vector = default(Vector3);
-            Vector3 start2 = vector;
-            start = LuaStatic.ReadVector3FromLua(L, 1);
-            start2 = start;
-            Vector3 end = default(Vector3);
-            Vector3 vector2 = default(Vector3);
-            Vector3 end2 = vector2;
-            end = LuaStatic.ReadVector3FromLua(L, 2);
-            end2 = end;
+            Vector3 start = LuaStatic.ReadVector3FromLua(L, 1);
+            Vector3 end = LuaStatic.ReadVector3FromLua(L, 2);
             int layerMask = 0;
             layerMask = LuaDLL.lua_tointeger(L, 3);
-            bool b = Physics.Linecast(start2, end2, layerMask);
-            LuaDLL.lua_pushboolean(L, b);
+            bool hit = Physics.Linecast(start, end, layerMask);
+            LuaDLL.lua_pushboolean(L, hit);
             return 1;
         }
 
         [MonoPInvokeCallback(typeof(LuaCSFunction))]
         public static int OverlapSphere(IntPtr L)
         {
-            Vector3 position = default(Vector3);
-            Vector3 vector = default(Vector3);
-            Vector3 position2 = vector;
-            position = LuaStatic.ReadVector3FromLua(L, 1);
-            position2 = position;
+            Vector3 position = LuaStatic.ReadVector3FromLua(L, 1);
             float radius = 0f;
             radius = (float)LuaDLL.lua_tonumber(L, 2);
             int layerMask = 0;
             layerMask = LuaDLL.lua_tointeger(L, 3);
-            Collider[] array = Physics.OverlapSphere(position2, radius, layerMask);
-            int num = 0;
+            Collider[] colliders = Physics.OverlapSphere(position, radius, layerMask);
+            int index = 0;
             LuaDLL.lua_newtable(L);
-            Collider[] array2 = array;
-            foreach (Collider collider in array2)
+            foreach (Collider collider in colliders)
             {
                 // The cast to UnityEngine.Object uses Unity's equality operator, which also treats
                 // destroyed colliders as null. Those entries are still stored, using an empty type
@@ -393,8 +312,8 @@ namespace LuaInterface
                 {
                     LuaStatic.addGameObject2Lua(L, collider, "Collider");
                 }
-                num++;
-                LuaDLL.lua_pushnumber(L, num);
+                index++;
+                LuaDLL.lua_pushnumber(L, index);
                 LuaDLL.lua_insert(L, -2);
                 LuaDLL.lua_settable(L, -3);
             }
@@ -404,18 +323,13 @@ namespace LuaInterface
         [MonoPInvokeCallback(typeof(LuaCSFunction))]
         public static int OverlapSphere_2(IntPtr L)
         {
-            Vector3 position = default(Vector3);
-            Vector3 vector = default(Vector3);
-            Vector3 position2 = vector;
-            position = LuaStatic.ReadVector3FromLua(L, 1);
-            position2 = position;
+            Vector3 position = LuaStatic.ReadVector3FromLua(L, 1);
             float radius = 0f;
             radius = (float)LuaDLL.lua_tonumber(L, 2);
-            Collider[] array = Physics.OverlapSphere(position2, radius);
-            int num = 0;
+            Collider[] colliders = Physics.OverlapSphere(position, radius);
+            int index = 0;
             LuaDLL.lua_newtable(L);
-            Collider[] array2 = array;
-            foreach (Collider collider in array2)
+            foreach (Collider collider in colliders)
             {
                 if ((UnityEngine.Object)collider == (UnityEngine.Object)null)
                 {
@@ -424,8 +338,8 @@ namespace LuaInterface
                 {
                     LuaStatic.addGameObject2Lua(L, collider, "Collider");
                 }
-                num++;
-                LuaDLL.lua_pushnumber(L, num);
+                index++;
+                LuaDLL.lua_pushnumber(L, index);
                 LuaDLL.lua_insert(L, -2);
                 LuaDLL.lua_settable(L, -3);
             }
@@ -440,81 +354,45 @@ namespace LuaInterface
         [MonoPInvokeCallback(typeof(LuaCSFunction))]
         public static int CapsuleCast(IntPtr L)
         {
-            Vector3 point = default(Vector3);
-            Vector3 vector = default(Vector3);
-            Vector3 point2 = vector;
-            point = LuaStatic.ReadVector3FromLua(L, 1);
-            point2 = point;
-            Vector3 point3 = default(Vector3);
-            Vector3 vector2 = default(Vector3);
-            Vector3 point4 = vector2;
-            point3 = LuaStatic.ReadVector3FromLua(L, 2);
-            point4 = point3;
+            Vector3 point1 = LuaStatic.ReadVector3FromLua(L, 1);
+            Vector3 point2 = LuaStatic.ReadVector3FromLua(L, 2);
             float radius = 0f;
             radius = (float)LuaDLL.lua_tonumber(L, 3);
-            Vector3 point5 = default(Vector3);
-            Vector3 vector3 = default(Vector3);
-            Vector3 point6 = vector3;
-            point5 = LuaStatic.ReadVector3FromLua(L, 4);
-            point6 = point5;
+            Vector3 direction = LuaStatic.ReadVector3FromLua(L, 4);
             float maxDistance = 0f;
             maxDistance = (float)LuaDLL.lua_tonumber(L, 5);
-            bool b = Physics.CapsuleCast(point2, point4, radius, point6, maxDistance);
-            LuaDLL.lua_pushboolean(L, b);
+            bool hit = Physics.CapsuleCast(point1, point2, radius, direction, maxDistance);
+            LuaDLL.lua_pushboolean(L, hit);
             return 1;
         }
 
         [MonoPInvokeCallback(typeof(LuaCSFunction))]
         public static int CapsuleCast_2(IntPtr L)
         {
-            Vector3 point = default(Vector3);
-            Vector3 vector = default(Vector3);
-            Vector3 point2 = vector;
-            point = LuaStatic.ReadVector3FromLua(L, 1);
-            point2 = point;
-            Vector3 point3 = default(Vector3);
-            Vector3 vector2 = default(Vector3);
-            Vector3 point4 = vector2;
-            point3 = LuaStatic.ReadVector3FromLua(L, 2);
-            point4 = point3;
+            Vector3 point1 = LuaStatic.ReadVector3FromLua(L, 1);
+            Vector3 point2 = LuaStatic.ReadVector3FromLua(L, 2);
             float radius = 0f;
             radius = (float)LuaDLL.lua_tonumber(L, 3);
-            Vector3 point5 = default(Vector3);
-            Vector3 vector3 = default(Vector3);
-            Vector3 point6 = vector3;
-            point5 = LuaStatic.ReadVector3FromLua(L, 4);
-            point6 = point5;
-            bool b = Physics.CapsuleCast(point2, point4, radius, point6);
-            LuaDLL.lua_pushboolean(L, b);
+            Vector3 direction = LuaStatic.ReadVector3FromLua(L, 4);
+            bool hit = Physics.CapsuleCast(point1, point2, radius, direction);
+            LuaDLL.lua_pushboolean(L, hit);
             return 1;
         }
 
         [MonoPInvokeCallback(typeof(LuaCSFunction))]
         public static int CapsuleCast_3(IntPtr L)
         {
-            Vector3 point = default(Vector3);
-            Vector3 vector = default(Vector3);
-            Vector3 point2 = vector;
-            point = LuaStatic.ReadVector3FromLua(L, 1);
-            point2 = point;
-            Vector3 point3 = default(Vector3);
-            Vector3 vector2 = default(Vector3);
-            Vector3 point4 = vector2;
-            point3 = LuaStatic.ReadVector3FromLua(L, 2);
-            point4 = point3;
+            Vector3 point1 = LuaStatic.ReadVector3FromLua(L, 1);
+            Vector3 point2 = LuaStatic.ReadVector3FromLua(L, 2);
             float radius = 0f;
             radius = (float)LuaDLL.lua_tonumber(L, 3);
-            Vector3 point5 = default(Vector3);
-            Vector3 vector3 = default(Vector3);
-            Vector3 point6 = vector3;
-            point5 = LuaStatic.ReadVector3FromLua(L, 4);
-            point6 = point5;
+            Vector3 direction = LuaStatic.ReadVector3FromLua(L, 4);
             float maxDistance = 0f;
             maxDistance = (float)LuaDLL.lua_tonumber(L, 5);
             int layerMask = 0;
             layerMask = LuaDLL.lua_tointeger(L, 6);
-            bool b = Physics.CapsuleCast(point2, point4, radius, point6, maxDistance, layerMask);
-            LuaDLL.lua_pushboolean(L, b);
+            bool hit = Physics.CapsuleCast(point1, point2, radius, direction, maxDistance, layerMask);
+            LuaDLL.lua_pushboolean(L, hit);
             return 1;
         }
 
@@ -527,15 +405,14 @@ namespace LuaInterface
                 ray = (Ray)Funcs.GetObj(L, 1);
             } else
             {
-                Ray zero = default(Ray);
-                ray = zero;
+                ray = default(Ray);
             }
             float radius = 0f;
             radius = (float)LuaDLL.lua_tonumber(L, 2);
             float maxDistance = 0f;
             maxDistance = (float)LuaDLL.lua_tonumber(L, 3);
-            bool b = Physics.SphereCast(ray, radius, maxDistance);
-            LuaDLL.lua_pushboolean(L, b);
+            bool hit = Physics.SphereCast(ray, radius, maxDistance);
+            LuaDLL.lua_pushboolean(L, hit);
             return 1;
         }
 
@@ -548,13 +425,12 @@ namespace LuaInterface
                 ray = (Ray)Funcs.GetObj(L, 1);
             } else
             {
-                Ray zero = default(Ray);
-                ray = zero;
+                ray = default(Ray);
             }
             float radius = 0f;
             radius = (float)LuaDLL.lua_tonumber(L, 2);
-            bool b = Physics.SphereCast(ray, radius);
-            LuaDLL.lua_pushboolean(L, b);
+            bool hit = Physics.SphereCast(ray, radius);
+            LuaDLL.lua_pushboolean(L, hit);
             return 1;
         }
 
@@ -567,8 +443,7 @@ namespace LuaInterface
                 ray = (Ray)Funcs.GetObj(L, 1);
             } else
             {
-                Ray zero = default(Ray);
-                ray = zero;
+                ray = default(Ray);
             }
             float radius = 0f;
             radius = (float)LuaDLL.lua_tonumber(L, 2);
@@ -576,44 +451,31 @@ namespace LuaInterface
             maxDistance = (float)LuaDLL.lua_tonumber(L, 3);
             int layerMask = 0;
             layerMask = LuaDLL.lua_tointeger(L, 4);
-            bool b = Physics.SphereCast(ray, radius, maxDistance, layerMask);
-            LuaDLL.lua_pushboolean(L, b);
+            bool hit = Physics.SphereCast(ray, radius, maxDistance, layerMask);
+            LuaDLL.lua_pushboolean(L, hit);
             return 1;
         }
 
         [MonoPInvokeCallback(typeof(LuaCSFunction))]
         public static int CapsuleCastAll(IntPtr L)
         {
-            Vector3 point = default(Vector3);
-            Vector3 vector = default(Vector3);
-            Vector3 point2 = vector;
-            point = LuaStatic.ReadVector3FromLua(L, 1);
-            point2 = point;
-            Vector3 point3 = default(Vector3);
-            Vector3 vector2 = default(Vector3);
-            Vector3 point4 = vector2;
-            point3 = LuaStatic.ReadVector3FromLua(L, 2);
-            point4 = point3;
+            Vector3 point1 = LuaStatic.ReadVector3FromLua(L, 1);
+            Vector3 point2 = LuaStatic.ReadVector3FromLua(L, 2);
             float radius = 0f;
             radius = (float)LuaDLL.lua_tonumber(L, 3);
-            Vector3 point5 = default(Vector3);
-            Vector3 vector3 = default(Vector3);
-            Vector3 point6 = vector3;
-            point5 = LuaStatic.ReadVector3FromLua(L, 4);
-            point6 = point5;
+            Vector3 direction = LuaStatic.ReadVector3FromLua(L, 4);
             float maxDistance = 0f;
             maxDistance = (float)LuaDLL.lua_tonumber(L, 5);
             int layerMask = 0;
             layerMask = LuaDLL.lua_tointeger(L, 6);
-            RaycastHit[] array = Physics.CapsuleCastAll(point2, point4, radius, point6, maxDistance, layerMask);
-            int num = 0;
+            RaycastHit[] hits = Physics.CapsuleCastAll(point1, point2, radius, direction, maxDistance, layerMask);
+            int index = 0;
             LuaDLL.lua_newtable(L);
-            RaycastHit[] array2 = array;
-            foreach (RaycastHit raycastHit in array2)
+            foreach (RaycastHit raycastHit in hits)
             {
                 LuaStatic.addGameObject2Lua(L, raycastHit, "RaycastHit");
-                num++;
-                LuaDLL.lua_pushnumber(L, num);
+                index++;
+                LuaDLL.lua_pushnumber(L, index);
                 LuaDLL.lua_insert(L, -2);
                 LuaDLL.lua_settable(L, -3);
             }
@@ -623,34 +485,21 @@ namespace LuaInterface
         [MonoPInvokeCallback(typeof(LuaCSFunction))]
         public static int CapsuleCastAll_2(IntPtr L)
         {
-            Vector3 point = default(Vector3);
-            Vector3 vector = default(Vector3);
-            Vector3 point2 = vector;
-            point = LuaStatic.ReadVector3FromLua(L, 1);
-            point2 = point;
-            Vector3 point3 = default(Vector3);
-            Vector3 vector2 = default(Vector3);
-            Vector3 point4 = vector2;
-            point3 = LuaStatic.ReadVector3FromLua(L, 2);
-            point4 = point3;
+            Vector3 point1 = LuaStatic.ReadVector3FromLua(L, 1);
+            Vector3 point2 = LuaStatic.ReadVector3FromLua(L, 2);
             float radius = 0f;
             radius = (float)LuaDLL.lua_tonumber(L, 3);
-            Vector3 point5 = default(Vector3);
-            Vector3 vector3 = default(Vector3);
-            Vector3 point6 = vector3;
-            point5 = LuaStatic.ReadVector3FromLua(L, 4);
-            point6 = point5;
+            Vector3 direction = LuaStatic.ReadVector3FromLua(L, 4);
             float maxDistance = 0f;
             maxDistance = (float)LuaDLL.lua_tonumber(L, 5);
-            RaycastHit[] array = Physics.CapsuleCastAll(point2, point4, radius, point6, maxDistance);
-            int num = 0;
+            RaycastHit[] hits = Physics.CapsuleCastAll(point1, point2, radius, direction, maxDistance);
+            int index = 0;
             LuaDLL.lua_newtable(L);
-            RaycastHit[] array2 = array;
-            foreach (RaycastHit raycastHit in array2)
+            foreach (RaycastHit raycastHit in hits)
             {
                 LuaStatic.addGameObject2Lua(L, raycastHit, "RaycastHit");
-                num++;
-                LuaDLL.lua_pushnumber(L, num);
+                index++;
+                LuaDLL.lua_pushnumber(L, index);
                 LuaDLL.lua_insert(L, -2);
                 LuaDLL.lua_settable(L, -3);
             }
@@ -660,32 +509,19 @@ namespace LuaInterface
         [MonoPInvokeCallback(typeof(LuaCSFunction))]
         public static int CapsuleCastAll_3(IntPtr L)
         {
-            Vector3 point = default(Vector3);
-            Vector3 vector = default(Vector3);
-            Vector3 point2 = vector;
-            point = LuaStatic.ReadVector3FromLua(L, 1);
-            point2 = point;
-            Vector3 point3 = default(Vector3);
-            Vector3 vector2 = default(Vector3);
-            Vector3 point4 = vector2;
-            point3 = LuaStatic.ReadVector3FromLua(L, 2);
-            point4 = point3;
+            Vector3 point1 = LuaStatic.ReadVector3FromLua(L, 1);
+            Vector3 point2 = LuaStatic.ReadVector3FromLua(L, 2);
             float radius = 0f;
             radius = (float)LuaDLL.lua_tonumber(L, 3);
-            Vector3 point5 = default(Vector3);
-            Vector3 vector3 = default(Vector3);
-            Vector3 point6 = vector3;
-            point5 = LuaStatic.ReadVector3FromLua(L, 4);
-            point6 = point5;
-            RaycastHit[] array = Physics.CapsuleCastAll(point2, point4, radius, point6);
-            int num = 0;
+            Vector3 direction = LuaStatic.ReadVector3FromLua(L, 4);
+            RaycastHit[] hits = Physics.CapsuleCastAll(point1, point2, radius, direction);
+            int index = 0;
             LuaDLL.lua_newtable(L);
-            RaycastHit[] array2 = array;
-            foreach (RaycastHit raycastHit in array2)
+            foreach (RaycastHit raycastHit in hits)
             {
                 LuaStatic.addGameObject2Lua(L, raycastHit, "RaycastHit");
-                num++;
-                LuaDLL.lua_pushnumber(L, num);
+                index++;
+                LuaDLL.lua_pushnumber(L, index);
                 LuaDLL.lua_insert(L, -2);
                 LuaDLL.lua_settable(L, -3);
             }
@@ -699,29 +535,20 @@ namespace LuaInterface
         [MonoPInvokeCallback(typeof(LuaCSFunction))]
         public static int SphereCastAll(IntPtr L)
         {
-            Vector3 origin = default(Vector3);
-            Vector3 vector = default(Vector3);
-            Vector3 origin2 = vector;
-            origin = LuaStatic.ReadVector3FromLua(L, 1);
-            origin2 = origin;
+            Vector3 origin = LuaStatic.ReadVector3FromLua(L, 1);
             float radius = 0f;
             radius = (float)LuaDLL.lua_tonumber(L, 2);
-            Vector3 direction = default(Vector3);
-            Vector3 vector2 = default(Vector3);
-            Vector3 direction2 = vector2;
-            direction = LuaStatic.ReadVector3FromLua(L, 3);
-            direction2 = direction;
+            Vector3 direction = LuaStatic.ReadVector3FromLua(L, 3);
             float maxDistance = 0f;
             maxDistance = (float)LuaDLL.lua_tonumber(L, 4);
-            RaycastHit[] array = Physics.SphereCastAll(origin2, radius, direction2, maxDistance);
-            int num = 0;
+            RaycastHit[] hits = Physics.SphereCastAll(origin, radius, direction, maxDistance);
+            int index = 0;
             LuaDLL.lua_newtable(L);
-            RaycastHit[] array2 = array;
-            foreach (RaycastHit raycastHit in array2)
+            foreach (RaycastHit raycastHit in hits)
             {
                 LuaStatic.addGameObject2Lua(L, raycastHit, "RaycastHit");
-                num++;
-                LuaDLL.lua_pushnumber(L, num);
+                index++;
+                LuaDLL.lua_pushnumber(L, index);
                 LuaDLL.lua_insert(L, -2);
                 LuaDLL.lua_settable(L, -3);
             }
@@ -731,27 +558,18 @@ namespace LuaInterface
         [MonoPInvokeCallback(typeof(LuaCSFunction))]
         public static int SphereCastAll_2(IntPtr L)
         {
-            Vector3 origin = default(Vector3);
-            Vector3 vector = default(Vector3);
-            Vector3 origin2 = vector;
-            origin = LuaStatic.ReadVector3FromLua(L, 1);
-            origin2 = origin;
+            Vector3 origin = LuaStatic.ReadVector3FromLua(L, 1);
             float radius = 0f;
             radius = (float)LuaDLL.lua_tonumber(L, 2);
-            Vector3 direction = default(Vector3);
-            Vector3 vector2 = default(Vector3);
-            Vector3 direction2 = vector2;
-            direction = LuaStatic.ReadVector3FromLua(L, 3);
-            direction2 = direction;
-            RaycastHit[] array = Physics.SphereCastAll(origin2, radius, direction2);
-            int num = 0;
+            Vector3 direction = LuaStatic.ReadVector3FromLua(L, 3);
+            RaycastHit[] hits = Physics.SphereCastAll(origin, radius, direction);
+            int index = 0;
             LuaDLL.lua_newtable(L);
-            RaycastHit[] array2 = array;
-            foreach (RaycastHit raycastHit in array2)
+            foreach (RaycastHit raycastHit in hits)
             {
                 LuaStatic.addGameObject2Lua(L, raycastHit, "RaycastHit");
-                num++;
-                LuaDLL.lua_pushnumber(L, num);
+                index++;
+                LuaDLL.lua_pushnumber(L, index);
                 LuaDLL.lua_insert(L, -2);
                 LuaDLL.lua_settable(L, -3);
             }
@@ -761,31 +579,22 @@ namespace LuaInterface
         [MonoPInvokeCallback(typeof(LuaCSFunction))]
         public static int SphereCastAll_3(IntPtr L)
         {
-            Vector3 origin = default(Vector3);
-            Vector3 vector = default(Vector3);
-            Vector3 origin2 = vector;
-            origin = LuaStatic.ReadVector3FromLua(L, 1);
-            origin2 = origin;
+            Vector3 origin = LuaStatic.ReadVector3FromLua(L, 1);
             float radius = 0f;
             radius = (float)LuaDLL.lua_tonumber(L, 2);
-            Vector3 direction = default(Vector3);
-            Vector3 vector2 = default(Vector3);
-            Vector3 direction2 = vector2;
-            direction = LuaStatic.ReadVector3FromLua(L, 3);
-            direction2 = direction;
+            Vector3 direction = LuaStatic.ReadVector3FromLua(L, 3);
             float maxDistance = 0f;
             maxDistance = (float)LuaDLL.lua_tonumber(L, 4);
             int layerMask = 0;
             layerMask = LuaDLL.lua_tointeger(L, 5);
-            RaycastHit[] array = Physics.SphereCastAll(origin2, radius, direction2, maxDistance, layerMask);
-            int num = 0;
+            RaycastHit[] hits = Physics.SphereCastAll(origin, radius, direction, maxDistance, layerMask);
+            int index = 0;
             LuaDLL.lua_newtable(L);
-            RaycastHit[] array2 = array;
-            foreach (RaycastHit raycastHit in array2)
+            foreach (RaycastHit raycastHit in hits)
             {
                 LuaStatic.addGameObject2Lua(L, raycastHit, "RaycastHit");
-                num++;
-                LuaDLL.lua_pushnumber(L, num);
+                index++;
+                LuaDLL.lua_pushnumber(L, index);
                 LuaDLL.lua_insert(L, -2);
                 LuaDLL.lua_settable(L, -3);
             }
@@ -801,22 +610,20 @@ namespace LuaInterface
                 ray = (Ray)Funcs.GetObj(L, 1);
             } else
             {
-                Ray zero = default(Ray);
-                ray = zero;
+                ray = default(Ray);
             }
             float radius = 0f;
             radius = (float)LuaDLL.lua_tonumber(L, 2);
             float maxDistance = 0f;
             maxDistance = (float)LuaDLL.lua_tonumber(L, 3);
-            RaycastHit[] array = Physics.SphereCastAll(ray, radius, maxDistance);
-            int num = 0;
+            RaycastHit[] hits = Physics.SphereCastAll(ray, radius, maxDistance);
+            int index = 0;
             LuaDLL.lua_newtable(L);
-            RaycastHit[] array2 = array;
-            foreach (RaycastHit raycastHit in array2)
+            foreach (RaycastHit raycastHit in hits)
             {
                 LuaStatic.addGameObject2Lua(L, raycastHit, "RaycastHit");
-                num++;
-                LuaDLL.lua_pushnumber(L, num);
+                index++;
+                LuaDLL.lua_pushnumber(L, index);
                 LuaDLL.lua_insert(L, -2);
                 LuaDLL.lua_settable(L, -3);
             }
@@ -832,20 +639,18 @@ namespace LuaInterface
                 ray = (Ray)Funcs.GetObj(L, 1);
             } else
             {
-                Ray zero = default(Ray);
-                ray = zero;
+                ray = default(Ray);
             }
             float radius = 0f;
             radius = (float)LuaDLL.lua_tonumber(L, 2);
-            RaycastHit[] array = Physics.SphereCastAll(ray, radius);
-            int num = 0;
+            RaycastHit[] hits = Physics.SphereCastAll(ray, radius);
+            int index = 0;
             LuaDLL.lua_newtable(L);
-            RaycastHit[] array2 = array;
-            foreach (RaycastHit raycastHit in array2)
+            foreach (RaycastHit raycastHit in hits)
             {
                 LuaStatic.addGameObject2Lua(L, raycastHit, "RaycastHit");
-                num++;
-                LuaDLL.lua_pushnumber(L, num);
+                index++;
+                LuaDLL.lua_pushnumber(L, index);
                 LuaDLL.lua_insert(L, -2);
                 LuaDLL.lua_settable(L, -3);
             }
@@ -861,8 +666,7 @@ namespace LuaInterface
                 ray = (Ray)Funcs.GetObj(L, 1);
             } else
             {
-                Ray zero = default(Ray);
-                ray = zero;
+                ray = default(Ray);
             }
             float radius = 0f;
             radius = (float)LuaDLL.lua_tonumber(L, 2);
@@ -870,15 +674,14 @@ namespace LuaInterface
             maxDistance = (float)LuaDLL.lua_tonumber(L, 3);
             int layerMask = 0;
             layerMask = LuaDLL.lua_tointeger(L, 4);
-            RaycastHit[] array = Physics.SphereCastAll(ray, radius, maxDistance, layerMask);
-            int num = 0;
+            RaycastHit[] hits = Physics.SphereCastAll(ray, radius, maxDistance, layerMask);
+            int index = 0;
             LuaDLL.lua_newtable(L);
-            RaycastHit[] array2 = array;
-            foreach (RaycastHit raycastHit in array2)
+            foreach (RaycastHit raycastHit in hits)
             {
                 LuaStatic.addGameObject2Lua(L, raycastHit, "RaycastHit");
-                num++;
-                LuaDLL.lua_pushnumber(L, num);
+                index++;
+                LuaDLL.lua_pushnumber(L, index);
                 LuaDLL.lua_insert(L, -2);
                 LuaDLL.lua_settable(L, -3);
             }
@@ -893,76 +696,52 @@ namespace LuaInterface
         [MonoPInvokeCallback(typeof(LuaCSFunction))]
         public static int CheckSphere(IntPtr L)
         {
-            Vector3 position = default(Vector3);
-            Vector3 vector = default(Vector3);
-            Vector3 position2 = vector;
-            position = LuaStatic.ReadVector3FromLua(L, 1);
-            position2 = position;
+            Vector3 position = LuaStatic.ReadVector3FromLua(L, 1);
             float radius = 0f;
             radius = (float)LuaDLL.lua_tonumber(L, 2);
             int layerMask = 0;
             layerMask = LuaDLL.lua_tointeger(L, 3);
-            bool b = Physics.CheckSphere(position2, radius, layerMask);
-            LuaDLL.lua_pushboolean(L, b);
+            bool overlaps = Physics.CheckSphere(position, radius, layerMask);
+            LuaDLL.lua_pushboolean(L, overlaps);
             return 1;
         }
 
         [MonoPInvokeCallback(typeof(LuaCSFunction))]
         public static int CheckSphere_2(IntPtr L)
         {
-            Vector3 position = default(Vector3);
-            Vector3 vector = default(Vector3);
-            Vector3 position2 = vector;
-            position = LuaStatic.ReadVector3FromLua(L, 1);
-            position2 = position;
+            Vector3 position = LuaStatic.ReadVector3FromLua(L, 1);
             float radius = 0f;
             radius = (float)LuaDLL.lua_tonumber(L, 2);
-            bool b = Physics.CheckSphere(position2, radius);
-            LuaDLL.lua_pushboolean(L, b);
+            bool overlaps = Physics.CheckSphere(position, radius);
+            LuaDLL.lua_pushboolean(L, overlaps);
             return 1;
         }
 
         [MonoPInvokeCallback(typeof(LuaCSFunction))]
         public static int CheckCapsule(IntPtr L)
         {
-            Vector3 point = default(Vector3);
-            Vector3 vector = default(Vector3);
-            Vector3 point2 = vector;
-            point = LuaStatic.ReadVector3FromLua(L, 1);
-            point2 = point;
-            Vector3 point3 = default(Vector3);
-            Vector3 vector2 = default(Vector3);
-            Vector3 point4 = vector2;
-            point3 = LuaStatic.ReadVector3FromLua(L, 2);
-            point4 = point3;
+            Vector3 point1 = LuaStatic.ReadVector3FromLua(L, 1);
+            Vector3 point2 = LuaStatic.ReadVector3FromLua(L, 2);
             float radius = 0f;
             radius = (float)LuaDLL.lua_tonumber(L, 3);
             // This is the same zero-mask rule as CheckSphere. A missing slot 4 reads as 0 and
             // matches no layers.
             int layermask = 0;
             layermask = LuaDLL.lua_tointeger(L, 4);
-            bool b = Physics.CheckCapsule(point2, point4, radius, layermask);
-            LuaDLL.lua_pushboolean(L, b);
+            bool overlaps = Physics.CheckCapsule(point1, point2, radius, layermask);
+            LuaDLL.lua_pushboolean(L, overlaps);
             return 1;
         }
 
         [MonoPInvokeCallback(typeof(LuaCSFunction))]
         public static int CheckCapsule_2(IntPtr L)
         {
-            Vector3 point = default(Vector3);
-            Vector3 vector = default(Vector3);
-            Vector3 point2 = vector;
-            point = LuaStatic.ReadVector3FromLua(L, 1);
-            point2 = point;
-            Vector3 point3 = default(Vector3);
-            Vector3 vector2 = default(Vector3);
-            Vector3 point4 = vector2;
-            point3 = LuaStatic.ReadVector3FromLua(L, 2);
-            point4 = point3;
+            Vector3 point1 = LuaStatic.ReadVector3FromLua(L, 1);
+            Vector3 point2 = LuaStatic.ReadVector3FromLua(L, 2);
             float radius = 0f;
             radius = (float)LuaDLL.lua_tonumber(L, 3);
-            bool b = Physics.CheckCapsule(point2, point4, radius);
-            LuaDLL.lua_pushboolean(L, b);
+            bool overlaps = Physics.CheckCapsule(point1, point2, radius);
+            LuaDLL.lua_pushboolean(L, overlaps);
             return 1;
         }
 
@@ -1058,8 +837,8 @@ namespace LuaInterface
             layer = LuaDLL.lua_tointeger(L, 1);
             int layer2 = 0;
             layer2 = LuaDLL.lua_tointeger(L, 2);
-            bool b = Physics.GetIgnoreLayerCollision(layer, layer2);
-            LuaDLL.lua_pushboolean(L, b);
+            bool ignored = Physics.GetIgnoreLayerCollision(layer, layer2);
+            LuaDLL.lua_pushboolean(L, ignored);
             return 1;
         }
 
