@@ -206,12 +206,9 @@ public class LuaCollider
 			return 1;
 		}
 
-		UnityEngine.Vector3 p = default(Vector3);
-		UnityEngine.Vector3 a = default(Vector3);
 		// A point given as a Vector3 is read from index 2; the result is the closest point on the
 		// world-space bounding box, which is the input itself when it lies inside.
-		a = LuaStatic.ReadVector3FromLua(L, 2);
-		p = a;
+		UnityEngine.Vector3 p = LuaStatic.ReadVector3FromLua(L, 2);
 		UnityEngine.Vector3 r = o.ClosestPointOnBounds(p);
 		LuaStatic.WriteVector3ToLua(L, r);
 		return 1;

@@ -285,19 +285,10 @@ namespace LuaInterface
         [MonoPInvokeCallback(typeof(LuaCSFunction))]
         public static int SetParamByPosAndDir(IntPtr L)
         {
-            Vector3 _camPos = default(Vector3);
-            Vector3 _hostPos = default(Vector3);
-            _hostPos = LuaStatic.ReadVector3FromLua(L, 1);
-            _camPos = _hostPos;
-            Vector3 _hostLook = default(Vector3);
-            Vector3 _camFocusPos = default(Vector3);
-            _camFocusPos = LuaStatic.ReadVector3FromLua(L, 2);
-            _hostLook = _camFocusPos;
-            Vector3 _camUp = default(Vector3);
-            Vector3 _hostUp = default(Vector3);
-            _hostUp = LuaStatic.ReadVector3FromLua(L, 3);
-            _camUp = _hostUp;
-            MainCamera.SetParamByPosAndDir(_camPos, _hostLook, _camUp);
+            Vector3 _camPos = LuaStatic.ReadVector3FromLua(L, 1);
+            Vector3 _camFocusPos = LuaStatic.ReadVector3FromLua(L, 2);
+            Vector3 _camUp = LuaStatic.ReadVector3FromLua(L, 3);
+            MainCamera.SetParamByPosAndDir(_camPos, _camFocusPos, _camUp);
             return 0;
         }
 

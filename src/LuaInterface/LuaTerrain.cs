@@ -532,10 +532,7 @@ namespace LuaInterface {
 				LuaDLL.lua_error(L);
 				return 1;
 			}
-			Vector3 p0 = default(Vector3);
-			Vector3 p1 = default(Vector3);
-			p1 = LuaStatic.ReadVector3FromLua(L, 2);
-			p0 = p1;
+			Vector3 p0 = LuaStatic.ReadVector3FromLua(L, 2);
 			float ret = obj.SampleHeight(p0);
 			LuaDLL.lua_pushnumber(L, ret);
 			return 1;
