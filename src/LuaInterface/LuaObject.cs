@@ -409,12 +409,9 @@ namespace LuaInterface
             UnityEngine.Object obj = null;
             if (arg1 != null)
             {
-                Vector3 arg2 = new Vector3();
-                Vector3 arg2_temp = new Vector3();
                 // A position is required when the source is live. Argument 3 may be nil for
                 // rotation.
-                arg2_temp = LuaStatic.ReadVector3FromLua(L, 2);
-                arg2 = arg2_temp;
+                Vector3 arg2 = LuaStatic.ReadVector3FromLua(L, 2);
                 Quaternion arg3;
                 if (!LuaDLL.lua_isnil(L, 3))
                 {
@@ -423,8 +420,7 @@ namespace LuaInterface
                 else
                 {
                     // A nil rotation means identity.
-                    Quaternion def = Quaternion.identity;
-                    arg3 = def;
+                    arg3 = Quaternion.identity;
                 }
                 obj = UnityEngine.GameObject.Instantiate(arg1, arg2, arg3);
             }
