@@ -598,8 +598,8 @@ namespace LuaInterface
             // pcall discards both results and errors, so a failing createcstable leaves no message
             // and the setup continues.
             LuaDLL.lua_pcall(L, 3, 0, 0);
-            // Attaches the metatable to the class table before publishing it as global ECMall; the
-            // final pop removes mtECMall.
+            // Attaches the class table as the metatable of the name/__gc table before publishing
+            // that table as global ECMall; the final pop removes mtECMall.
             LuaDLL.lua_setmetatable(L, -2);
             LuaDLL.lua_setglobal(L, "ECMall");
             LuaDLL.lua_pop(L, 1);

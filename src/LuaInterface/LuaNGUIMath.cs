@@ -113,8 +113,8 @@ namespace LuaInterface
             // still ends as mtNGUIMath, metatable, empty table.
             LuaDLL.lua_pcall(L, 3, 0, 0);
 
-            // Attaches the name/__gc table as the metatable of the empty table, which then becomes
-            // the global NGUIMath.
+            // Attaches the table that createcstable filled as the metatable of the name/__gc table,
+            // which then becomes the global NGUIMath.
             LuaDLL.lua_setmetatable(L, -2);
 
             LuaDLL.lua_setglobal(L, "NGUIMath");

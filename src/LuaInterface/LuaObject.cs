@@ -226,8 +226,8 @@ namespace LuaInterface
 			// on the stack and shift the indices used below.
 			LuaDLL.lua_pcall(L, 3, 0, 0);	
 					
-			// Stack is [mtObject, meta, table]. This pops meta into table's metatable, and the
-			// next line pops table into global Object.
+			// Stack is [mtObject, meta, table]. This pops table into meta's metatable, and the
+			// next line pops meta into global Object.
 			LuaDLL.lua_setmetatable(L, -2);
 		    LuaDLL.lua_setglobal(L, "Object");
 		

@@ -333,11 +333,11 @@ namespace LuaInterface
             // Protected call with no results, so createcstable runs only for its side effects. Any
             // error is discarded and not reported.
             LuaDLL.lua_pcall(L, 3, 0, 0);
-            // The metatable holding name, __gc and __towatch goes onto the class table, which
-            // becomes the global UITooltip.
+            // The class table becomes the metatable of the table holding name, __gc and
+            // __towatch, which becomes the global UITooltip.
             LuaDLL.lua_setmetatable(L, -2);
             LuaDLL.lua_setglobal(L, "UITooltip");
-            // Pops mtUITooltip, which was left under the class table.
+            // Pops mtUITooltip, which was left under that table.
             LuaDLL.lua_pop(L, 1);
         }
     }
