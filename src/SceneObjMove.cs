@@ -88,7 +88,8 @@ public class SceneObjMove : MonoBehaviour
             return;
         }
 
-        // The current route is dropped first; the first waypoint starts a new route and the rest queue behind it.
+        // The current route is dropped first; the first waypoint starts a new route and the rest
+        // queue behind it.
         m_Waypoints.Clear();
         m_bMoving = false;
         for(int i=0; i<waypoints.Length; i++)
