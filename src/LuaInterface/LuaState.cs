@@ -67,6 +67,7 @@ namespace LuaInterface
 		internal LuaCSFunction dofileFunction;
 		internal LuaCSFunction createuserdataFunction;
 		internal LuaCSFunction userdataToNumberFunction;
+		internal LuaCSFunction tracebackFunction;
 
 		internal int errorFuncRef;
 
@@ -136,7 +137,8 @@ require 'Types.Rect'
 			LuaDLL.lua_pushstdcallcfunction(L, userdataToNumberFunction);
 			LuaDLL.lua_setfield(L, LuaIndexes.LUA_GLOBALSINDEX, "userdataToNumber");
 
-			LuaDLL.lua_pushstdcallcfunction(L, LuaStatic.errorFunc_traceback);
+			tracebackFunction = new LuaCSFunction(LuaStatic.errorFunc_traceback);
+			LuaDLL.lua_pushstdcallcfunction(L, tracebackFunction);
 			// The traceback handler is pinned in the registry so that Call and PCall can insert it
 			// as the message handler.
 			errorFuncRef = LuaDLL.luaL_ref(L, LuaIndexes.LUA_REGISTRYINDEX);
