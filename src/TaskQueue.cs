@@ -137,7 +137,17 @@ public class TaskQueue
             for (int i = 0; i < self.m_currentActionList.Count; ++i)
             {
                 Action action = self.m_currentActionList[i];
-                if (self.TryRunAction(action))
+                bool done;
+                try
+                {
+                    done = self.TryRunAction(action);
+                }
+                catch (Exception e)
+                {
+                    Debug.LogException(e);
+                    done = true;
+                }
+                if (done)
                 {
                     self.m_currentActionList[i] = null;
                 }
@@ -174,7 +184,17 @@ public class TaskQueue
             for (int i = 0; i < end; ++i)
             {
                 IEnumerator coroutine = self.m_currentCoroutineList[i];
-                if (!coroutine.MoveNext())
+                bool alive;
+                try
+                {
+                    alive = coroutine.MoveNext();
+                }
+                catch (Exception e)
+                {
+                    Debug.LogException(e);
+                    alive = false;
+                }
+                if (!alive)
                 {
                     self.m_currentCoroutineList[i] = null;
                 }
@@ -285,11 +305,17 @@ public class TaskQueue
         }
         ++m_actionUsedCount;
         ++m_runActionDepth;
-        action();
-        --m_runActionDepth;
-        if (m_behaviour.ActionTimeLimit > 0 && m_runActionDepth == 0)
+        try
         {
-            m_actionUsedTime += CurrentTime() - runActionBeginTime;
+            action();
+        }
+        finally
+        {
+            --m_runActionDepth;
+            if (m_behaviour.ActionTimeLimit > 0 && m_runActionDepth == 0)
+            {
+                m_actionUsedTime += CurrentTime() - runActionBeginTime;
+            }
         }
 
         return true;

@@ -330,6 +330,14 @@ namespace Game.Tests
             queue.AddCoroutineInSubThread(Steps("c3", order), 2);
             GameHost.Frames(2);
             Assert.Equal("after,c3:0,c3:1", string.Join(",", order));
+
+            order = new List<string>();
+            timed.AddActionInSubThread(() => { throw new System.InvalidOperationException("action fails"); });
+            timed.AddActionInSubThread(() => order.Add("after"));
+            timed.AddCoroutineInSubThread(Fails());
+            timed.AddCoroutineInSubThread(Steps("c4", order));
+            GameHost.Frames(2);
+            Assert.Equal("after,c4:0,c4:1", string.Join(",", order));
         }
 
         static bool HasChild(Transform parent, string name)
