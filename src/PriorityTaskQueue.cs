@@ -367,6 +367,7 @@ public class PriorityTaskQueue
         if (object.ReferenceEquals(m_behaviour, null))
         {
             var taskQueueObject = new GameObject(m_gameObjectName != null ? m_gameObjectName : "PriorityTaskQueue");
+            UnityEngine.Object.DontDestroyOnLoad(taskQueueObject);
             m_behaviour = taskQueueObject.AddComponent<PriorityTaskQueueBehaviour>();
 
             m_behaviour.Setup(this);

@@ -266,6 +266,7 @@ public class TaskQueue
         if (object.ReferenceEquals(m_behaviour, null))
         {
             var taskQueueObject = new GameObject(m_gameObjectName != null ? m_gameObjectName : "TaskQueue");
+            UnityEngine.Object.DontDestroyOnLoad(taskQueueObject);
             m_behaviour = taskQueueObject.AddComponent<TaskQueueBehaviour>();
 
             m_behaviour.Setup(this);
