@@ -83,6 +83,7 @@ public class SpeechChat : MonoBehaviour
             m_clip = Microphone.Start(device, loop, maxTime, freq);
             if (m_clip == null) {
                 Debug.Log("rec: start error");
+                m_isRecording = false;
                 ret = false;
             }      
         }
@@ -193,12 +194,13 @@ public class SpeechChat : MonoBehaviour
         IntPtr L = wLua.L.L;
         LuaDLL.lua_rawgeti(L, LuaIndexes.LUA_REGISTRYINDEX, luaRef);
         if (!LuaDLL.lua_istable(L, -1)) {
+            LuaDLL.lua_pop(L, 1);
             Debug.LogWarning("can not find method table");
             return false;
         }
         LuaDLL.lua_getfield(L, -1, funcname);
         if (LuaDLL.lua_isnoneornil(L, -1)) {
-            LuaDLL.lua_pop(L, 1);
+            LuaDLL.lua_pop(L, 2);
             Debug.LogWarning("can not find method: " + funcname);
             return false;
         }
@@ -257,8 +259,10 @@ public class SpeechChat : MonoBehaviour
             ScaleFactor = LuaDLL.lua_tofloat(wLua.L.L, -3);
             Up = LuaDLL.lua_tofloat(wLua.L.L, -2);
             Low = LuaDLL.lua_tofloat(wLua.L.L, -1);
+            LuaDLL.lua_pop(wLua.L.L, 3);
             return true;
         }
+        LuaDLL.lua_pop(wLua.L.L, 1);
         return false;
     }
 

@@ -171,7 +171,8 @@ namespace UnityEngine
 
     /// <summary>
     /// Stand-in microphone: one device named "Stand-in Microphone". Start returns a clip that records
-    /// what FeedSamples is given, written at the recording position (wrapping when looping).
+    /// what FeedSamples is given, written at the recording position (wrapping when looping), and null
+    /// for another device name.
     /// </summary>
     public sealed class Microphone
     {
@@ -185,6 +186,8 @@ namespace UnityEngine
 
         public static AudioClip Start(string deviceName, bool loop, int lengthSec, int frequency)
         {
+            if (deviceName != null && deviceName != DeviceName)
+                return null;
             if (frequency <= 0)
                 frequency = 44100;
             s_clip = AudioClip.Create("Microphone", Math.Max(1, lengthSec) * frequency, 1, frequency, false, false);

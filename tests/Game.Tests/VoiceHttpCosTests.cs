@@ -90,6 +90,21 @@ namespace Game.Tests
             GameHost.Lua("Voice.log = {} Speech:StartRecording('', false, 10, 8000) Speech:StopRecording('', -1)");
             GameHost.Lua("Speech:StartRecording('', false, 10, 8000) Speech:StopRecording('', 0)");
             Assert.Equal("cancel,stop 0 true", GameHost.Lua("return table.concat(Voice.log, ',') .. ' ' .. Voice.len .. ' ' .. tostring(Voice.data == nil)"));
+
+            // a microphone that fails to start leaves the recorder idle; calls from C# leave the Lua
+            // stack as it was, also when the handler lacks the function
+            Assert.Equal(false, GameHost.Lua("return Speech:StartRecording('none', false, 10, 8000)"));
+            var speech = (SpeechChat)GameHost.FromLua("Speech");
+            int top = LuaDLL.lua_gettop(GameHost.L);
+            Assert.True(speech.StartRecording("", false, 10, 8000));
+            Microphone.FeedSamples(Tone(8000, 0.5f));
+            byte[] data = speech.StopRecording("", 1);
+            Assert.Equal(1606, data.Length);
+            GameHost.Lua("Voice.onSpeechCancel = nil");
+            speech.StartRecording("", false, 10, 8000);
+            speech.StopRecording("", -1);
+            speech.PlayAudio(data, 8000);
+            Assert.Equal(top, LuaDLL.lua_gettop(GameHost.L));
         }
 
         [Fact]
